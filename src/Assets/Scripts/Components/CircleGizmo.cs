@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CircleGizmo : MonoBehaviour
+{
+    private CircleCollider2D collider;
+
+    private float radius;
+
+    private void OnDrawGizmos()
+    {
+        if (!collider)
+        {
+            collider = GetComponent<CircleCollider2D>();
+            radius = collider.radius * base.transform.localScale.x;
+        }
+        Gizmos.DrawWireSphere(base.transform.position, radius);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectorObject : MonoBehaviour
+{
+    private void Awake()
+    {
+        base.gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,36 @@
+using Belmera.Common.Events;
+using Belmera.Game.LevelObject;
+using Belmera.Utils.Singleton;
+using TMPro;
+using UnityEngine;
+
+public class LevelObjectView : MonoBehaviour
+{
+    [SerializeField]
+    private LevelObject levelObject;
+
+    private TextMeshProUGUI text;
+
+    private void Start()
+    {
+        Object.Destroy(base.gameObject);
+    }
+
+    private void OnLevelObjectEvent(LevelObjectEvent obj)
+    {
+        if (obj.EventSubtype != LevelObjectEventType.STATE_CHANGED)
+        {
+            return;
+        }
+        if (obj.Target != levelObject)
+        {
+            return;
+        }
+        text.SetText(levelObject.CurrentStateName, true);
+    }
+
+    private void OnDestroy()
+    {
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);
+    }
+}

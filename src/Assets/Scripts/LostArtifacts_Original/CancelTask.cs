@@ -1,0 +1,49 @@
+using Belmera.Game.LevelObject;
+using Belmera.Game.LevelObject.Components.Resource;
+using Belmera.Game.LevelObject.Components.Resource.Logic;
+using Belmera.Game.LevelObject.Components.Work;
+using Belmera.Game.LevelObject.Components.Worker;
+using Belmera.Game.TaskManagement;
+using Belmera.Utils.Singleton;
+using UnityEngine;
+
+public class CancelTask : MonoBehaviour
+{
+    [SerializeField]
+    private string disabledState = "Disabled";
+    [SerializeField]
+    private string finalState = "Final";
+
+    private LevelObject levelObject;
+    private bool isActive;
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        var currentStateName = GetComponent<LevelObject>()?.CurrentStateName;
+        if (currentStateName == disabledState || currentStateName == finalState)
+        {
+            isActive = false;
+            return;
+        }
+        
+        levelObject = collision.gameObject.GetComponent<LevelObject>();
+        WorkerComponent component = collision.gameObject.GetComponent<WorkerComponent>();
+       
+        if (levelObject)
+        {
+            if(levelObject.CurrentStateName == "RunToBase")
+            {
+                return;
+            }
+            TaskInQueue taskToCancel = component.CurrentTask;
+            foreach (var item in FindObjectsOfType<WorkComponent>())
+            {
+                if (item.CurrentTask == taskToCancel || (item.CurrentTask != null && item.CurrentTask.Workers.Contains(component)))
+                {
+                    TaskManager.Instance.CancelTask(item.CurrentTask);
+                }
+            }
+            levelObject.CurrentStateName = "Canceled";
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Belmera.Common.Debug.Logging;
+using UnityEngine;
+
+public static class Log
+{
+    public static string s { set => Debug.Log(value); }
+    public static int i { set => Debug.Log(value); }
+    public static float f { set => Debug.Log(value); }
+}

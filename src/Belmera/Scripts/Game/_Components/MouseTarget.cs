@@ -1,0 +1,6 @@
+using Belmera.Game.LevelObject;
+using UnityEngine;
+
+public class MouseTarget : MonoBehaviour
+{
+}

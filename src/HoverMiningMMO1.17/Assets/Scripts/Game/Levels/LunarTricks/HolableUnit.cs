@@ -1,0 +1,9 @@
+using Belmera.Game.LevelObject;
+using UnityEngine;
+
+public class HolableUnit : MonoBehaviour
+{
+	public int ID;
+	public Transform BodySprite;
+    public Transform ShadowSprite;
+}

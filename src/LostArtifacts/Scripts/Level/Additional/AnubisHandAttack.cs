@@ -1,0 +1,16 @@
+using Belmera.Game.LevelObject;
+using UnityEngine;
+
+public class AnubisHandAttack : MonoBehaviour
+{
+    [SerializeField] private GameObject anubis;
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        var anubisObject = anubis.gameObject.GetComponent<LevelObject>();
+        if (anubisObject?.CurrentStateName == "Idle")
+        {
+            anubisObject.CurrentStateName = "HandAttack";
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Level.Tutorial
+{
+    public class BonusArrow : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Belmera.Common.Events;
+using Belmera.Game.LevelObject;
+
+namespace Level
+{
+    public class DruidEvent : BaseEvent<DruidEventType, LevelObject>
+    {
+        public DruidEvent(DruidEventType subtype, LevelObject target)
+        {
+            Target = target;
+            EventSubtype = subtype;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Belmera.Common.Events;
+using Belmera.Game.LevelObject;
+
+namespace Level
+{
+    public class MouseEvent : BaseEvent<MouseEventType, LevelObject>
+    {
+        public MouseEvent(MouseEventType subtype, LevelObject target)
+        {
+            Target = target;
+            EventSubtype = subtype;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Belmera.Common.Events;
+using Belmera.Game.LevelObject;
+
+namespace Level
+{
+    public class StartGameButtonEvent : BaseEvent<StartGameButtonEventType, LevelObject>
+    {
+        public StartGameButtonEvent(StartGameButtonEventType subtype)
+        {
+            EventSubtype = subtype;
+        }
+    }
+}
