@@ -1,0 +1,218 @@
+// Stand-in for Unity: application, screen, cursor, time, logging, maths helpers and the attributes the game's fields carry.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
+    }
+
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
+    }
+
+    public static class Application
+    {
+        public static string streamingAssetsPath { get; internal set; }
+
+        public static string persistentDataPath { get; internal set; }
+
+        public static string productName { get; internal set; } = "";
+
+        public static string version { get; internal set; } = "";
+
+        public static bool isEditor { get; internal set; }
+
+        public static bool isPlaying { get; internal set; }
+
+        public static RuntimePlatform platform => isEditor ? RuntimePlatform.LinuxEditor : RuntimePlatform.LinuxPlayer;
+
+        public static event Action<string, string, LogType> logMessageReceived;
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+            Host.QuitRequested = !isEditor;
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Application.OpenURL " + url);
+        }
+
+        internal static void Log(string message, LogType type) => logMessageReceived?.Invoke(message, "", type);
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Write(LogType.Log, message);
+
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+
+        public static void LogError(object message) => Write(LogType.Error, message);
+
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+
+        public static void LogException(Exception exception) => Write(LogType.Exception, exception);
+
+        private static void Write(LogType type, object message)
+        {
+            string line = type == LogType.Log ? $"{message}" : $"{type}: {message}";
+            Host.Log.Add(line);
+            Application.Log(line, type);
+        }
+    }
+
+    public static class Time
+    {
+        public static float time { get; private set; }
+
+        public static float deltaTime { get; private set; }
+
+        public static float unscaledTime { get; private set; }
+
+        public static float unscaledDeltaTime { get; private set; }
+
+        public static float realtimeSinceStartup { get; private set; }
+
+        public static float timeScale { get; set; } = 1f;
+
+        public static int frameCount { get; private set; }
+
+        internal static void Advance(float seconds)
+        {
+            frameCount++;
+            unscaledDeltaTime = seconds;
+            unscaledTime += seconds;
+            realtimeSinceStartup += seconds;
+            deltaTime = seconds * timeScale;
+            time += deltaTime;
+        }
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            timeScale = 1f;
+            frameCount = 0;
+        }
+    }
+
+    public enum FullScreenMode
+    {
+        ExclusiveFullScreen,
+        FullScreenWindow,
+        MaximizedWindow,
+        Windowed
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+
+        public int height { get; set; }
+
+        public override string ToString() => $"{width} x {height}";
+    }
+
+    public static class Screen
+    {
+        public static Resolution currentResolution { get; internal set; }
+
+        public static int width { get; private set; }
+
+        public static int height { get; private set; }
+
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+
+        public static bool fullScreen
+        {
+            get => fullScreenMode != FullScreenMode.Windowed;
+            set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
+        }
+
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreenMode = fullscreenMode;
+        }
+
+        internal static void Reset(int width, int height)
+        {
+            currentResolution = new Resolution { width = width, height = height };
+            SetResolution(width, height, FullScreenMode.FullScreenWindow);
+        }
+    }
+
+    public static class Mathf
+    {
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+
+        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+
+        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+
+        public static float Min(float a, float b) => a < b ? a : b;
+
+        public static int Min(int a, int b) => a < b ? a : b;
+
+        public static float Max(float a, float b) => a > b ? a : b;
+
+        public static int Max(int a, int b) => a > b ? a : b;
+
+        public static float Abs(float value) => Math.Abs(value);
+
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public abstract class PropertyAttribute : Attribute
+    {
+    }
+
+    public sealed class HeaderAttribute : PropertyAttribute
+    {
+        public HeaderAttribute(string header)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type m_Type;
+
+        public RequireComponent(Type type)
+        {
+            m_Type = type;
+        }
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for Unity: textures, sprites, file reads through WWW, sound and animation. They hold values; nothing is drawn or played.
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        RGB24 = 3,
+        ARGB32 = 5
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+
+        public int height { get; protected set; }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
+        {
+        }
+
+        // Reads the size from the image's header (PNG).
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
+            {
+                return false;
+            }
+            width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+            height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+            return true;
+        }
+
+        public void Apply()
+        {
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+
+        public Rect rect { get; private set; }
+
+        public Vector2 pivot { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+        }
+    }
+
+    public sealed class WWW : CustomYieldInstruction
+    {
+        public WWW(string url)
+        {
+            this.url = url;
+            string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
+            try
+            {
+                bytes = File.ReadAllBytes(path);
+            }
+            catch (IOException e)
+            {
+                error = e.Message;
+                bytes = new byte[0];
+            }
+        }
+
+        public string url { get; }
+
+        public byte[] bytes { get; }
+
+        public string error { get; }
+
+        public bool isDone => true;
+
+        public override bool keepWaiting => false;
+
+        public void LoadImageIntoTexture(Texture2D texture)
+        {
+            texture.LoadImage(bytes);
+        }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+    }
+
+    public class Animator : Behaviour
+    {
+        public string CurrentState { get; private set; }
+
+        public void Play(string stateName)
+        {
+            CurrentState = stateName;
+        }
+    }
+}

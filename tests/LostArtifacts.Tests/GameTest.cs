@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using Belmera.Common;
+using Belmera.Common.Profiles;
+using Profile;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test plays in a world of its own: fresh engine, its own config (profiles) and data folders, as in the editor.
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Root = Directory.CreateTempSubdirectory("lostartifacts").FullName;
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(Path.Combine(Root, "config"));
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+        typeof(LostArtifactsPlayerProfile).GetField("_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        ProfileManager.ProfilesPath = null;
+        ProfileManager.CurrentProfileCorrupted = false;
+        Cheats.Enabled = false;
+        Scenes.Setup(Path.Combine(Root, "data"), true, Game);
+    }
+
+    protected virtual string Game => null;
+
+    protected string ProfilesFolder => Path.Combine(Root, "config", "solroZo", "TaldaRex", "Lost Artifacts 6 Magic Book", "CE");
+
+    protected static string ActiveScene => SceneManager.GetActiveScene().name;
+
+    protected static LostArtifactsPlayerProfile ActiveProfile => ProfileManager.Instance.GetActiveProfile<LostArtifactsPlayerProfile>();
+
+    [DllImport("user32.dll")]
+    private static extern int GetWindowTextA(IntPtr hwnd, StringBuilder text, int size);
+
+    protected static string WindowTitle()
+    {
+        var title = new StringBuilder(256);
+        GetWindowTextA((IntPtr)1, title, title.Capacity);
+        return title.ToString();
+    }
+
+    // Starts the game and plays until the main menu is up and the preloader gone.
+    protected static void StartToMainMenu()
+    {
+        Host.Start("ScreenCheck");
+        Assert.True(Host.TickUntil(() => ActiveScene == "Main" && !Preloader.Instance.gameObject.activeSelf));
+        Host.Tick(60);
+    }
+
+    public void Dispose()
+    {
+        Host.Reset(Root, Path.Combine(Root, "data"), "", "", true);
+        Directory.Delete(Root, true);
+    }
+}

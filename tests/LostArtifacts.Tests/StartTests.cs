@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Belmera.Common.Profiles;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    // The sizes of the splash images in the order the logo shows them, until the main menu is loaded.
+    private static List<(int, int)> SplashesShown()
+    {
+        Assert.True(Host.TickUntil(() => ActiveScene == "Splash"));
+        Image logo = Object.FindObjectOfType<SplashManager>().GetComponentInChildren<Image>();
+        var shown = new List<(int, int)>();
+        Host.TickUntil(() =>
+        {
+            if (logo && logo.sprite != null && !shown.Contains((logo.sprite.texture.width, logo.sprite.texture.height)))
+            {
+                shown.Add((logo.sprite.texture.width, logo.sprite.texture.height));
+            }
+            return ActiveScene == "Main";
+        });
+        return shown;
+    }
+
+    [Fact]
+    public void StartShowsTheSplashesThenTheMainMenu()
+    {
+        Host.Start("ScreenCheck");
+        Assert.Equal(new[] { (4, 3), (2, 2) }, SplashesShown());
+
+        Image bar = Preloader.Instance.GetComponentInChildren<Image>(true);
+        float filled = 0f;
+        Host.TickUntil(() => (filled = System.Math.Max(filled, bar.fillAmount)) >= 1f && !Preloader.Instance.gameObject.activeSelf);
+        Assert.Equal(1f, filled, 2);
+        Assert.Equal("Lost Artifacts: Magic Book Collector's Edition", WindowTitle());
+        Assert.Contains("Lost Artifacts: Magic Book Collector's Edition", Host.VisibleTexts());
+        Assert.Contains("Play", Host.VisibleTexts());
+        Assert.Equal("LogoAppear", Object.FindObjectOfType<Animator>().CurrentState);
+        Assert.Equal("", ProfileManager.Instance.ActiveProfileName);
+        Assert.Equal("", File.ReadAllText(Path.Combine(ProfilesFolder, "active_profile.txt")));
+        Assert.True(File.Exists(Path.Combine(ProfilesFolder, ".profile")));
+
+        GameObject credits = GameObject.Find("Credits").transform.GetChild(0).gameObject;
+        Host.Click(Object.FindObjectsOfType<Button>().Single(b => b.name == "Credits").gameObject);
+        Host.Tick(30);
+        Assert.True(credits.activeSelf);
+        Assert.Equal(Vector3.one, credits.transform.GetChild(0).localScale);
+        credits.transform.parent.GetComponent<Window>().Close();
+        Host.Tick(30);
+        Assert.False(credits.activeSelf);
+    }
+
+    [Fact]
+    public void AClickOnTheSplashSkipsToTheNextOne()
+    {
+        Host.Start("ScreenCheck");
+        Assert.True(Host.TickUntil(() => ActiveScene == "Splash"));
+        Image logo = Object.FindObjectOfType<SplashManager>().GetComponentInChildren<Image>();
+        Assert.True(Host.TickUntil(() => logo.sprite != null));
+        Host.Click(GameObject.Find("Splash"));
+        Assert.True(Host.TickUntil(() => logo.sprite.texture.width == 2, 30));
+    }
+}
+
+public class SplashConfigTests : GameTest
+{
+    private string _game;
+
+    protected override string Game
+    {
+        get
+        {
+            _game = Path.Combine(Root, "game");
+            Directory.CreateDirectory(Path.Combine(_game, "logo"));
+            Directory.CreateDirectory(Path.Combine(_game, "LostArtifacts_Data"));
+            string shipped = Path.Combine(System.AppContext.BaseDirectory, "game");
+            File.Copy(Path.Combine(shipped, "logo", "developer.png"), Path.Combine(_game, "logo", "developer.png"));
+            CopyFolder(Path.Combine(shipped, "LostArtifacts_Data"), Path.Combine(_game, "LostArtifacts_Data"));
+            File.WriteAllLines(Path.Combine(_game, "logo", "config.csv"), new[] { "", "# publisher.png;2;false", "developer.png;1;false", "" });
+            return _game;
+        }
+    }
+
+    private static void CopyFolder(string from, string to)
+    {
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+    }
+
+    [Fact]
+    public void BlankAndCommentLinesOfTheLogoConfigAreSkipped()
+    {
+        Host.Start("ScreenCheck");
+        Assert.True(Host.TickUntil(() => ActiveScene == "Splash"));
+        Image logo = Object.FindObjectOfType<SplashManager>().GetComponentInChildren<Image>();
+        Assert.True(Host.TickUntil(() => logo.sprite != null));
+        Assert.Equal(2, logo.sprite.texture.width);
+        Assert.True(Host.TickUntil(() => ActiveScene == "Main"));
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
+    }
+}
