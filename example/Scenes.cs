@@ -1,10 +1,12 @@
 // The host's part: the objects of the game's scenes, as Unity would load them from the scene files.
 using System;
 using System.IO;
+using Belmera.Common.Audio;
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
 using Belmera.Common.SceneManagement;
+using GameCursor;
 using Main;
 using TMPro;
 using UnityEngine;
@@ -60,6 +62,24 @@ public static class Scenes
         return window;
     }
 
+    public static Toggle Toggle(string name, Transform parent, ToggleGroup group = null, Action onChange = null)
+    {
+        var toggle = Ui(name, parent).AddComponent<Toggle>();
+        Label("Label", toggle.transform);
+        toggle.group = group;
+        toggle.onValueChanged.AddListener(_ => onChange?.Invoke());
+        return toggle;
+    }
+
+    public static Slider Slider(string name, Transform parent, Action<float> onChange)
+    {
+        var slider = Ui(name, parent).AddComponent<Slider>();
+        slider.onValueChanged.AddListener(v => onChange(v));
+        return slider;
+    }
+
+    public static AudioClip Clip(string name) => AudioClip.Create(name, 44100 * 60, 2, 44100, false);
+
     public static Transform Content(Window window) => window.transform.GetChild(0).GetChild(0);
 
     private static void BuildScreenCheck()
@@ -69,6 +89,10 @@ public static class Scenes
         new GameObject("ProfileManager").AddComponent<ProfileManager>();
         new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
         new GameObject("SceneSwitcher").AddComponent<SceneSwitcher>();
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        var cursors = new GameObject("CursorManager").AddComponent<CursorManager>();
+        Host.SetField(cursors, "_normalCursor", new Texture2D(32, 32) { name = "NormalCursor" });
+        Host.SetField(cursors, "_activeCursor", new Texture2D(32, 32) { name = "ActiveCursor" });
         new GameObject("PartnerSettings").AddComponent<PartnerSettings>();
         var preloader = Ui("Preloader").AddComponent<Preloader>();
         Host.SetField(preloader, "_progress", Ui("Progress", preloader.transform).AddComponent<Image>());
@@ -80,6 +104,9 @@ public static class Scenes
         var splash = Ui("Splash").AddComponent<SplashManager>();
         Host.SetField(splash, "_logo", Ui("Logo", splash.transform).AddComponent<Image>());
         splash.gameObject.AddComponent<Button>().onClick.AddListener(splash.ClickSplash);
+        var music = splash.gameObject.AddComponent<CustomSceneMusic>();
+        Host.SetField(music, "_musicClip", Clip("SplashTheme"));
+        Host.SetField(music, "_musicVolume", 1f);
     }
 
     private static void BuildMain()
@@ -92,12 +119,80 @@ public static class Scenes
         GameObject logo = Ui("Logo", canvas.transform);
         logo.AddComponent<Animator>();
         Host.SetField(logo.AddComponent<AnimatedLogo>(), "clipName", "LogoAppear");
-        Button("Play", canvas.transform, "play", () => { });
-        var credits = Window<Window>("Credits", canvas.transform);
+        Host.SetField(canvas.AddComponent<SceneMusic>(), "_music", Clip("MainTheme"));
+        canvas.AddComponent<PauseMusic>();
+        canvas.AddComponent<ContinueMusic>();
+        var click = ScriptableObject.CreateInstance<AudioData>();
+        Host.SetField(click, "_clip", Clip("Click"));
+        Button play = Button("Play", canvas.transform, "play", () => { });
+        Host.SetField(play.gameObject.AddComponent<ButtonClickSound>(), "_audioData", click);
+        play.gameObject.AddComponent<CursorButton>();
+        var credits = Window<Window>("CreditsWindow", canvas.transform);
         var scroll = Content(credits).gameObject.AddComponent<ScrollRect>();
         Host.SetField(Content(credits).gameObject.AddComponent<CustomScrollRect>(), "_scrollRect", scroll);
         Button("Credits", canvas.transform, "credits", credits.Show).tag = "About";
         Label("Copyright", canvas.transform).tag = "Copyright";
+        GameObject easyBadge = Label("EasyMode", canvas.transform, "easy").gameObject;
+        easyBadge.AddComponent<HardModeObject>();
+
+        var difficulty = Window<Difficulty>("Difficulty", canvas.transform);
+        Transform content = Content(difficulty);
+        var modes = content.gameObject.AddComponent<ToggleGroup>();
+        Host.SetField(difficulty, "_easyTogggle", Toggle("Easy", content, modes, difficulty.UpdateDescription));
+        Host.SetField(difficulty, "_normalTogggle", Toggle("Normal", content, modes, difficulty.UpdateDescription));
+        Host.SetField(difficulty, "_descriptionText", Label("Description", content));
+        Host.SetField(difficulty, "_easyDescriptionKey", "easy_description");
+        Host.SetField(difficulty, "_normalDescriptionKey", "normal_description");
+        var saver = content.gameObject.AddComponent<ProfileSaver>();
+        Button("Apply", content, "apply", () => { difficulty.Apply(); saver.SaveProfile(); });
+
+        var newPlayer = Window<NewPlayerWindow>("NewPlayer", canvas.transform);
+        content = Content(newPlayer);
+        var input = Ui("Name", content).AddComponent<TMP_InputField>();
+        input.onValueChanged.AddListener(_ => newPlayer.OnInputChange());
+        Host.SetField(newPlayer, "_inputField", input);
+        Host.SetField(newPlayer, "_okButton", Button("Ok", content, "ok", newPlayer.CreatePlayer));
+        Host.SetField(newPlayer, "_cancelButton", Button("Cancel", content, "cancel", newPlayer.Close));
+        Host.SetField(newPlayer, "_difficultWIndow", difficulty);
+
+        var profiles = Window<Profiles>("Profiles", canvas.transform);
+        content = Content(profiles);
+        var players = content.gameObject.AddComponent<ToggleGroup>();
+        var strings = new GameObject[5];
+        for (int i = 0; i < strings.Length; i++)
+        {
+            strings[i] = Toggle("Player" + i, content, players).gameObject;
+        }
+        Host.SetField(profiles, "_playerStrings", strings);
+        Host.SetField(profiles, "_toggleGroup", players);
+        Host.SetField(profiles, "_addPlayer", Button("Add", content, "add_player", newPlayer.Show));
+        Host.SetField(profiles, "_deletePlayer", Button("Delete", content, "delete_player", profiles.DeleteSelectedPlayer));
+        Button("Select", content, "ok", profiles.ChangeSelectedPlayer);
+        Button("Close", content, "cancel", profiles.Close);
+
+        var error = Window<ProfileErrorWindow>("ProfileError", canvas.transform);
+        Host.SetField(error, "_text", Label("Text", Content(error)));
+        Host.SetField(error, "_textKey", "profile_corrupted");
+        Button("Ok", Content(error), "ok", error.Close);
+
+        GameObject hello = Ui("PlayerName", canvas.transform);
+        hello.AddComponent<TextMeshProUGUI>();
+        hello.AddComponent<Button>().onClick.AddListener(profiles.Show);
+        Host.SetField(hello.AddComponent<PlayerName>(), "_helloTextKey", "hello_player");
+        Host.SetField(hello.GetComponent<PlayerName>(), "_changePlayerTextKey", "change_player");
+
+        var options = Window<Options>("OptionsWindow", canvas.transform);
+        content = Content(options);
+        Host.SetField(options, "_soundSlider", Slider("Sound", content, options.OnSoundChange));
+        Host.SetField(options, "_musicSlider", Slider("Music", content, options.OnMusicChange));
+        Host.SetField(options, "_fullscreenToggle", Toggle("Fullscreen", content, null, options.OnFullscreenChange));
+        Host.SetField(options, "_tutorialToggle", Toggle("Tutorial", content, null, options.OnTutorialChange));
+        Host.SetField(options, "_cursorToggle", Toggle("Cursor", content, null, options.OnCursorChange));
+        Host.SetField(Button("Difficulty", content, "difficulty", () => { }).gameObject.AddComponent<OpenWindowChangeDifficult>(), "windowChangeDifficult", difficulty.transform.GetChild(0).gameObject);
+        Button("Ok", content, "ok", options.CloseWithEnabledTutor);
+        Button("Cancel", content, "cancel", options.Discard);
+        Button("Reset", content, "reset_progress", options.ResetProfileProgress);
+        Button("Options", canvas.transform, "options", options.Show);
         Button("Quit", canvas.transform, "quit", menu.Quit);
     }
 }

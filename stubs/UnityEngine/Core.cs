@@ -162,6 +162,25 @@ namespace UnityEngine
         }
     }
 
+    public enum CursorMode
+    {
+        Auto,
+        ForceSoftware
+    }
+
+    public static class Cursor
+    {
+        // What was set last, for the host to read: the texture (null for the system cursor) and its hot spot.
+        internal static Texture2D Texture;
+        internal static Vector2 HotSpot;
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+        {
+            Texture = texture;
+            HotSpot = hotspot;
+        }
+    }
+
     public static class Mathf
     {
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;

@@ -92,6 +92,54 @@ namespace UnityEngine
         }
     }
 
+    public sealed class AudioClip : Object
+    {
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
+
+        public float length { get; private set; }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        private bool _paused;
+
+        public AudioClip clip { get; set; }
+
+        public float volume { get; set; } = 1f;
+
+        public bool loop { get; set; }
+
+        public bool mute { get; set; }
+
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = clip != null;
+            _paused = false;
+        }
+
+        public void Stop()
+        {
+            isPlaying = _paused = false;
+        }
+
+        public void Pause()
+        {
+            _paused = isPlaying;
+            isPlaying = false;
+        }
+
+        public void UnPause()
+        {
+            isPlaying = isPlaying || _paused;
+            _paused = false;
+        }
+    }
+
     public sealed class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;

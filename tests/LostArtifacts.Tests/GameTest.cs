@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -39,6 +40,16 @@ public abstract class GameTest : IDisposable
     [DllImport("user32.dll")]
     private static extern int GetWindowTextA(IntPtr hwnd, StringBuilder text, int size);
 
+    [DllImport("user32.dll")]
+    private static extern bool GetWindowRect(IntPtr hwnd, int[] rect);
+
+    protected static int[] WindowRect()
+    {
+        var rect = new int[4];
+        GetWindowRect((IntPtr)1, rect);
+        return rect;
+    }
+
     protected static string WindowTitle()
     {
         var title = new StringBuilder(256);
@@ -53,6 +64,28 @@ public abstract class GameTest : IDisposable
         Assert.True(Host.TickUntil(() => ActiveScene == "Main" && !Preloader.Instance.gameObject.activeSelf));
         Host.Tick(60);
     }
+
+    // The object of that name in the tree of the active object named first, shown or not.
+    protected static GameObject Find(string root, string name)
+    {
+        return GameObject.Find(root).GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+    }
+
+    protected static void CreatePlayer(string name)
+    {
+        Find<TMPro.TMP_InputField>("NewPlayer", "Name").text = name;
+        Click("NewPlayer", "Ok");
+    }
+
+    protected static T Find<T>(string root, string name) => Find(root, name).GetComponent<T>();
+
+    protected static void Click(string root, string name)
+    {
+        Host.Click(Find(root, name));
+        Host.Tick(30);
+    }
+
+    protected static bool Shown(string window) => GameObject.Find(window).transform.GetChild(0).gameObject.activeSelf;
 
     public void Dispose()
     {

@@ -44,13 +44,17 @@ public class StartTests : GameTest
         Assert.Equal("", File.ReadAllText(Path.Combine(ProfilesFolder, "active_profile.txt")));
         Assert.True(File.Exists(Path.Combine(ProfilesFolder, ".profile")));
 
-        GameObject credits = GameObject.Find("Credits").transform.GetChild(0).gameObject;
+        Host.Tick(60);
+        Assert.True(Shown("NewPlayer"));
         Host.Click(Object.FindObjectsOfType<Button>().Single(b => b.name == "Credits").gameObject);
         Host.Tick(30);
+        GameObject credits = GameObject.Find("CreditsWindow").transform.GetChild(0).gameObject;
         Assert.True(credits.activeSelf);
         Assert.Equal(Vector3.one, credits.transform.GetChild(0).localScale);
+        Assert.False(Shown("NewPlayer"));
         credits.transform.parent.GetComponent<Window>().Close();
         Host.Tick(30);
+        Assert.True(Shown("NewPlayer"));
         Assert.False(credits.activeSelf);
     }
 

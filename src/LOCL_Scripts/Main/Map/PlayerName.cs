@@ -29,7 +29,7 @@ namespace Main
 
 		public void UpdatePlayerName()
 		{
-			string playerName = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().PlayerName;
+			string playerName = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.LostArtifactsPlayerProfile>().PlayerName;
 			_text.text = (string.IsNullOrEmpty(playerName) ? "" : _helloText.Replace("%PLAYER_NAME%", playerName));
 			TextMeshProUGUI text = _text;
 			text.text = text.text + " " + SceneSingleton<LocalizationManager>.Instance.GetString(_changePlayerTextKey);

@@ -36,7 +36,7 @@ namespace Belmera.Common.Profiles
             get { return _activeProfile?.PlayerName; }
         }
 
-        public T GetActiveProfile<T>() where T : PlayerProfile, new()
+        public T GetActiveProfile<T>() where T : PlayerProfile
         {
             string activeFile = Path.Combine(ProfilesPath, ActiveProfileFile);
             if (_activeProfile == null && File.Exists(activeFile))
@@ -46,7 +46,7 @@ namespace Belmera.Common.Profiles
             return _activeProfile as T;
         }
 
-        public void SetActiveProfile<T>(string profileName) where T : PlayerProfile, new()
+        public void SetActiveProfile<T>(string profileName) where T : PlayerProfile
         {
             if (_activeProfile == null || _activeProfile.PlayerName != profileName)
             {
@@ -85,7 +85,7 @@ namespace Belmera.Common.Profiles
             SaveActiveProfile();
         }
 
-        public void DeleteProfile<T>(string profileName) where T : PlayerProfile, new()
+        public void DeleteProfile<T>(string profileName) where T : PlayerProfile
         {
             File.Delete(GetProfilePath(profileName));
             if (_activeProfile?.PlayerName == profileName)
@@ -100,7 +100,7 @@ namespace Belmera.Common.Profiles
         }
 
         // A profile read from its file, or a new one when there is none; an unreadable file gives a blank profile and is reported.
-        private static T LoadProfile<T>(string profileName) where T : PlayerProfile, new()
+        private static T LoadProfile<T>(string profileName) where T : PlayerProfile
         {
             string path = GetProfilePath(profileName);
             if (File.Exists(path))
@@ -120,7 +120,9 @@ namespace Belmera.Common.Profiles
                     profileName = "";
                 }
             }
-            return new T { PlayerName = profileName };
+            T profile = Activator.CreateInstance<T>();
+            profile.PlayerName = profileName;
+            return profile;
         }
     }
 }

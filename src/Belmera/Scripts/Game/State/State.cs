@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using Belmera.Game.TaskManagement;
+using UnityEngine;
+
+namespace Belmera.Game.State
+{
+    /// <summary>
+    /// A named state of a level object and the tasks the player can order in it.
+    /// </summary>
+    [Serializable]
+    public class State
+    {
+        [SerializeField]
+        private string _name;
+
+        [SerializeField]
+        private List<Task> _tasks = new List<Task>();
+
+        public string Name => _name;
+
+        public List<Task> Tasks => _tasks;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameCursor
+{
+    public enum CursorButtonEventType
+    {
+        MouseOver,
+        MouseOut
+    }
+}
