@@ -9,15 +9,24 @@ using Xunit;
 
 public class StartTests : GameTest
 {
+    // Starts the game and plays until the splash logo shows its first image.
+    internal static Image StartToFirstSplash()
+    {
+        Host.Start("ScreenCheck");
+        Assert.True(Host.TickUntil(() => ActiveScene == "Splash"));
+        Image logo = Object.FindObjectOfType<SplashManager>().GetComponentInChildren<Image>();
+        Assert.True(Host.TickUntil(() => logo.sprite != null));
+        return logo;
+    }
+
     // The sizes of the splash images in the order the logo shows them, until the main menu is loaded.
     private static List<(int, int)> SplashesShown()
     {
-        Assert.True(Host.TickUntil(() => ActiveScene == "Splash"));
-        Image logo = Object.FindObjectOfType<SplashManager>().GetComponentInChildren<Image>();
+        Image logo = StartToFirstSplash();
         var shown = new List<(int, int)>();
         Host.TickUntil(() =>
         {
-            if (logo && logo.sprite != null && !shown.Contains((logo.sprite.texture.width, logo.sprite.texture.height)))
+            if (logo && !shown.Contains((logo.sprite.texture.width, logo.sprite.texture.height)))
             {
                 shown.Add((logo.sprite.texture.width, logo.sprite.texture.height));
             }
@@ -29,7 +38,6 @@ public class StartTests : GameTest
     [Fact]
     public void StartShowsTheSplashesThenTheMainMenu()
     {
-        Host.Start("ScreenCheck");
         Assert.Equal(new[] { (4, 3), (2, 2) }, SplashesShown());
 
         Image bar = Preloader.Instance.GetComponentInChildren<Image>(true);
@@ -61,10 +69,7 @@ public class StartTests : GameTest
     [Fact]
     public void AClickOnTheSplashSkipsToTheNextOne()
     {
-        Host.Start("ScreenCheck");
-        Assert.True(Host.TickUntil(() => ActiveScene == "Splash"));
-        Image logo = Object.FindObjectOfType<SplashManager>().GetComponentInChildren<Image>();
-        Assert.True(Host.TickUntil(() => logo.sprite != null));
+        Image logo = StartToFirstSplash();
         Host.Click(GameObject.Find("Splash"));
         Assert.True(Host.TickUntil(() => logo.sprite.texture.width == 2, 30));
     }
@@ -102,10 +107,7 @@ public class SplashConfigTests : GameTest
     [Fact]
     public void BlankAndCommentLinesOfTheLogoConfigAreSkipped()
     {
-        Host.Start("ScreenCheck");
-        Assert.True(Host.TickUntil(() => ActiveScene == "Splash"));
-        Image logo = Object.FindObjectOfType<SplashManager>().GetComponentInChildren<Image>();
-        Assert.True(Host.TickUntil(() => logo.sprite != null));
+        Image logo = StartTests.StartToFirstSplash();
         Assert.Equal(2, logo.sprite.texture.width);
         Assert.True(Host.TickUntil(() => ActiveScene == "Main"));
         Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
