@@ -88,12 +88,7 @@ namespace UnityEngine
             }
             if (!b.gameObject.activeInHierarchy)
             {
-                if (b._onEnabled)
-                {
-                    b._onEnabled = false;
-                    StopCoroutines(c => c.Owner == b);
-                    Call(b, "OnDisable");
-                }
+                Disable(b);
                 return;
             }
             if (!b._awoken)
@@ -109,6 +104,17 @@ namespace UnityEngine
             {
                 b._onEnabled = b.enabled;
                 Call(b, b.enabled ? "OnEnable" : "OnDisable");
+            }
+        }
+
+        // OnDisable for a behaviour that had OnEnable; its coroutines stop, as when its GameObject goes inactive.
+        private static void Disable(Behaviour b)
+        {
+            if (b._onEnabled)
+            {
+                b._onEnabled = false;
+                StopCoroutines(c => c.Owner == b);
+                Call(b, "OnDisable");
             }
         }
 
@@ -163,11 +169,7 @@ namespace UnityEngine
             }
             if (obj is Behaviour b)
             {
-                if (b._onEnabled)
-                {
-                    b._onEnabled = false;
-                    Call(b, "OnDisable");
-                }
+                Disable(b);
                 if (b._awoken)
                 {
                     Call(b, "OnDestroy");
@@ -269,16 +271,19 @@ namespace UnityEngine
             }
         }
 
+        // The scripts as they stand at the start of a frame step; each is checked again when its turn comes.
+        private static List<MonoBehaviour> Scripts()
+        {
+            return Objects.SelectMany(go => go._components.OfType<MonoBehaviour>()).ToList();
+        }
+
         internal static void Send(string message)
         {
-            foreach (GameObject go in Objects.ToList())
+            foreach (MonoBehaviour b in Scripts())
             {
-                foreach (MonoBehaviour b in go._components.OfType<MonoBehaviour>().ToList())
+                if (b.isActiveAndEnabled && b._started)
                 {
-                    if (b.isActiveAndEnabled && b._started)
-                    {
-                        Call(b, message);
-                    }
+                    Call(b, message);
                 }
             }
         }
@@ -297,17 +302,14 @@ namespace UnityEngine
                 load.op?.Finish();
             }
             Time.Advance(deltaTime);
-            foreach (GameObject go in Objects.ToList())
+            foreach (MonoBehaviour b in Scripts())
             {
-                foreach (MonoBehaviour b in go._components.OfType<MonoBehaviour>().ToList())
+                if (b.isActiveAndEnabled && !b._started)
                 {
-                    if (b.isActiveAndEnabled && !b._started)
+                    b._started = true;
+                    if (Call(b, "Start") is IEnumerator routine)
                     {
-                        b._started = true;
-                        if (Call(b, "Start") is IEnumerator routine)
-                        {
-                            b.StartCoroutine(routine);
-                        }
+                        b.StartCoroutine(routine);
                     }
                 }
             }

@@ -34,7 +34,6 @@ namespace Belmera.Common.Audio
 
         protected override void Init()
         {
-            base.Init();
             _music = gameObject.AddComponent<AudioSource>();
             _music.loop = true;
             PlayerProfile profile = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<PlayerProfile>();
@@ -83,11 +82,7 @@ namespace Belmera.Common.Audio
 
         private IEnumerator SwitchMusic(AudioClip clip, float volume, MusicSwitchType switchType)
         {
-            for (float t = 0f; t < _fadeTime; t += Time.unscaledDeltaTime)
-            {
-                _music.volume = _musicClipVolume * _musicVolume * (1f - t / _fadeTime);
-                yield return null;
-            }
+            yield return Fade(1f, 0f);
             _music.Stop();
             if (switchType == MusicSwitchType.Delayed)
             {
@@ -96,12 +91,18 @@ namespace Belmera.Common.Audio
                 yield break;
             }
             StartMusic(clip, volume, 0f);
+            yield return Fade(0f, 1f);
+            _music.volume = _musicClipVolume * _musicVolume;
+        }
+
+        // Moves the music's volume from one share of its full volume to another over the fade time.
+        private IEnumerator Fade(float from, float to)
+        {
             for (float t = 0f; t < _fadeTime; t += Time.unscaledDeltaTime)
             {
-                _music.volume = _musicClipVolume * _musicVolume * t / _fadeTime;
+                _music.volume = _musicClipVolume * _musicVolume * (from + (to - from) * t / _fadeTime);
                 yield return null;
             }
-            _music.volume = _musicClipVolume * _musicVolume;
         }
 
         private void StartMusic(AudioClip clip, float volume, float fade)

@@ -38,10 +38,13 @@ namespace Belmera.Common.Profiles
 
         public T GetActiveProfile<T>() where T : PlayerProfile
         {
-            string activeFile = Path.Combine(ProfilesPath, ActiveProfileFile);
-            if (_activeProfile == null && File.Exists(activeFile))
+            if (_activeProfile == null)
             {
-                _activeProfile = LoadProfile<T>(File.ReadAllText(activeFile));
+                string activeFile = Path.Combine(ProfilesPath, ActiveProfileFile);
+                if (File.Exists(activeFile))
+                {
+                    _activeProfile = LoadProfile<T>(File.ReadAllText(activeFile));
+                }
             }
             return _activeProfile as T;
         }
