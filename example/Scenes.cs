@@ -1,6 +1,8 @@
 // The host's part: the objects of the game's scenes, as Unity would load them from the scene files.
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
 using Belmera.Common.Audio;
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
@@ -10,6 +12,7 @@ using GameCursor;
 using Main;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Scenes
@@ -24,6 +27,26 @@ public static class Scenes
         Host.RegisterScene("ScreenCheck", BuildScreenCheck);
         Host.RegisterScene("Splash", BuildSplash);
         Host.RegisterScene("Main", BuildMain);
+    }
+
+    // Starts the game and plays until the main menu is up and the preloader gone, then a second more; false when it never came.
+    public static bool StartToMainMenu()
+    {
+        Host.Start("ScreenCheck");
+        bool up = Host.TickUntil(() => SceneManager.GetActiveScene().name == "Main" && !Preloader.Instance.gameObject.activeSelf);
+        Host.Tick(60);
+        return up;
+    }
+
+    [DllImport("user32.dll")]
+    private static extern int GetWindowTextA(IntPtr hwnd, StringBuilder text, int size);
+
+    // The title of the player's window, as the window system has it.
+    public static string WindowTitle()
+    {
+        var title = new StringBuilder(256);
+        GetWindowTextA((IntPtr)1, title, title.Capacity);
+        return title.ToString();
     }
 
     public static GameObject Ui(string name, Transform parent = null, bool active = true)

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Text;
 using Belmera.Common;
 using Belmera.Common.Profiles;
 using Profile;
@@ -38,9 +37,6 @@ public abstract class GameTest : IDisposable
     protected static LostArtifactsPlayerProfile ActiveProfile => ProfileManager.Instance.GetActiveProfile<LostArtifactsPlayerProfile>();
 
     [DllImport("user32.dll")]
-    private static extern int GetWindowTextA(IntPtr hwnd, StringBuilder text, int size);
-
-    [DllImport("user32.dll")]
     private static extern bool GetWindowRect(IntPtr hwnd, int[] rect);
 
     protected static int[] WindowRect()
@@ -50,20 +46,7 @@ public abstract class GameTest : IDisposable
         return rect;
     }
 
-    protected static string WindowTitle()
-    {
-        var title = new StringBuilder(256);
-        GetWindowTextA((IntPtr)1, title, title.Capacity);
-        return title.ToString();
-    }
-
-    // Starts the game and plays until the main menu is up and the preloader gone.
-    protected static void StartToMainMenu()
-    {
-        Host.Start("ScreenCheck");
-        Assert.True(Host.TickUntil(() => ActiveScene == "Main" && !Preloader.Instance.gameObject.activeSelf));
-        Host.Tick(60);
-    }
+    protected static void StartToMainMenu() => Assert.True(Scenes.StartToMainMenu());
 
     // The object of that name in the tree of the active object named first, shown or not.
     protected static GameObject Find(string root, string name)

@@ -44,7 +44,7 @@ public class StartTests : GameTest
         float filled = 0f;
         Host.TickUntil(() => (filled = System.Math.Max(filled, bar.fillAmount)) >= 1f && !Preloader.Instance.gameObject.activeSelf);
         Assert.Equal(1f, filled, 2);
-        Assert.Equal("Lost Artifacts: Magic Book Collector's Edition", WindowTitle());
+        Assert.Equal("Lost Artifacts: Magic Book Collector's Edition", Scenes.WindowTitle());
         Assert.Contains("Lost Artifacts: Magic Book Collector's Edition", Host.VisibleTexts());
         Assert.Contains("Play", Host.VisibleTexts());
         Assert.Equal("LogoAppear", Object.FindObjectOfType<Animator>().CurrentState);
