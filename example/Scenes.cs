@@ -15,7 +15,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const string ProductName = "Lost Artifacts Magic Book";
 
@@ -27,6 +27,9 @@ public static class Scenes
         Host.RegisterScene("ScreenCheck", BuildScreenCheck);
         Host.RegisterScene("Splash", BuildSplash);
         Host.RegisterScene("Main", BuildMain);
+        Host.RegisterScene("Map", BuildMap);
+        Host.RegisterScene("MapCE", BuildMapCE);
+        Levels.Reset();
     }
 
     // Starts the game and plays until the main menu is up and the preloader gone, then a second more; false when it never came.
@@ -148,6 +151,7 @@ public static class Scenes
         var click = ScriptableObject.CreateInstance<AudioData>();
         Host.SetField(click, "_clip", Clip("Click"));
         Button play = Button("Play", canvas.transform, "play", () => { });
+        Host.SetField(play.gameObject.AddComponent<SceneSwitchingButton>(), "_sceneName", "Map");
         Host.SetField(play.gameObject.AddComponent<ButtonClickSound>(), "_audioData", click);
         play.gameObject.AddComponent<CursorButton>();
         var credits = Window<Window>("CreditsWindow", canvas.transform);

@@ -200,6 +200,34 @@ namespace UnityEngine
         public static float Abs(float value) => Math.Abs(value);
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+
+        public const float PI = (float)Math.PI;
+
+        public const float Deg2Rad = PI / 180f;
+
+        public const float Rad2Deg = 180f / PI;
+
+        public static float Sqrt(float f) => (float)Math.Sqrt(f);
+
+        public static float Sin(float f) => (float)Math.Sin(f);
+
+        public static float Cos(float f) => (float)Math.Cos(f);
+
+        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+
+        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+
+        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
+
+        public static int FloorToInt(float f) => (int)Math.Floor(f);
+
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+
+        public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+
+        public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
+
+        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f);
     }
 
     [AttributeUsage(AttributeTargets.Method)]
@@ -232,6 +260,59 @@ namespace UnityEngine
         public RequireComponent(Type type)
         {
             m_Type = type;
+        }
+    }
+
+    public sealed class SpaceAttribute : PropertyAttribute
+    {
+        public SpaceAttribute(float height = 8f)
+        {
+        }
+    }
+
+    public sealed class RangeAttribute : PropertyAttribute
+    {
+        public RangeAttribute(float min, float max)
+        {
+        }
+    }
+
+    public sealed class ColorUsageAttribute : PropertyAttribute
+    {
+        public ColorUsageAttribute(bool showAlpha, bool hdr = false)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class CreateAssetMenuAttribute : Attribute
+    {
+        public string fileName { get; set; }
+
+        public string menuName { get; set; }
+
+        public int order { get; set; }
+    }
+
+    // Immediate-mode GUI: nothing is drawn and no button is ever pressed.
+    public static class GUI
+    {
+        public static bool Button(Rect position, string text) => false;
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName)
+        {
         }
     }
 }

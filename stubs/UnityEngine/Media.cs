@@ -1,4 +1,5 @@
 // Stand-in for Unity: textures, sprites, file reads through WWW, sound and animation. They hold values; nothing is drawn or played.
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -28,16 +29,25 @@ namespace UnityEngine
         {
         }
 
-        // Reads the size from the image's header (PNG).
+        // Reads the size from the image's header (PNG or JPEG).
         public bool LoadImage(byte[] data)
         {
-            if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
+            if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
             {
-                return false;
+                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+                return true;
             }
-            width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-            height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-            return true;
+            for (int i = 2; data != null && data.Length > 1 && data[0] == 0xFF && data[1] == 0xD8 && i + 8 < data.Length; i += 2 + (data[i + 2] << 8 | data[i + 3]))
+            {
+                if (data[i + 1] == 0xC0 || data[i + 1] == 0xC2)
+                {
+                    height = data[i + 5] << 8 | data[i + 6];
+                    width = data[i + 7] << 8 | data[i + 8];
+                    return true;
+                }
+            }
+            return false;
         }
 
         public void Apply()
@@ -53,7 +63,7 @@ namespace UnityEngine
 
         public Vector2 pivot { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
         }
@@ -147,11 +157,43 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        private float _stateStart;
+
         public string CurrentState { get; private set; }
 
-        public void Play(string stateName)
+        // How far the state has played: 1 a second.
+        public float NormalizedTime => Time.time - _stateStart;
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
             CurrentState = stateName;
+            _stateStart = Time.time - normalizedTime;
+        }
+
+        public void ForceStateNormalizedTime(float normalizedTime) => _stateStart = Time.time - normalizedTime;
+
+        public void SetBool(string name, bool value) => _parameters[name] = value;
+
+        public bool GetBool(string name) => _parameters.TryGetValue(name, out object v) && (bool)v;
+
+        public void SetFloat(string name, float value) => _parameters[name] = value;
+
+        public float GetFloat(string name) => _parameters.TryGetValue(name, out object v) ? (float)v : 0f;
+    }
+
+    public struct AnimatorStateInfo
+    {
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
         }
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
         private readonly int _id = ++_nextId;
         internal bool _destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public int GetInstanceID() => _id;
 
@@ -43,6 +43,16 @@ namespace UnityEngine
                 go.transform.root.gameObject._scene = Engine.DontDestroyScene;
             }
         }
+
+        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, false, null);
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, false, null);
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Cloner.Clone(original, parent, worldPositionStays, null);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Clone(original, null, true, (position, rotation));
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Clone(original, parent, true, (position, rotation));
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
@@ -135,9 +145,23 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
+        // Without includeInactive, an object counts when it and its parents up to this one are active; so the children of an
+        // inactive object are still found from it, as in Unity.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return Engine.Tree(this).Where(go => includeInactive || go.activeInHierarchy).SelectMany(go => go._components.OfType<T>()).ToArray();
+            return Engine.Tree(this).Where(go => includeInactive || ActiveBelow(go)).SelectMany(go => go._components.OfType<T>()).ToArray();
+        }
+
+        private bool ActiveBelow(GameObject go)
+        {
+            for (; go != this; go = go.transform.parent.gameObject)
+            {
+                if (!go._activeSelf)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         public T GetComponentInParent<T>()
@@ -170,6 +194,18 @@ namespace UnityEngine
 
         public Transform transform => _gameObject.transform;
 
+        public override string name
+        {
+            get => _gameObject?.name;
+            set
+            {
+                if (_gameObject != null)
+                {
+                    _gameObject.name = value;
+                }
+            }
+        }
+
         public string tag
         {
             get => gameObject.tag;
@@ -200,6 +236,45 @@ namespace UnityEngine
 
         public Vector3 localScale { get; set; } = Vector3.one;
 
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+
+        // The parent's rotation turns the child's rotation only: positions are placed without it.
+        public Quaternion rotation
+        {
+            get => _parent == null ? localRotation : _parent.rotation * localRotation;
+            set => localRotation = _parent == null ? value : new Quaternion(-_parent.rotation.x, -_parent.rotation.y, -_parent.rotation.z, _parent.rotation.w) * value;
+        }
+
+        public Vector3 eulerAngles
+        {
+            get => rotation.eulerAngles;
+            set => rotation = Quaternion.Euler(value);
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get => localRotation.eulerAngles;
+            set => localRotation = Quaternion.Euler(value);
+        }
+
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Vector3 inverse = Vector3.Inverse(lossyScale);
+                return new Matrix4x4 { Scale = inverse, Offset = -Vector3.Scale(position, inverse) };
+            }
+        }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion turn = Quaternion.AngleAxis(angle, axis);
+            position = point + turn * (position - point);
+            rotation = turn * rotation;
+        }
+
+        public Transform Find(string name) => _children.FirstOrDefault(c => c.name == name);
+
         public Transform parent
         {
             get => _parent;
@@ -219,6 +294,14 @@ namespace UnityEngine
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
         public void SetParent(Transform parent) => SetParent(parent, true);
+
+        // The parent changes with no lifecycle messages, while a copy is being put together.
+        internal void SetParentQuietly(Transform parent)
+        {
+            _parent?._children.Remove(this);
+            _parent = parent;
+            _parent?._children.Add(this);
+        }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -270,6 +353,16 @@ namespace UnityEngine
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+        }
+
+        public void GetWorldCorners(Vector3[] corners)
+        {
+            Rect r = rect;
+            Vector3 scale = lossyScale;
+            corners[0] = position + Vector3.Scale(new Vector3(r.x, r.y), scale);
+            corners[1] = position + Vector3.Scale(new Vector3(r.x, r.y + r.height), scale);
+            corners[2] = position + Vector3.Scale(new Vector3(r.x + r.width, r.y + r.height), scale);
+            corners[3] = position + Vector3.Scale(new Vector3(r.x + r.width, r.y), scale);
         }
 
         public void ForceUpdateRectTransforms()

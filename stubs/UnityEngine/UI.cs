@@ -19,6 +19,12 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => _listeners.Clear();
 
+        internal void CopyListeners(UnityEventBase source, Func<Delegate, Delegate> copy)
+        {
+            _listeners.Clear();
+            _listeners.AddRange(source._listeners.Select(copy));
+        }
+
         protected void InvokeAll(params object[] args)
         {
             foreach (Delegate listener in _listeners.ToList())

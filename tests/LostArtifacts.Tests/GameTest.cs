@@ -72,7 +72,9 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        string[] exceptions = Host.Log.Where(l => l.StartsWith("Exception")).ToArray();
         Host.Reset(Root, Path.Combine(Root, "data"), "", "", true);
         Directory.Delete(Root, true);
+        Assert.Empty(exceptions);
     }
 }

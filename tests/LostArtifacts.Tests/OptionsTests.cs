@@ -76,8 +76,6 @@ public class OptionsTests : GameTest
         Assert.False(Screen.fullScreen);
         Assert.Equal((1365, 768, 277, 156), (Screen.width, Screen.height, WindowRect()[0], WindowRect()[1]));
         Assert.Equal(0.4f, Playing("MainTheme").volume, 3);
-        Host.Click(Find("Main", "Play"));
-        Assert.Equal(0.3f, Playing("Click").volume, 3);
         Click("OptionsWindow", "Ok");
         Assert.False(Shown("OptionsWindow"));
 
@@ -85,6 +83,8 @@ public class OptionsTests : GameTest
         Assert.DoesNotContain(AudioManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "MainTheme");
         Object.FindObjectOfType<ContinueMusic>().MusicContinue();
         Playing("MainTheme");
+        Host.Click(Find("Main", "Play"));
+        Assert.Equal(0.3f, Playing("Click").volume, 3);
 
         Scenes.Setup(Path.Combine(Root, "data"), true);
         StartToMainMenu();

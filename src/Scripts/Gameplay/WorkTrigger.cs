@@ -1,7 +1,5 @@
 using Belmera.Common.Events;
 using Belmera.Game.Level;
-using Belmera.Game.LevelObject.LevelObjects;
-using Belmera.Game.LevelObject.Components.Explorer;
 using Belmera.Game.LevelObject.Components.Work;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;

@@ -1,7 +1,6 @@
 using Belmera.Common.Events;
 using Belmera.Game.Level;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.AnimationHandler;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using Belmera.Common.Localization;
 using Belmera.Game.Level;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.TaskComponent;
 using UnityEngine;
 
 namespace Level

@@ -1,7 +1,5 @@
 using Belmera.Common.Events;
-using Belmera.Game.Dialogs;
 using Belmera.Game.Level;
-using Belmera.Game.LevelObject.Components.Producer.Timer;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Level.Lives;
 using Belmera.Common.Profiles;
 using Belmera.Common.SceneManagement;
 using Belmera.Utils.Singleton;

@@ -42,7 +42,7 @@ namespace Level
 
         protected override void Init()
         {
-            if (SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GameMode == GameModeType.QUICK_SESSION)
+            if (SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.LostArtifactsPlayerProfile>().GameMode == Profile.GameModeType.QUICK_SESSION)
             {
                 gameObject.SetActive(false);
                 return;

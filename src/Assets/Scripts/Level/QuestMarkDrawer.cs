@@ -1,4 +1,3 @@
-using Belmera.Game.LevelObject.Components.QuestComponent;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using Belmera.Common.Events;
 using Belmera.Game.Bonuses;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.Resource;
 using Belmera.Game.LevelObject.Components.Work;
 using Belmera.Utils.Singleton;
 using UnityEngine;

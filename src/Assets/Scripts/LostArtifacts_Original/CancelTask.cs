@@ -1,6 +1,4 @@
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.Resource;
-using Belmera.Game.LevelObject.Components.Resource.Logic;
 using Belmera.Game.LevelObject.Components.Work;
 using Belmera.Game.LevelObject.Components.Worker;
 using Belmera.Game.TaskManagement;

@@ -1,15 +1,10 @@
 using Profile;
 using Belmera.Common.Events;
-using Belmera.Common.Logger;
 using Belmera.Common.Profiles;
-using Belmera.Core.GameObjects;
 using Belmera.Game;
-using Belmera.Game.Interface;
 using Belmera.Game.Level;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.Buildable.BuildingUpgrade;
 using Belmera.Game.NavGraph;
-using Belmera.Game.Quests;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
 using Belmera.Utils.Singleton;

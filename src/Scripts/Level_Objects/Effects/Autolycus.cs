@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Level;
-using Belmera.Game.LevelObject.LevelObjects;
 
 public class Autolycus : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Belmera.Game.LevelObject.LevelObjects;
 using Belmera.Game.Sorting;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,4 +1,3 @@
-using Belmera.Game.LevelObject.LevelObjects;
 using UnityEngine;
 
 public class EpicColumn : MonoBehaviour

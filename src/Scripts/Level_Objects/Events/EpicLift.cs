@@ -3,7 +3,6 @@ using Belmera.Game.Resources;
 using UnityEngine;
 using Belmera.Utils.Singleton;
 using Belmera.Common.Events;
-using Belmera.Game.LevelObject.LevelObjects;
 using Belmera.Game.Level;
 
 public class EpicLift : MonoBehaviour

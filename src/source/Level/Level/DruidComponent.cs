@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmera.Common.Events;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject._LevelObject.Scripts.Components;
 using Belmera.Game.Level;
-using Belmera.Game.LevelObject.Components.Status;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 

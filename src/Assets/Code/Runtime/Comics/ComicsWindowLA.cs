@@ -2,7 +2,6 @@ using System;
 using Profile;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
-using Belmera.Common.UI.Windows;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

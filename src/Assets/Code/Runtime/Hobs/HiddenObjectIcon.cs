@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Profile;
 using Belmera.Common.Profiles;
-using Belmera.Game.LevelServices;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Profile;
-using CommonQuests;
 using Map;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;

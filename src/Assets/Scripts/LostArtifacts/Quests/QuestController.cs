@@ -1,5 +1,4 @@
 using Belmera.Common.Events;
-using Belmera.Game.LevelObject.Components.Resource;
 using Belmera.Game.TaskManagement;
 using Belmera.Utils.Singleton;
 using System.Collections.Generic;

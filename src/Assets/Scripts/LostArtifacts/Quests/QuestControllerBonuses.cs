@@ -1,6 +1,5 @@
 using Belmera.Common.Events;
 using Belmera.Game.Bonuses;
-using Belmera.Game.LevelObject.Components.Resource;
 using Belmera.Utils.Singleton;
 using System.Collections.Generic;
 using UnityEngine;

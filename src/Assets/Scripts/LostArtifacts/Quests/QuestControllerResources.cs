@@ -1,6 +1,5 @@
 using Belmera.Common.Events;
 using Belmera.Game.Level;
-using Belmera.Game.LevelObject.Components.Resource;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
 using Belmera.Utils.Singleton;

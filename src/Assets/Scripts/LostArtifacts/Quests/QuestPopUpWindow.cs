@@ -1,4 +1,3 @@
-using Belmera.Game.LevelObject.Components.Resource;
 using System.Collections;
 using TMPro;
 using UnityEngine;

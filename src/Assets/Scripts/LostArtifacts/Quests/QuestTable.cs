@@ -1,6 +1,5 @@
 using Profile;
 using Belmera.Common.Profiles;
-using Belmera.Game.LevelObject.Components.Resource;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;
 using System;

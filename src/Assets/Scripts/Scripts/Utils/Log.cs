@@ -1,4 +1,3 @@
-using Belmera.Common.Debug.Logging;
 using UnityEngine;
 
 public static class Log

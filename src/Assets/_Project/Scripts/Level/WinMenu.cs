@@ -1,5 +1,4 @@
 using Belmera.Common.Audio;
-using Belmera.Common.UI;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 using UnityEngine.UI;

@@ -26,13 +26,26 @@ namespace Belmera.Common.SceneManagement
     }
 
     /// <summary>
-    /// Loads a scene in the background and tells the preloader how far it got.
+    /// Loads a scene in the background and tells the preloader how far it got. With no name, goes back to the scene the
+    /// player came from (from a level, the map that started it).
     /// </summary>
     public class SceneSwitcher : ApplicationSingleton<SceneSwitcher>
     {
+        private string _previousScene;
+
         public void SwitchScene(string sceneName)
         {
+            string activeScene = SceneManager.GetActiveScene().name;
+            if (activeScene != sceneName)
+            {
+                _previousScene = activeScene;
+            }
             StartCoroutine(DoSwitchScene(sceneName));
+        }
+
+        public void SwitchScene()
+        {
+            SwitchScene(_previousScene);
         }
 
         private IEnumerator DoSwitchScene(string sceneName)

@@ -1,37 +1,18 @@
-using GameOn.UnityHelpers.Runtime.Utility;
 using Profile;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
-using Belmera.Core.GameObjects;
 using Belmera.Game;
-using Belmera.Game.Interface;
 using Belmera.Game.Level;
 using Belmera.Game.LevelObject;
-using Belmera.Game.Locations;
-using Belmera.Game.Magic.ActiveSpellObjectPools;
 using Belmera.Game.NavGraph;
 using Belmera.Game.Resources;
-using Belmera.Game.Resources.Resource;
-using Belmera.Game.Resources.Services;
-using Belmera.Game.Spells;
 using Belmera.Game.TaskManagement;
 using Belmera.Utils.Singleton;
-using Belmera.Utils.UnityIntegration;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Belmera.Common.UIAnimations;
 using UnityEngine;
-using Belmera.Utils.Extensions;
-using Belmera.Game.LevelObject.Components.Buildable;
-using Belmera.Game.LevelObject.Components.Producer.BuildingProducer;
-using Belmera.Game.Levels;
-using Belmera.Game.LevelObject.Components.Spy;
-using Belmera.Game.LevelObject.Components.Buildable.BuildingUpgrade;
 using Belmera.Game.LevelObject.Components.Producer;
-using Belmera.Game.Quests;
-using Belmera.Common.Logger;
-using Belmera.Game.Magic.Spells;
 
 public class UIMove : MonoBehaviour
 {
@@ -127,7 +108,7 @@ public class UIMove : MonoBehaviour
 	{
 		this.dir = Direction.Revers;
         time = 0f;
-        distance = Vector2.Distance(rect.anchoredPosition, startPos);
+        distance = Vector2.Distance(rect.anchoredPosition, this.startPos);
         Vector2 startPos = this.rect.anchoredPosition;
         normalizedTime = 0;
 		while (rect.anchoredPosition.x > this.startPos.x && normalizedTime < 1)

@@ -1,6 +1,5 @@
 using Belmera.Common.Audio;
 using Belmera.Game.LevelObject.Components.Producer.ObjectProducer;
-using Belmera.Game.LevelState;
 using Belmera.Game.NavGraph;
 using Belmera.Utils.Singleton;
 using System;

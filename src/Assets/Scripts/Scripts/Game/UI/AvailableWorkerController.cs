@@ -8,9 +8,7 @@ using Belmera.Game.Level;
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Worker;
 using Belmera.Game.TaskManagement;
-using Belmera.Game.Warehouses;
 using Belmera.Utils;
-using Belmera.Utils.Extensions;
 using Belmera.Utils.Singleton;
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Level;
 using Belmera.Common.Events;
 using Belmera.Common.Triggers;
-using Belmera.Common.UI;
 using Belmera.Game.Level;
 using Belmera.Utils.Singleton;
 using UnityEngine;

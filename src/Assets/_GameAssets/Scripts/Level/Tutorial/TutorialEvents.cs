@@ -1,7 +1,3 @@
-using Helpers.Events;
-using Infrastructure.CommandExecutors;
-using Infrastructure.Commands;
-using Level.Quests;
 using UnityEngine;
 
 namespace Level.Tutorial
@@ -62,6 +58,62 @@ namespace Level.Tutorial
 	}
 
 	public enum TutorialRestoreTomatoesFarmAvailableEventType
+	{
+		AVAILABLE
+	}
+
+	public enum TutorialEventType
+	{
+		Show,
+		Hide
+	}
+
+	public enum TutorialKillBeastAvailableEventType
+	{
+		AVAILABLE
+	}
+
+	public enum TutorialKillBeastAssignEventType
+	{
+		ASSIGNED
+	}
+
+	public enum TutorialBuildHunterHouseAvailableEventType
+	{
+		AVAILABLE
+	}
+
+	public enum TutorialBuildHouseInThicket2AvailableEventType
+	{
+		AVAILABLE
+	}
+
+	public enum TutorialBuildHouseInThicket2AssignEventType
+	{
+		ASSIGNED
+	}
+
+	public enum TutorialBuildDruidHutAvailableEventType
+	{
+		AVAILABLE
+	}
+
+	public enum TutorialBuildAltarSpiritsAvailableEventType
+	{
+		AVAILABLE
+	}
+
+	public enum TutorialBonusActivatedEventType
+	{
+		AVAILABLE
+	}
+
+	public enum TutorialArrowPositionChangedEventType
+	{
+		CHANGED
+	}
+
+	public enum TutorialIncreaseProducerSpeedAssignEventType
 	{
 		AVAILABLE
 	}

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using Belmera.Game.Bonuses;
-using Belmera.Game.Bonuses.LevelObjectBonuses.Speed;
 using Belmera.Game.Level;
 using Belmera.Game.LevelObject.Components.Producer.ObjectProducer;
 using Belmera.Utils.Singleton;

@@ -1,10 +1,4 @@
-using Belmera.Game.Core;
-using Belmera.Game.LevelObject.Components.Unit;
-using Belmera.Game.LevelObject.Components.Unit.UnitLog;
-using Belmera.Game.LevelObject.Components.Unit.UnitLog.Actions;
-using Belmera.Game.LevelObject.Components.Unit.UnitLog.LogInfo;
 using Belmera.Game.NavGraph;
-using Belmera.Utils.Extensions;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using Belmera.Common.Events;
 using Belmera.Game.LevelObject.Components.Worker;
 using Belmera.Game.LevelObject;
 using Belmera.Game.TaskManagement;
-using Belmera.Utils.Extensions;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 

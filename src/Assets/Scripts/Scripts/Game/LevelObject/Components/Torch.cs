@@ -7,7 +7,6 @@ using Belmera.Game.Bonuses;
 using Belmera.Game.LevelObject;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
-using Belmera.Game.UI;
 using Belmera.Utils;
 using Belmera.Utils.Singleton;
 

@@ -17,6 +17,7 @@ namespace Level.Tutorial
 
         [SerializeField] private string _speakerText;
         [SerializeField] private Position _position;
+        [SerializeField] private Sprite _sprite;
         [SerializeField] private TagCollection _tagCollection;
 
         [SerializeField]

@@ -1,5 +1,4 @@
 using Belmera.Common.Events;
-using Belmera.Game.Interface;
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Producer.ObjectProducer;
 using Belmera.Game.LevelObject.Components.Work;
