@@ -1,8 +1,12 @@
-// The level assets the scenes share, made once a run as Unity loads them from the project: the levels' configs.
+// The assets the scenes share, made once a run as Unity loads them from the project: the levels' configs, resources,
+// triggers, goals, dialogs, tasks and sounds.
+using System;
 using System.Collections.Generic;
 using Belmera.Common.Audio;
+using Belmera.Common.Triggers;
 using Belmera.Game.Bonuses;
 using Belmera.Game.Level;
+using Belmera.Game.Resources;
 using Level;
 using Level.Dialogs;
 using UnityEngine;
@@ -37,7 +41,8 @@ public static class Levels
         return Host.SetField(sound, "_clip", AudioClip.Create(name, 44100, 1, 44100, false));
     }
 
-    // The config of "Level n" or "Bonus Level n".
+    // The config of "Level n" or "Bonus Level n": its goal (10 food), two dialogs after the briefing, the click to start
+    // after the last one, and the win when the goals are met.
     public static LostArtifactsLevelConfig Config(string scene)
     {
         if (!_configs.TryGetValue(scene, out LostArtifactsLevelConfig config))
@@ -48,14 +53,60 @@ public static class Levels
             Host.SetField(config, "_levelPrefixKey", bonus ? "bonus_level" : "level");
             Host.SetField(config, "_levelNum", scene.Substring(scene.LastIndexOf(' ') + 1));
             Host.SetField(config, "_isBonus", bonus);
-            Host.SetField(config, "_winConditions", new List<LevelGoal>());
+            Host.SetField(config, "_threeStarsTime", 60f);
+            Host.SetField(config, "_twoStarsTime", 120f);
+            Host.SetField(config, "_oneStarTime", 180f);
+            Host.SetField(config, "_onLevelResources", new List<ResourceValue> { Value("Food", 0f), Value("Wood", 5f), Value("WorkerResource", 2f) });
+            Host.SetField(config, "_winConditions", new List<LevelGoal> { Goal(scene + " Goal", "goal_food", Trigger<ResourceValueTrigger>("Food10", t =>
+            {
+                Host.SetField(t, "_resource", Asset<Resource>("Food"));
+                Host.SetField(t, "_resourceCount", 10f);
+            })) });
             Host.SetField(config, "_bonusTaskTrigger", new List<LevelGoal>());
             Host.SetField(config, "_restrictedBonuses", new Bonus[0]);
             Host.SetField(config, "_restrictedMomentaryBonuses", new MomentaryBonus[0]);
-            Host.SetField(config, "_dialogs", new List<Dialog>());
+            Host.SetField(config, "_dialogs", new List<Dialog> { Dialog(scene, 1, Position.Left), Dialog(scene, 2, Position.Right) });
             Host.SetField(config, "_tutorials", new List<Level.Tutorial.Tutorial>());
+            Host.SetField(config, "_levelStartTrigger", Asset<StartGameButtonTrigger>("StartGameButton"));
+            Host.SetField(config, "_levelEndTrigger", Trigger<LevelEventTrigger>("LevelWon", t => Host.SetField(t, "_eventSubtype", LevelEventType.WinLevel)));
+            Host.SetField(config, "_showClickToStartTrigger", Trigger<DialogTrigger>("LastDialogHidden", t =>
+            {
+                Host.SetField(t, "_eventSubtype", DialogEventType.Hide);
+                Host.SetField(t, "_dialogIndex", 1);
+            }));
             _configs[scene] = config;
         }
         return config;
+    }
+
+    public static ResourceValue Value(string resource, float count) => new ResourceValue { Resource = resource.StartsWith("Worker") ? Asset<WorkerResource>(resource) : Asset<Resource>(resource), Count = count };
+
+    // A trigger asset, set up the first time it is asked for.
+    public static T Trigger<T>(string name, Action<T> setup) where T : BaseTrigger
+    {
+        bool made = _assets.ContainsKey(name);
+        var trigger = Asset<T>(name);
+        if (!made)
+        {
+            setup(trigger);
+        }
+        return trigger;
+    }
+
+    public static LevelGoal Goal(string name, string description, BaseTrigger trigger, int count = 1)
+    {
+        var goal = Asset<LevelGoal>(name);
+        Host.SetField(goal, "_goalDescription", description);
+        Host.SetField(goal, "_neededCount", count);
+        return Host.SetField(goal, "_trigger", trigger);
+    }
+
+    private static Dialog Dialog(string scene, int number, Position position)
+    {
+        var dialog = Asset<Dialog>($"{scene} Dialog {number}");
+        Host.SetField(dialog, "_text", "dialog_" + number);
+        Host.SetField(dialog, "_image", Scenes.Blank("Speaker" + number));
+        dialog.Position = position;
+        return dialog;
     }
 }

@@ -57,6 +57,28 @@ public static partial class Scenes
         return button;
     }
 
+    // The strategy guide: a toggle a level of the map, each with its screenshot and text.
+    public static Walkthrough WalkthroughWindow(Transform canvas, bool inLevel)
+    {
+        var walkthrough = Window<Walkthrough>("Walkthrough", canvas);
+        Transform content = Content(walkthrough);
+        Host.SetField(walkthrough, "_levelImage", Ui("Screenshot", content).AddComponent<Image>());
+        Host.SetField(walkthrough, "_levelDescription", Label("Description", content));
+        var list = Ui("Levels", content).AddComponent<ScrollRect>();
+        list.viewport = (RectTransform)list.transform;
+        list.content = (RectTransform)Ui("List", list.transform).transform;
+        var group = list.content.gameObject.AddComponent<ToggleGroup>();
+        Host.SetField(walkthrough, "_scrollRect", list);
+        Host.SetField(walkthrough, "_walkthroughLevels", MapLevels.Select((scene, i) =>
+        {
+            Toggle toggle = Toggle(scene, list.content, group, walkthrough.ShowSelectedLevel);
+            var level = Host.SetField(toggle.gameObject.AddComponent<WalkthroughLevel>(), "_levelConfig", Levels.Config(scene));
+            return Host.SetField(level, "_activateAfterLevel", i == 0 ? "" : i == 4 ? "Level 2" : MapLevels[i - 1]);
+        }).ToArray());
+        Button("Close", content, "ok", inLevel ? (Action)walkthrough.CloseInGame : walkthrough.Close);
+        return walkthrough;
+    }
+
     private static void BuildMap()
     {
         Camera camera = MainCamera();
@@ -127,22 +149,7 @@ public static partial class Scenes
         Button("Extras", canvas.transform, "extras", move.Forward);
         Tip<TooltipArea>(Ui("Stars", extras.transform), "UI_stars_area");
 
-        var walkthrough = Window<Walkthrough>("Walkthrough", canvas.transform);
-        Transform content = Content(walkthrough);
-        Host.SetField(walkthrough, "_levelImage", Ui("Screenshot", content).AddComponent<Image>());
-        Host.SetField(walkthrough, "_levelDescription", Label("Description", content));
-        var list = Ui("Levels", content).AddComponent<ScrollRect>();
-        list.viewport = (RectTransform)list.transform;
-        list.content = (RectTransform)Ui("List", list.transform).transform;
-        var group = list.content.gameObject.AddComponent<ToggleGroup>();
-        Host.SetField(walkthrough, "_scrollRect", list);
-        Host.SetField(walkthrough, "_walkthroughLevels", MapLevels.Select((scene, i) =>
-        {
-            Toggle toggle = Toggle(scene, list.content, group, walkthrough.ShowSelectedLevel);
-            var level = Host.SetField(toggle.gameObject.AddComponent<WalkthroughLevel>(), "_levelConfig", Levels.Config(scene));
-            return Host.SetField(level, "_activateAfterLevel", i == 0 ? "" : i == 4 ? "Level 2" : MapLevels[i - 1]);
-        }).ToArray());
-        Button("Close", content, "ok", walkthrough.Close);
+        Walkthrough walkthrough = WalkthroughWindow(canvas.transform, false);
         Tip<MenuItemWithTooltip>(Button("WalkthroughButton", canvas.transform, "walkthrough", walkthrough.Show).gameObject, "UI_walkthrough");
 
         var mapTutorial = canvas.AddComponent<MapTutorial>();
@@ -166,7 +173,7 @@ public static partial class Scenes
 
         GameObject comicsCanvas = Ui("ComicsCanvas");
         var comics = Window<ComicsWindowLA>("Comics", comicsCanvas.transform);
-        content = Content(comics);
+        Transform content = Content(comics);
         Host.SetField(comics, "mapCanvas", canvas);
         Host.SetField(comics, "map", world);
         Host.SetField(comics, "comicSlot", Ui("ComicSlot", content).transform);

@@ -29,6 +29,7 @@ public static partial class Scenes
         Host.RegisterScene("Main", BuildMain);
         Host.RegisterScene("Map", BuildMap);
         Host.RegisterScene("MapCE", BuildMapCE);
+        RegisterLevels();
         Levels.Reset();
     }
 
@@ -208,18 +209,26 @@ public static partial class Scenes
         Host.SetField(hello.AddComponent<PlayerName>(), "_helloTextKey", "hello_player");
         Host.SetField(hello.GetComponent<PlayerName>(), "_changePlayerTextKey", "change_player");
 
-        var options = Window<Options>("OptionsWindow", canvas.transform);
+        Options options = OptionsWindow(canvas.transform);
         content = Content(options);
+        Host.SetField(Button("Difficulty", content, "difficulty", () => { }).gameObject.AddComponent<OpenWindowChangeDifficult>(), "windowChangeDifficult", difficulty.transform.GetChild(0).gameObject);
+        Button("Reset", content, "reset_progress", options.ResetProfileProgress);
+        Button("Options", canvas.transform, "options", options.Show);
+        Button("Quit", canvas.transform, "quit", menu.Quit);
+    }
+
+    // The options window of the menu and of the levels: volumes, fullscreen, tutorial and cursor.
+    public static Options OptionsWindow(Transform canvas)
+    {
+        var options = Window<Options>("OptionsWindow", canvas);
+        Transform content = Content(options);
         Host.SetField(options, "_soundSlider", Slider("Sound", content, options.OnSoundChange));
         Host.SetField(options, "_musicSlider", Slider("Music", content, options.OnMusicChange));
         Host.SetField(options, "_fullscreenToggle", Toggle("Fullscreen", content, null, options.OnFullscreenChange));
         Host.SetField(options, "_tutorialToggle", Toggle("Tutorial", content, null, options.OnTutorialChange));
         Host.SetField(options, "_cursorToggle", Toggle("Cursor", content, null, options.OnCursorChange));
-        Host.SetField(Button("Difficulty", content, "difficulty", () => { }).gameObject.AddComponent<OpenWindowChangeDifficult>(), "windowChangeDifficult", difficulty.transform.GetChild(0).gameObject);
         Button("Ok", content, "ok", options.CloseWithEnabledTutor);
         Button("Cancel", content, "cancel", options.Discard);
-        Button("Reset", content, "reset_progress", options.ResetProfileProgress);
-        Button("Options", canvas.transform, "options", options.Show);
-        Button("Quit", canvas.transform, "quit", menu.Quit);
+        return options;
     }
 }

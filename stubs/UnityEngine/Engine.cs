@@ -36,6 +36,8 @@ namespace UnityEngine
             _toDestroy.Clear();
             _pendingLoads.Clear();
             _runtimeInitialized = false;
+            Input.Reset();
+            Physics2D.Reset();
             ActiveScene = null;
             BuildingScene = null;
         }
@@ -314,6 +316,8 @@ namespace UnityEngine
                 }
             }
             Send("FixedUpdate");
+            Physics2D.SendTriggers();
+            Physics2D.SendMouse();
             Send("Update");
             RunCoroutines();
             Send("LateUpdate");
@@ -325,6 +329,8 @@ namespace UnityEngine
                 DestroyNow(obj);
             }
             _toDestroy.Clear();
+            Input.Down.Clear();
+            Input.Up.Clear();
         }
 
         internal static AsyncOperation RequestLoad(string name, LoadSceneMode mode, bool async)

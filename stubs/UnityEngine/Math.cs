@@ -47,6 +47,8 @@ namespace UnityEngine
 
         public static Vector2 operator *(float d, Vector2 a) => a * d;
 
+        internal static Vector2 Scale2(Vector2 a, Vector3 b) => new Vector2(a.x * b.x, a.y * b.y);
+
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);

@@ -196,4 +196,12 @@ namespace UnityEngine
         {
         }
     }
+
+    // The assets a built player keeps in its Resources folders: the host puts them there by path.
+    public static class Resources
+    {
+        internal static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
+
+        public static T Load<T>(string path) where T : Object => Assets.TryGetValue(path, out Object asset) ? asset as T : null;
+    }
 }

@@ -86,6 +86,8 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) => _values[Shader.PropertyToID(name)] = value;
 
+        public void SetVector(int id, Vector4 value) => _values[id] = value;
+
         public void SetTexture(string name, Texture value) => _values[Shader.PropertyToID(name)] = value;
     }
 

@@ -257,6 +257,10 @@ namespace UnityEngine.UI
         public float value { get; set; }
     }
 
+    public class HorizontalLayoutGroup : Behaviour
+    {
+    }
+
     public class ScrollRect : Behaviour
     {
         private Vector2 _normalizedPosition;

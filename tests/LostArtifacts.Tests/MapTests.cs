@@ -52,11 +52,10 @@ public class MapTests : GameTest
         Assert.Contains("Level 3", Host.VisibleTexts());
         Host.Click(LevelButton("Level 3").gameObject);
         Click("MapCanvas", "Level 1");
+        Click("MapCanvas", "Level 2");
         Click("MapCanvas", "Play");
-        Host.Tick(120);
-        Assert.Contains("Error: Scene 'Level 1' couldn't be loaded because it has not been added to the build settings", Host.Log);
-        Assert.DoesNotContain(Host.Log, l => l.Contains("'Level 3'"));
-        Assert.Equal("Map", ActiveScene);
+        Assert.True(Host.TickUntil(() => ActiveScene == "Level 2"));
+        Assert.DoesNotContain(Host.Log, l => l.Contains("'Level 3'") || l.Contains("'Level 1'"));
     }
 
     [Fact]
@@ -65,8 +64,7 @@ public class MapTests : GameTest
         PlayToMap(p => Complete(p, "Level 1", 3));
         Host.Click(LevelButton("Level 1").gameObject);
         Host.Click(LevelButton("Level 1").gameObject);
-        Host.Tick(120);
-        Assert.Contains("Error: Scene 'Level 1' couldn't be loaded because it has not been added to the build settings", Host.Log);
+        Assert.True(Host.TickUntil(() => ActiveScene == "Level 1"));
     }
 
     [Fact]
@@ -76,7 +74,7 @@ public class MapTests : GameTest
         UnityEngine.Object.FindObjectOfType<Map.Map>().Lock();
         Click("MapCanvas", "Play");
         Host.Tick(120);
-        Assert.DoesNotContain(Host.Log, l => l.Contains("couldn't be loaded"));
+        Assert.Equal("Map", ActiveScene);
     }
 
     [Fact]

@@ -69,7 +69,7 @@ namespace Level.Dialogs
         {
             SceneSingleton<EventManager>.Instance.AddEventListener<LevelConditionEvent>(OnLevelConditionEvent);
 
-            foreach (var dialog in SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Dialogs)
+            foreach (Dialog dialog in SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Dialogs)
             {
                 if (dialog.Trigger == null)
                 {
@@ -101,7 +101,7 @@ namespace Level.Dialogs
                 return;
             }
             
-            foreach (var dialog in SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Dialogs)
+            foreach (Dialog dialog in SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Dialogs)
             {
                 if (levelConditionEvent.Target != dialog || _showedDialogs.Contains(dialog) ||
                     _dialogsQueue.Contains(dialog))

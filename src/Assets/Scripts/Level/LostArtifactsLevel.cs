@@ -8,13 +8,11 @@ using Belmera.Common.SceneManagement;
 using Belmera.Common.Triggers;
 using Belmera.Game.Bonuses;
 using Belmera.Game.LevelObject;
-using Belmera.Game.Relocate;
 using Belmera.Game.Resources;
 using Belmera.Utils.Cache;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Cell = Belmera.Game.Relocate.Cell;
 using Vector2Int = Belmera.Utils.Vector2Int;
 
 namespace Level

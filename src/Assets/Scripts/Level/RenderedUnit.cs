@@ -1,7 +1,6 @@
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Runner;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
 
 public class RenderedUnit : MonoBehaviour, IAnimatorProvider
 {

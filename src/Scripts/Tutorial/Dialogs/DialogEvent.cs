@@ -2,6 +2,12 @@ using Belmera.Common.Events;
 
 namespace Level.Dialogs
 {
+	public enum DialogEventType
+	{
+		Show,
+		Hide
+	}
+
 	public class DialogEvent : BaseEvent<DialogEventType, int>
 	{
 		public DialogEvent(DialogEventType subtype, int target)

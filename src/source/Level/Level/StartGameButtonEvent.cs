@@ -3,6 +3,11 @@ using Belmera.Game.LevelObject;
 
 namespace Level
 {
+    public enum StartGameButtonEventType
+    {
+        ClickToStart
+    }
+
     public class StartGameButtonEvent : BaseEvent<StartGameButtonEventType, LevelObject>
     {
         public StartGameButtonEvent(StartGameButtonEventType subtype)

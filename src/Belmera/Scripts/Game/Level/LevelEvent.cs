@@ -1,4 +1,6 @@
 using Belmera.Common.Events;
+using Belmera.Common.Triggers;
+using UnityEngine;
 
 namespace Belmera.Game.Level
 {
@@ -20,6 +22,18 @@ namespace Belmera.Game.Level
         {
             EventSubtype = subtype;
             Target = target;
+        }
+    }
+
+    /// <summary>
+    /// Fires on the level's events of its subtype: a level's end trigger fires when it is won.
+    /// </summary>
+    [CreateAssetMenu(menuName = "Belmera/Triggers/LevelEventTrigger")]
+    public class LevelEventTrigger : Trigger<LevelEvent, LevelEventType, Level>
+    {
+        public override bool EventFitsConditions(LevelEvent triggerEvent, TriggerHandler<LevelEvent, LevelEventType, Level> triggerHandler)
+        {
+            return true;
         }
     }
 
