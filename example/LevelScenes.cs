@@ -7,6 +7,7 @@ using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
 using Belmera.Utils.Cache;
 using Level;
+using Level.Bonuses;
 using Level.Dialogs;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,6 +43,8 @@ public static partial class Scenes
         Tooltip(canvas.transform);
         Ui("BlackRect", canvas.transform).AddComponent<BlackRect>();
 
+        WorkProgressPrefab(prefabs);
+        BuildWorld(prefabs);
         GameObject hud = Ui("Hud", canvas.transform);
         var number = hud.AddComponent<LevelNumberText>();
         Host.SetField(number, "_prefix", Label("Prefix", hud.transform, "level"));
@@ -101,6 +104,43 @@ public static partial class Scenes
         Button("Guide", hud.transform, "walkthrough", WalkthroughWindow(canvas.transform, true).ShowFromLevel);
 
         BuildFinish(canvas.transform, dialogsUi);
+        BuildOrdersHud(canvas.transform, hud.transform, prefabs, BuildBonuses(hud.transform));
+        BuildTutorial(canvas.transform);
+    }
+
+    private static BonusButton BuildBonuses(Transform hud)
+    {
+        GameObject bonuses = Ui("Bonuses", hud);
+        Button button = Button("ObjectProduce", bonuses.transform, "bonus_produce", () => { });
+        var bonus = button.gameObject.AddComponent<BonusButton>();
+        button.onClick.AddListener(bonus.Activate);
+        var speed = Levels.Asset<ResourceValueProducerSpeedBonus>("ProduceFaster");
+        Host.SetField(speed, "_duration", 10f);
+        Host.SetField(bonus, "_bonus", speed);
+        Host.SetField(bonus, "_cooldown", 20f);
+        Host.SetField(bonus, "_button", button);
+        Host.SetField(bonus, "_barImage", Ui("Cooldown", button.transform).AddComponent<Image>());
+        Host.SetField(bonus, "_activateSound", Levels.Sound("BonusActivated"));
+        return bonus;
+    }
+
+    // The in-level tutorial's popup: a speaker, a title and a text for each position, arrows, and its close button.
+    private static void BuildTutorial(Transform canvas)
+    {
+        GameObject root = Ui("Tutorial", canvas);
+        var tutorial = root.AddComponent<Level.Tutorial.TutorialUI>();
+        GameObject window = Ui("Window", root.transform);
+        Host.SetField(tutorial, "_window", (RectTransform)window.transform);
+        Host.SetField(tutorial, "_images", Enumerable.Range(0, 3).Select(i => Ui("Speaker" + i, window.transform).AddComponent<Image>()).ToList());
+        Host.SetField(tutorial, "_speakerTitles", Enumerable.Range(0, 3).Select(i => Label("SpeakerTitle" + i, window.transform.GetChild(i))).ToList());
+        Host.SetField(tutorial, "_texts", Enumerable.Range(0, 3).Select(i => Label("Text" + i, window.transform.GetChild(i))).ToList());
+        Host.SetField(tutorial, "_arrows", Enumerable.Range(1, 4).Select(i => (RectTransform)Ui("Arrow" + i, root.transform).transform).ToArray());
+        foreach (string arrow in new[] { "_arrowResources", "_arrowGoals", "_arrowTimer", "_arrowBonus1", "_arrowBonus2", "_arrowBonus3" })
+        {
+            Host.SetField(tutorial, arrow, Ui(arrow.Substring(1), root.transform));
+        }
+        Host.SetField(tutorial, "_closeButton", Button("Close", window.transform, "ok", tutorial.HideTutorial).gameObject);
+        Host.SetField(tutorial, "_sound", Levels.Sound("TutorialPopup"));
     }
 
     private static void BuildTimer(Transform hud, GameObject prefabs)

@@ -2,11 +2,13 @@
 // triggers, goals, dialogs, tasks and sounds.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Belmera.Common.Audio;
 using Belmera.Common.Triggers;
 using Belmera.Game.Bonuses;
 using Belmera.Game.Level;
 using Belmera.Game.Resources;
+using Belmera.Game.TaskManagement;
 using Level;
 using Level.Dialogs;
 using UnityEngine;
@@ -29,6 +31,10 @@ public static class Levels
         {
             asset = ScriptableObject.CreateInstance<T>();
             asset.name = name;
+            if (asset is Resource)
+            {
+                Host.SetField(asset, "_sprite", new[] { Scenes.Blank(name) });
+            }
             _assets[name] = asset;
         }
         return (T)asset;
@@ -77,6 +83,21 @@ public static class Levels
             _configs[scene] = config;
         }
         return config;
+    }
+
+    // A task: what it costs (a worker resource is the number of workers), its time and the state it leaves the object in.
+    public static Task Task(string name, float workTime, string targetState, params ResourceValue[] costs)
+    {
+        var task = Asset<Task>(name);
+        Host.SetField(task, "_taskDescription", "task_" + name);
+        Host.SetField(task, "_workTime", workTime);
+        Host.SetField(task, "_targetState", targetState);
+        return Host.SetField(task, "_taskCostsNew", costs.Select(c =>
+        {
+            var cost = new TaskCost();
+            Host.SetField(cost, "_resource", c.Resource);
+            return Host.SetField(cost, "_resourceCount", c.Count);
+        }).ToList());
     }
 
     public static ResourceValue Value(string resource, float count) => new ResourceValue { Resource = resource.StartsWith("Worker") ? Asset<WorkerResource>(resource) : Asset<Resource>(resource), Count = count };

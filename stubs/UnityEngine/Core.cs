@@ -73,6 +73,10 @@ namespace UnityEngine
 
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
 
+        public static void DrawLine(Vector3 start, Vector3 end)
+        {
+        }
+
         private static void Write(LogType type, object message)
         {
             string line = type == LogType.Log ? $"{message}" : $"{type}: {message}";
@@ -245,6 +249,7 @@ namespace UnityEngine
     {
     }
 
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : PropertyAttribute
     {
         public HeaderAttribute(string header)
@@ -297,6 +302,18 @@ namespace UnityEngine
         public string menuName { get; set; }
 
         public int order { get; set; }
+    }
+
+    // Editor drawing: nothing is drawn.
+    public static class Gizmos
+    {
+        public static void DrawSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawWireSphere(Vector3 center, float radius)
+        {
+        }
     }
 
     // Immediate-mode GUI: nothing is drawn and no button is ever pressed.

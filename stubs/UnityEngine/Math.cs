@@ -381,3 +381,16 @@ namespace UnityEngine
         public static void InitState(int seed) => _random = new System.Random(seed);
     }
 }
+
+namespace Unity.Mathematics
+{
+    // Stand-in for Unity.Mathematics: the quaternion the game turns into a Quaternion.
+    public struct quaternion
+    {
+        private UnityEngine.Quaternion _value;
+
+        public static quaternion identity => new quaternion { _value = UnityEngine.Quaternion.identity };
+
+        public static implicit operator UnityEngine.Quaternion(quaternion q) => q._value;
+    }
+}

@@ -293,7 +293,7 @@ namespace TMPro
 
         public float fontSize { get; set; } = 36f;
 
-        public void SetText(string sourceText) => text = sourceText;
+        public void SetText(string sourceText, bool syncTextInputBox = true) => text = sourceText;
     }
 
     public class TextMeshProUGUI : TMP_Text

@@ -67,8 +67,9 @@ namespace Belmera.Game.TaskManagement
     }
 
     /// <summary>
-    /// The queue of the player's orders. Adding a task pays its costs from the level's resources; a queued task starts as soon
-    /// as enough free workers of its kind can reach a free waypoint of its work place, and the workers carry it out.
+    /// The queue of the player's orders. Adding a task pays its costs from the level's resources, and cancelling it before its
+    /// work is done gives them back; a queued task starts as soon as enough free workers of its kind can reach a free waypoint
+    /// of its work place, and the workers carry it out.
     /// </summary>
     public class TaskManager : SceneSingleton<TaskManager>
     {
@@ -144,12 +145,9 @@ namespace Belmera.Game.TaskManagement
             {
                 return;
             }
-            if (taskInQueue.Workers.Count == 0)
+            foreach (TaskCost cost in taskInQueue.ResourceCosts)
             {
-                foreach (TaskCost cost in taskInQueue.ResourceCosts)
-                {
-                    SceneSingleton<Level.Level>.Instance.ModifyResourceCount(cost.Resource, cost.ResourceCount);
-                }
+                SceneSingleton<Level.Level>.Instance.ModifyResourceCount(cost.Resource, cost.ResourceCount);
             }
             taskInQueue.Initiator.GetComponent<WorkComponent>()?.Release(taskInQueue);
             foreach (WorkerComponent worker in taskInQueue.Workers)
