@@ -149,6 +149,7 @@ public static partial class Scenes
         Button("Extras", canvas.transform, "extras", move.Forward);
         Tip<TooltipArea>(Ui("Stars", extras.transform), "UI_stars_area");
 
+        BuildMapExtras(canvas.transform, world, prefabs, new List<GameObject> { world, scroll.gameObject });
         Walkthrough walkthrough = WalkthroughWindow(canvas.transform, false);
         Tip<MenuItemWithTooltip>(Button("WalkthroughButton", canvas.transform, "walkthrough", walkthrough.Show).gameObject, "UI_walkthrough");
 

@@ -305,7 +305,7 @@ namespace UnityEngine
         }
 
         // Euler angles in radians.
-        public static Vector3 ToEuler(Quaternion rotation) => rotation.eulerAngles * (float)(Math.PI / 180.0);
+        public Vector3 ToEuler() => eulerAngles * (float)(Math.PI / 180.0);
 
         private static float Degrees(float radians)
         {

@@ -20,6 +20,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Directory.CreateDirectory(Path.Combine(Root, "config"));
+        Directory.CreateDirectory(Documents);
+        File.WriteAllText(Path.Combine(Root, "config", "user-dirs.dirs"), $"XDG_DOCUMENTS_DIR=\"{Documents}\"\n");
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
         typeof(LostArtifactsPlayerProfile).GetField("_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         ProfileManager.ProfilesPath = null;
@@ -29,6 +31,9 @@ public abstract class GameTest : IDisposable
     }
 
     protected virtual string Game => null;
+
+    // The player's Documents folder, where the extras are saved.
+    protected string Documents => Path.Combine(Root, "Documents");
 
     protected string ProfilesFolder => Path.Combine(Root, "config", "solroZo", "TaldaRex", "Lost Artifacts 6 Magic Book", "CE");
 

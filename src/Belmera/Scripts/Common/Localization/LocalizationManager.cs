@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using Belmera.Common.Events;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 
@@ -11,6 +12,22 @@ namespace Belmera.Common.Localization
     /// </summary>
     public class LocalizationKeyAttribute : PropertyAttribute
     {
+    }
+
+    public enum LocalizationEventType
+    {
+        Changed
+    }
+
+    /// <summary>
+    /// What the texts show has changed (the strings, or the images they refer to).
+    /// </summary>
+    public class LocalizationEvent : BaseEvent<LocalizationEventType, object>
+    {
+        public LocalizationEvent(LocalizationEventType subtype)
+        {
+            EventSubtype = subtype;
+        }
     }
 
     /// <summary>
