@@ -106,22 +106,7 @@ public static partial class Scenes
         BuildFinish(canvas.transform, dialogsUi);
         BuildOrdersHud(canvas.transform, hud.transform, prefabs, BuildBonuses(hud.transform));
         BuildTutorial(canvas.transform);
-    }
-
-    private static BonusButton BuildBonuses(Transform hud)
-    {
-        GameObject bonuses = Ui("Bonuses", hud);
-        Button button = Button("ObjectProduce", bonuses.transform, "bonus_produce", () => { });
-        var bonus = button.gameObject.AddComponent<BonusButton>();
-        button.onClick.AddListener(bonus.Activate);
-        var speed = Levels.Asset<ResourceValueProducerSpeedBonus>("ProduceFaster");
-        Host.SetField(speed, "_duration", 10f);
-        Host.SetField(bonus, "_bonus", speed);
-        Host.SetField(bonus, "_cooldown", 20f);
-        Host.SetField(bonus, "_button", button);
-        Host.SetField(bonus, "_barImage", Ui("Cooldown", button.transform).AddComponent<Image>());
-        Host.SetField(bonus, "_activateSound", Levels.Sound("BonusActivated"));
-        return bonus;
+        BuildLevelExtras(scene, canvas.transform, hud.transform, prefabs);
     }
 
     // The in-level tutorial's popup: a speaker, a title and a text for each position, arrows, and its close button.

@@ -83,9 +83,9 @@ public static partial class Scenes
         basePoint.transform.position = Base;
         basePoint.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
         basePoint.gameObject.AddComponent<CircleGizmo>();
-        for (int i = 1; i <= 2; i++)
+        foreach (string name in new[] { "Worker1", "Worker2 Antigone" })
         {
-            LevelObject worker = LevelObject("Worker" + i, Base, State("AtBase"), State("Run"), State("Work"), State("RunToBase"));
+            LevelObject worker = LevelObject(name, Base, State("AtBase"), State("Run"), State("Work"), State("RunToBase"));
             worker.GetComponent<BoxCollider2D>().isTrigger = true;
             Host.SetField(worker.gameObject.AddComponent<WorkerComponent>(), "_workerResource", Levels.Asset<WorkerResource>("WorkerResource"));
             worker.GetComponent<NavGraphAgent>().Speed = 3f;
@@ -100,6 +100,7 @@ public static partial class Scenes
         Task fertilize = Levels.Task("Fertilize", 1f, "Growing", Levels.Value("WorkerResource", 1f));
         LevelObject farm = LevelObject("Farm", Farm, State("Ruined", repairFarm), State("Growing", fertilize), State("Harvested", fertilize), State("Ripe", harvest));
         Work(farm, ("Harvested", new[] { Levels.Value("Food", 5f) }));
+        Host.SetField(farm, "_tagCollection", new Belmera.Utils.Tags.TagCollection("TutorialLevel2TomatoesFarm"));
         var producer = farm.gameObject.AddComponent<ObjectProducerComponent>();
         Host.SetField(producer, "_produceStates", new List<string> { "Growing", "Harvested" });
         Host.SetField(producer, "_producedState", "Ripe");
@@ -117,6 +118,8 @@ public static partial class Scenes
         Host.SetField(check, "spriteAvailable", Blank("TaskAvailable"));
         Host.SetField(check, "spriteNoResources", Blank("TaskNoResources"));
         Host.SetField(check, "finalStateName", "Final");
+        Host.SetField(check, "specialWorkerResourceNeeded", true);
+        Host.SetField(check, "workerResource", Levels.Asset<WorkerResource>("WorkerResource"));
         var positions = farm.gameObject.AddComponent<UIElementsPositionsComponent>();
         var barPosition = new UIElementPosition();
         Host.SetField(barPosition, "_prefab", prefabs.transform.Find("WorkProgress").gameObject);
@@ -144,6 +147,7 @@ public static partial class Scenes
 
         LevelObject tree = LevelObject("FallenTree", Tree, State("Fallen", Levels.Task("ClearTree", 2f, "Cleared", Levels.Value("WorkerResource", 1f))), State("Cleared"));
         Work(tree, ("Cleared", new[] { Levels.Value("Wood", 5f) }));
+        Host.SetField(tree, "_tagCollection", new Belmera.Utils.Tags.TagCollection("TutorialLevel5Tentacles"));
         Host.SetField(edges[4], "_obstacle", tree);
         Host.SetField(edges[4], "_blockingStates", new List<string> { "Fallen" });
         var view = new GameObject("StateView").AddComponent<LevelObjectView>();

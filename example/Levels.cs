@@ -72,7 +72,7 @@ public static class Levels
             Host.SetField(config, "_restrictedBonuses", new Bonus[0]);
             Host.SetField(config, "_restrictedMomentaryBonuses", new MomentaryBonus[0]);
             Host.SetField(config, "_dialogs", new List<Dialog> { Dialog(scene, 1, Position.Left), Dialog(scene, 2, Position.Right) });
-            Host.SetField(config, "_tutorials", new List<Level.Tutorial.Tutorial>());
+            Host.SetField(config, "_tutorials", Scenes.Tutorials(scene));
             Host.SetField(config, "_levelStartTrigger", Asset<StartGameButtonTrigger>("StartGameButton"));
             Host.SetField(config, "_levelEndTrigger", Trigger<LevelEventTrigger>("LevelWon", t => Host.SetField(t, "_eventSubtype", LevelEventType.WinLevel)));
             Host.SetField(config, "_showClickToStartTrigger", Trigger<DialogTrigger>("LastDialogHidden", t =>

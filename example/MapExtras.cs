@@ -90,6 +90,47 @@ public static partial class Scenes
         BuildPuzzle(canvas, world, prefabs, extras.transform, mapObjects);
         BuildCollection(canvas, extras.transform);
         BuildUpgrades(canvas);
+        BuildQuests(canvas);
+    }
+
+    // The quest building of the map: restored once its quest is open, its quest window, and the tutorial that shows them.
+    private static void BuildQuests(Transform canvas)
+    {
+        GameObject windowObject = Ui("QuestWindow", canvas, false);
+        var window = windowObject.AddComponent<QuestWindow>();
+        Host.SetField(window, "icon", Ui("Icon", windowObject.transform).AddComponent<Image>());
+        Host.SetField(window, "progressBar", Ui("Progress", windowObject.transform).AddComponent<Image>());
+        Host.SetField(window, "descriptionLabel", Label("Description", windowObject.transform));
+        Host.SetField(window, "progressLabel", Label("ProgressText", windowObject.transform));
+        Host.SetField(window, "rewardLabel", Label("Reward", windowObject.transform));
+        Button("Close", windowObject.transform, "ok", () => windowObject.SetActive(false));
+
+        GameObject building = Ui("QuestBuilding", canvas);
+        building.AddComponent<Animator>().Play("ruined");
+        var view = building.AddComponent<QuestView>();
+        QuestTable quest = Quest("quest_builder");
+        Host.SetField(view, "quest", quest);
+        Host.SetField(view, "text", Label("Progress", building.transform));
+        Host.SetField(view, "progressbar", Ui("ProgressBar", building.transform).AddComponent<Image>());
+        Host.SetField(view, "questWindow", window);
+        Host.SetField(view, "buildingAnimator", building.GetComponent<Animator>());
+        Button questButton = Button("QuestButton", building.transform, null, view.ShowWindow);
+        questButton.gameObject.AddComponent<Image>().sprite = Blank("QuestIcon");
+        questButton.gameObject.SetActive(false);
+        Host.SetField(view, "button", questButton.gameObject);
+
+        GameObject dialogObject = Ui("QuestDialog", canvas, false);
+        var dialog = dialogObject.AddComponent<DialogWindow>();
+        Host.SetField(dialog, "textLabel", Label("Text", dialogObject.transform));
+        var tutorial = building.AddComponent<AchievementTutorial>();
+        Host.SetField(tutorial, "arrows", Enumerable.Range(1, 3).Select(i => Ui("QuestArrow" + i, canvas, false)).ToList());
+        Host.SetField(tutorial, "dialogWindow", dialog);
+        Host.SetField(tutorial, "firstQuest", quest);
+        Host.SetField(tutorial, "questButton", questButton.gameObject);
+        Host.SetField(tutorial, "targetForTutorialFocus", (RectTransform)building.transform);
+        OnPointer(building, EventTriggerType.PointerClick, () => tutorial.ClickOnTarget(0));
+        questButton.onClick.AddListener(() => tutorial.ClickOnTarget(1));
+        Button("QuestPopupOk", dialogObject.transform, "ok", () => tutorial.ClickOnTarget(2));
     }
 
     // Puzzle 0: a piece a level of the map, opened by finishing it with three stars; when all are in place, its bonus level opens.

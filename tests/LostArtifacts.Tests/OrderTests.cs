@@ -74,7 +74,7 @@ public class OrderTests : GameTest
     [Fact]
     public void AnOrderThatCannotBePaidOrReachedIsRefusedAndSaysWhy()
     {
-        LevelTests.PlayLevel();
+        LevelTests.PlayLevel("Level 1", p => p.SavePersistentResourceCount("tutorial", 0));
         LevelTests.StartLevel();
         Host.ClickWorld(Scenes.Statue);
         Host.Tick();
@@ -110,14 +110,14 @@ public class OrderTests : GameTest
     [Fact]
     public void OrdersWaitForAFreeWorkerAndACancelledOrderGivesItsCostBack()
     {
-        LevelTests.PlayLevel();
+        LevelTests.PlayLevel("Level 1", p => p.SavePersistentResourceCount("tutorial", 0));
         LevelTests.StartLevel();
         var tasks = Belmera.Game.TaskManagement.TaskManager.Instance;
         Host.ClickWorld(Scenes.Farm);
         Host.Tick();
         Host.ClickWorld(Scenes.Tree);
         Host.Tick(30);
-        Assert.Equal(("Run", "Run"), (State("Worker1"), State("Worker2")));
+        Assert.Equal(("Run", "Run"), (State("Worker1"), State("Worker2 Antigone")));
         Host.ClickWorld(Scenes.Chest);
         Host.Tick(30);
         Assert.Equal("The way there is blocked!", Host.VisibleTexts().First());
@@ -136,6 +136,6 @@ public class OrderTests : GameTest
         tasks.CancelTask(tasks.Queue[0]);
         Assert.Equal(wood + 5f, Count("Wood"));
         Assert.Equal("Ruined", State("Farm"));
-        Assert.True(Host.TickUntil(() => State("Worker1") == "AtBase" || State("Worker2") == "AtBase"));
+        Assert.True(Host.TickUntil(() => State("Worker1") == "AtBase" || State("Worker2 Antigone") == "AtBase"));
     }
 }

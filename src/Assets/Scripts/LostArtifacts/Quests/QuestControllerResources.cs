@@ -18,7 +18,7 @@ public class QuestControllerResources : MonoBehaviour
     {
         oldCount = 0;
         EventManager.Instance.AddEventListener<ResourceValueEvent>(OnResourceEvent);
-        oldCount = (int)Level.Instance.GetResourceCount(targetResource);
+        oldCount = (int)Belmera.Game.Level.Level.Instance.GetResourceCount(targetResource);
     }
 
     private void OnResourceEvent(ResourceValueEvent obj)

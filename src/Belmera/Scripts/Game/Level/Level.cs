@@ -112,15 +112,16 @@ namespace Belmera.Game.Level
             ModifyResourceCount(resourceValue.Resource, resourceValue.Count);
         }
 
+        // A bonus with a duration stays among the level's bonuses for that time; one without is applied once.
         public void AddBonus(Bonus bonus)
         {
-            _bonuses.Add(bonus);
             bonus.Apply(this);
-            SceneSingleton<EventManager>.Instance.DispatchEvent(new BonusEvent(BonusEventType.Applied, bonus));
             if (bonus.Duration > 0f)
             {
+                _bonuses.Add(bonus);
                 StartCoroutine(RemoveBonusLater(bonus));
             }
+            SceneSingleton<EventManager>.Instance.DispatchEvent(new BonusEvent(BonusEventType.Applied, bonus));
         }
 
         private IEnumerator RemoveBonusLater(Bonus bonus)
@@ -142,9 +143,10 @@ namespace Belmera.Game.Level
             return _bonuses.OfType<T>().ToList();
         }
 
+        // The level objects that carry all the tags; none for no tags.
         public void GetLevelObjectsByTags(TagCollection tags, ref List<LevelObject.LevelObject> result)
         {
-            result.AddRange(LevelObjects.Where(o => o.TagCollection.Contains(tags.Tags)));
+            result = tags.Tags.Any() ? LevelObjects.Where(o => o.TagCollection.Contains(tags.Tags)).ToList() : new List<LevelObject.LevelObject>();
         }
 
         protected override void OnDestroy()

@@ -1,0 +1,184 @@
+// The host's part for what a level holds beside the orders: bonus buttons, the sandglass, hidden objects and their popups,
+// the gem popup, the quest counters with their reward popup, and the first level's tutorial steps.
+using System.Collections.Generic;
+using System.Linq;
+using Belmera.Game.Bonuses;
+using Belmera.Game.Level;
+using Belmera.Game.LevelObject;
+using Belmera.Game.Resources;
+using Belmera.Game.TaskManagement;
+using Belmera.Utils.Tags;
+using Level.Bonuses;
+using Level.Tutorial;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public static readonly Vector2 Sandglass = new Vector2(-3f, 3f);
+    public static readonly Vector2 HiddenObject = new Vector2(7.5f, 3.5f);
+
+    private static Button BonusButton(Transform bonuses, string name)
+    {
+        Button button = Button(name, bonuses, "bonus_" + name, () => { });
+        Host.SetField(button.gameObject.AddComponent<BonusButtonLock>(), "panel", Ui("Lock", button.transform, false));
+        return button;
+    }
+
+    // Adrenaline takes time off the clock; ObjectProduce makes the producers work twice as fast for a while.
+    private static BonusButton BuildBonuses(Transform hud)
+    {
+        GameObject bonuses = Ui("Bonuses", hud);
+        Button adrenaline = BonusButton(bonuses.transform, "Adrenaline");
+        var bonus = adrenaline.gameObject.AddComponent<BonusButton>();
+        adrenaline.onClick.AddListener(bonus.Activate);
+        var time = Levels.Asset<LevelTimeBonus>("Adrenaline");
+        Host.SetField(time, "_time", 15f);
+        Host.SetField(bonus, "_bonus", time);
+        Host.SetField(bonus, "_cooldown", 20f);
+        Host.SetField(bonus, "_button", adrenaline);
+        Host.SetField(bonus, "_barImage", Ui("Cooldown", adrenaline.transform).AddComponent<Image>());
+        Host.SetField(bonus, "_activateSound", Levels.Sound("BonusActivated"));
+
+        Button produce = BonusButton(bonuses.transform, "ObjectProduce");
+        var momentary = produce.gameObject.AddComponent<BonusButtonMomentary>();
+        produce.onClick.AddListener(momentary.Activate);
+        var faster = Levels.Asset<ResourceValueProducerSpeedBonus>("ProduceFaster");
+        Host.SetField(faster, "_duration", 10f);
+        var produceBonus = Levels.Asset<MomentaryBonus>("ProduceBonus");
+        Host.SetField(produceBonus, "_bonuses", new List<Bonus> { faster });
+        Host.SetField(momentary, "bonus", produceBonus);
+        Host.SetField(momentary, "cooldown", 30f);
+        Host.SetField(momentary, "button", produce);
+        Host.SetField(momentary, "barImage", Ui("Cooldown", produce.transform).AddComponent<Image>());
+        Host.SetField(momentary, "activateSound", Levels.Sound("BonusActivated"));
+        Host.SetField(momentary, "readySound", Levels.Sound("BonusReady"));
+        Ui("BonusArrow", bonuses.transform, false).AddComponent<BonusArrow>();
+        return bonus;
+    }
+
+    private static void BuildLevelExtras(string scene, Transform canvas, Transform hud, GameObject prefabs)
+    {
+        Task turn = Levels.Task("TurnSandglass", 1f, "Turned", Levels.Value("WorkerResource", 1f));
+        LevelObject sandglass = LevelObject("Sandglass", Sandglass, State("Idle", turn), State("Turned"));
+        var sandglassWork = new GameObject("Waypoint").AddComponent<Belmera.Game.NavGraph.NavGraphPoint>();
+        sandglassWork.transform.SetParent(sandglass.transform, false);
+        sandglassWork.transform.localPosition = Vector2.down * 5f;
+        Host.SetField(sandglass.gameObject.AddComponent<Belmera.Game.LevelObject.Components.Work.WorkComponent>(), "_waypoints", new List<Belmera.Game.NavGraph.NavGraphPoint> { sandglassWork });
+        var sandglassBonus = Levels.Asset<LevelTimeBonus>("Sandglass");
+        Host.SetField(sandglassBonus, "_time", 30f);
+        Host.SetField(sandglass.gameObject.AddComponent<global::Sandglass>(), "sandglassBonus", sandglassBonus);
+        Host.SetField(sandglass.GetComponent<global::Sandglass>(), "targetState", "Turned");
+
+        Host.RegisterResource("HOB_PS", Prefab(prefabs, "HOB_PS"));
+        string[] hobs = { "HOBAmulet", "HOBBag" };
+        if (!scene.StartsWith("Bonus"))
+        {
+            var hob = new GameObject("HiddenObject", typeof(SpriteRenderer), typeof(BoxCollider2D)).AddComponent<MetaObject>();
+            hob.transform.position = HiddenObject;
+            Host.SetField(hob, "hobResource", Levels.Asset<Resource>(hobs[(int.Parse(scene.Split(' ')[1]) - 1) % 2]));
+            Host.SetField(hob, "sound", Levels.Sound("HiddenObjectFound"));
+        }
+        GameObject popup = Ui("HiddenObjectWindow", canvas);
+        ((RectTransform)popup.transform).anchoredPosition = new Vector2(-225f, 0f);
+        var window = popup.AddComponent<HiddenObjectWindow>();
+        Host.SetField(window, "speed", 10f);
+        Host.SetField(window, "delay", 1f);
+        Host.SetField(window, "sprites", Artifacts.Concat(new[] { "HOBBook", "HOBChain", "HOBOrb", "HOBRing", "HOBStaff", "HOBSword" }).Select(Blank).ToList());
+        Host.SetField(window, "_image", Ui("Icon", popup.transform).AddComponent<Image>());
+        Host.SetField(window, "_count", Label("Count", popup.transform));
+        GameObject info = Ui("HiddenObjectInfo", hud);
+        var label = Ui("Label", info.transform).AddComponent<HiddenObjectLabel>();
+        Host.SetField(label, "label", Label("Text", label.transform));
+        Host.SetField(label, "resourceName", "HOBAmulet");
+        Host.SetField(label, "foundKey", "hob_found");
+        Host.SetField(label, "notFoundKey", "hob_not_found");
+        Host.SetField(info.AddComponent<HOBInfoDetector>(), "hobLabel", label.gameObject);
+        var counter = Ui("HiddenObjectCounter", info.transform).AddComponent<HiddenObjectCounter>();
+        Host.SetField(counter, "counter", Label("Count", counter.transform));
+        Host.SetField(counter, "resourceName", "HOB");
+
+        GameObject gem = Ui("GemWindow", canvas);
+        ((RectTransform)gem.transform).anchoredPosition = new Vector2(-225f, 100f);
+        var gems = gem.AddComponent<GemWindow>();
+        Label("Text", gem.transform);
+        Host.SetField(gems, "speed", 10f);
+        Host.SetField(gems, "delay", 1f);
+        Host.SetField(gems, "tasks", new List<Task> { Levels.Asset<Task>("OpenChest") });
+        Host.SetField(gems, "sprites", new List<Sprite> { Blank("Emerald") });
+        Host.SetField(gems, "_image", Ui("Icon", gem.transform).AddComponent<Image>());
+
+        QuestTable builder = Quest("quest_builder");
+        var tasks = new GameObject("QuestTasks").AddComponent<QuestController>();
+        Host.SetField(tasks, "quest", builder);
+        Host.SetField(tasks, "acceptableTasks", new List<Task> { Levels.Asset<Task>("RepairFarm"), Levels.Asset<Task>("ClearTree") });
+        var bonusQuest = tasks.gameObject.AddComponent<QuestControllerBonuses>();
+        Host.SetField(bonusQuest, "quest", Quest("quest_bonuses"));
+        Host.SetField(bonusQuest, "acacceptableBonuses", new List<Bonus> { Levels.Asset<LevelTimeBonus>("Adrenaline") });
+        var food = tasks.gameObject.AddComponent<QuestControllerResources>();
+        Host.SetField(food, "quest", Quest("quest_food"));
+        Host.SetField(food, "targetResource", Levels.Asset<Resource>("Food"));
+        GameObject reward = Ui("QuestPopUp", canvas);
+        ((RectTransform)reward.transform).anchoredPosition = new Vector2(-260f, -100f);
+        var rewardPopup = reward.AddComponent<QuestPopUpWindow>();
+        Host.SetField(rewardPopup, "speed", 10f);
+        Host.SetField(rewardPopup, "delay", 1f);
+        Host.SetField(rewardPopup, "icon", Ui("Icon", reward.transform).AddComponent<Image>());
+        Host.SetField(rewardPopup, "countLabel", Label("Count", reward.transform));
+
+        var antigone = new GameObject("AntigonePoint").AddComponent<AntigonePoint>();
+        antigone.transform.position = Statue + Vector2.down;
+        antigone.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        Host.SetField(antigone, "targetObject", GameObject.Find("Statue").GetComponent<LevelObject>());
+        Host.SetField(antigone, "targetState", "Repaired");
+        Host.SetField(antigone, "pause", 1f);
+    }
+
+    // A quest of the map's buildings, opened by an achievement and counted in the levels; its reward is paid in charms.
+    public static QuestTable Quest(string name)
+    {
+        var quest = Levels.Asset<QuestTable>(name);
+        Host.SetField(quest, "questName", name);
+        Achievements opener = name == "quest_builder" ? Achievements.LA_THREE_STARS_LEVELS_COMPLETE_5 : name == "quest_bonuses" ? Achievements.LA_COMPLETE_LEVEL_10 : Achievements.LA_SPECIAL_COLLECT_100_RES;
+        Host.SetField(quest, "achievements", new List<Achievements> { opener });
+        Host.SetField(quest, "moneyResource", Levels.Asset<Resource>("Charm"));
+        Host.SetField(quest, "targetCount", new List<int> { 2, 4 });
+        Host.SetField(quest, "reward", new List<int> { 3, 5 });
+        Host.SetField(quest, "icon", Blank(name));
+        return quest;
+    }
+
+    // The first level's tutorial: the farm's repair when the farm can be repaired; then the fallen tree, until the player
+    // clicks it; then the chest, until the player closes the step.
+    public static List<Level.Tutorial.Tutorial> Tutorials(string scene)
+    {
+        if (scene != "Level 1")
+        {
+            return new List<Level.Tutorial.Tutorial>();
+        }
+        var farm = Step(1, Levels.Asset<TutorialRestoreTomatoesFarmAvailableTrigger>("FarmAvailable"), "TutorialLevel2TomatoesFarm", Levels.Asset<Task>("RepairFarm"));
+        var tree = Step(2, AfterStep(0), "TutorialLevel5Tentacles");
+        Host.SetField(tree, "_closeTrigger", Levels.Asset<TutorialKillTentacleAssignTrigger>("TreeAssigned"));
+        return new List<Level.Tutorial.Tutorial> { farm, tree, Step(3, AfterStep(1), null) };
+    }
+
+    private static TutorialTrigger AfterStep(int index)
+    {
+        return Levels.Trigger<TutorialTrigger>("AfterTutorial" + index, t =>
+        {
+            Host.SetField(t, "_eventSubtype", TutorialEventType.Hide);
+            Host.SetField(t, "_tutorialIndex", index);
+        });
+    }
+
+    private static Level.Tutorial.Tutorial Step(int number, Belmera.Common.Triggers.BaseTrigger trigger, string tag, params Task[] restrictedTasks)
+    {
+        var step = Levels.Asset<Level.Tutorial.Tutorial>("Level 1 Tutorial " + number);
+        Host.SetField(step, "_trigger", trigger);
+        Host.SetField(step, "_text", "tutorial_" + number);
+        Host.SetField(step, "_speakerText", "speaker_antigone");
+        Host.SetField(step, "_position", number % 2 == 1 ? Position.Left : Position.Right);
+        Host.SetField(step, "_tagCollection", tag == null ? new TagCollection() : new TagCollection(tag));
+        return Host.SetField(step, "_restrictedTasks", restrictedTasks);
+    }
+}
