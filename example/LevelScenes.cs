@@ -33,8 +33,9 @@ public static partial class Scenes
 
     private static void BuildLevel(string scene)
     {
-        MainCamera();
+        Camera camera = MainCamera();
         GameObject prefabs = Ui("Prefabs", null, false);
+        new GameObject("SceneLoader").AddComponent<SceneLoader>();
         var level = new GameObject("Level").AddComponent<LostArtifactsLevel>();
         Host.SetField(level, "_levelConfig", Levels.Config(scene));
         GameObject canvas = Ui("LevelCanvas");
@@ -45,6 +46,7 @@ public static partial class Scenes
 
         WorkProgressPrefab(prefabs);
         BuildWorld(prefabs);
+        BuildGlue(prefabs, camera);
         GameObject hud = Ui("Hud", canvas.transform);
         var number = hud.AddComponent<LevelNumberText>();
         Host.SetField(number, "_prefix", Label("Prefix", hud.transform, "level"));
@@ -107,6 +109,7 @@ public static partial class Scenes
         BuildOrdersHud(canvas.transform, hud.transform, prefabs, BuildBonuses(hud.transform));
         BuildTutorial(canvas.transform);
         BuildLevelExtras(scene, canvas.transform, hud.transform, prefabs);
+        canvas.AddComponent<Screenshoter>();
     }
 
     // The in-level tutorial's popup: a speaker, a title and a text for each position, arrows, and its close button.

@@ -71,8 +71,8 @@ public static partial class Scenes
     private static void BuildWorld(GameObject prefabs)
     {
         var graph = new GameObject("NavGraph").AddComponent<NavGraph>();
-        Host.SetField(graph, "_nodes", new[] { Base, Base + Vector2.right * 3f, Farm + Vector2.down, Statue + Vector2.down, Tree + Vector2.down, Chest + Vector2.down });
-        var edges = new[] { (0, 1), (1, 2), (1, 3), (0, 4), (4, 5) }.Select(e => new NavGraphEdge(e.Item1, e.Item2)).ToList();
+        Host.SetField(graph, "_nodes", new[] { Base, Base + Vector2.right * 3f, Farm + Vector2.down, Statue + Vector2.down, Tree + Vector2.down, Chest + Vector2.down, Fountain + Vector2.down, Rubble + Vector2.down });
+        var edges = new[] { (0, 1), (1, 2), (1, 3), (0, 4), (4, 5), (0, 6), (6, 7) }.Select(e => new NavGraphEdge(e.Item1, e.Item2)).ToList();
         Host.SetField(graph, "_edges", edges);
         var settings = ScriptableObject.CreateInstance<NavGraphSettings>();
         Host.SetField(settings, "_possibleDirections", Enumerable.Repeat(45f, 8).ToArray());
@@ -90,6 +90,9 @@ public static partial class Scenes
             Host.SetField(worker.gameObject.AddComponent<WorkerComponent>(), "_workerResource", Levels.Asset<WorkerResource>("WorkerResource"));
             worker.GetComponent<NavGraphAgent>().Speed = 3f;
             worker.gameObject.AddComponent<SimpleYSorter>();
+            worker.gameObject.AddComponent<HeroInvisibility>();
+            worker.gameObject.AddComponent<InvisibleUnit>();
+            RenderedUnit(worker, prefabs);
             var icon = new GameObject("ResourceIcon").AddComponent<SpriteRenderer>();
             icon.transform.SetParent(worker.transform, false);
             Host.SetField(worker.gameObject.AddComponent<ResourceIcon>(), "spriteRenderer", icon);

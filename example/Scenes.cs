@@ -30,6 +30,7 @@ public static partial class Scenes
         Host.RegisterScene("Map", BuildMap);
         Host.RegisterScene("MapCE", BuildMapCE);
         RegisterLevels();
+        Host.RegisterScene("RenderScene", BuildRenderScene);
         Levels.Reset();
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity: textures, sprites, file reads through WWW, sound and animation. They hold values; nothing is drawn or played.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -52,6 +53,57 @@ namespace UnityEngine
 
         public void Apply()
         {
+        }
+
+        // The screen is not drawn: what is read stays blank.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+        }
+    }
+
+    public static class ImageConversion
+    {
+        // A PNG of the texture's size, every pixel blank (transparent black).
+        public static byte[] EncodeToPNG(this Texture2D texture)
+        {
+            var png = new MemoryStream();
+            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, 0, 8);
+            var header = new MemoryStream();
+            header.Write(BigEndian(texture.width), 0, 4);
+            header.Write(BigEndian(texture.height), 0, 4);
+            header.Write(new byte[] { 8, 6, 0, 0, 0 }, 0, 5);
+            Chunk(png, "IHDR", header.ToArray());
+            var pixels = new MemoryStream();
+            using (var zlib = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Optimal, true))
+            {
+                var row = new byte[1 + texture.width * 4];
+                for (int y = 0; y < texture.height; y++)
+                {
+                    zlib.Write(row, 0, row.Length);
+                }
+            }
+            Chunk(png, "IDAT", pixels.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        private static byte[] BigEndian(int value) => new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+
+        private static void Chunk(Stream png, string type, byte[] data)
+        {
+            byte[] typed = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in typed)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                }
+            }
+            png.Write(BigEndian(data.Length), 0, 4);
+            png.Write(typed, 0, typed.Length);
+            png.Write(BigEndian((int)~crc), 0, 4);
         }
     }
 

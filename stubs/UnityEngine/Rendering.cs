@@ -89,6 +89,8 @@ namespace UnityEngine
         public void SetVector(int id, Vector4 value) => _values[id] = value;
 
         public void SetTexture(string name, Texture value) => _values[Shader.PropertyToID(name)] = value;
+
+        public Texture GetTexture(string name) => _values.TryGetValue(Shader.PropertyToID(name), out object v) ? (Texture)v : null;
     }
 
     public class Renderer : Component
@@ -195,5 +197,14 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
 
         public void Stop() => isPlaying = false;
+    }
+}
+
+namespace UnityEngine.Rendering.Universal
+{
+    // Stand-in for the URP camera settings: whether post-processing is on.
+    public class UniversalAdditionalCameraData : MonoBehaviour
+    {
+        public bool renderPostProcessing { get; set; }
     }
 }
