@@ -73,6 +73,11 @@ namespace UnityEngine
 
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
 
+        // Pauses the editor; the player goes on.
+        public static void Break()
+        {
+        }
+
         public static void DrawLine(Vector3 start, Vector3 end)
         {
         }
@@ -289,7 +294,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute
     {
     }

@@ -3,7 +3,6 @@ using Belmera.Game.Level;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;
 using UnityEngine;
-using UnityEngine.Animations;
 using System.Collections.Generic;
 
 public class MovableIslands : MonoBehaviour

@@ -22,12 +22,12 @@ public class Pyramid : TriggeredLevelObject
                 ResourceMarket.HaveResource(rightResource))
             {
                 levelObject.CurrentStateName = openState;
-                ResourceMarket.SaveResource(rightDialogResource);
+                ResourceMarket.SaveResource(rightDialogResource, 1);
             }
             else
             {
                 levelObject.CurrentStateName = closeState;
-                ResourceMarket.SaveResource(wrongDialogResource);
+                ResourceMarket.SaveResource(wrongDialogResource, 1);
             }
         }
     }

@@ -51,7 +51,7 @@ public class CycleResourceModifier : MonoBehaviour
                     var modifier = new ResourceValue();
                     modifier.Resource = winResource;
                     modifier.Count = 1;
-                    Level.Instance.ModifyResourceCount(modifier);
+                    Belmera.Game.Level.Level.Instance.ModifyResourceCount(modifier);
                     Debug.Log("U build bridge");
                 }
             }

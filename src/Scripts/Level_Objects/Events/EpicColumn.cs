@@ -1,3 +1,4 @@
+using Belmera.Game.LevelObject;
 using UnityEngine;
 
 public class EpicColumn : MonoBehaviour

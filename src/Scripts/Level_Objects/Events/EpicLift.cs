@@ -4,6 +4,7 @@ using UnityEngine;
 using Belmera.Utils.Singleton;
 using Belmera.Common.Events;
 using Belmera.Game.Level;
+using Belmera.Game.LevelObject;
 
 public class EpicLift : MonoBehaviour
 {

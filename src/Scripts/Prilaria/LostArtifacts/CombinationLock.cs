@@ -65,7 +65,7 @@ public class CombinationLock : MonoBehaviour
         var resourceValue = new ResourceValue();
         resourceValue.Resource = resource;
         resourceValue.Count = 1;
-        SceneSingleton<Level>.Instance.ModifyResourceCount(resourceValue);
+        SceneSingleton<Belmera.Game.Level.Level>.Instance.ModifyResourceCount(resourceValue);
         animator.Play("riddle done");
         Debug.LogError("SOLVED");
     }

@@ -3,6 +3,13 @@ using Belmera.Game.LevelObject;
 
 namespace Level
 {
+    public enum DruidEventType
+    {
+        Update,
+        Fire,
+        Processing
+    }
+
     public class DruidEvent : BaseEvent<DruidEventType, LevelObject>
     {
         public DruidEvent(DruidEventType subtype, LevelObject target)

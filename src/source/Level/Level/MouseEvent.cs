@@ -3,6 +3,11 @@ using Belmera.Game.LevelObject;
 
 namespace Level
 {
+    public enum MouseEventType
+    {
+        Eated
+    }
+
     public class MouseEvent : BaseEvent<MouseEventType, LevelObject>
     {
         public MouseEvent(MouseEventType subtype, LevelObject target)

@@ -224,7 +224,7 @@ public class LevelSwitcher : MonoBehaviour
         
         if (resourceFinal)
         {
-            ResourceMarket.SaveResource(resourceFinal);
+            ResourceMarket.SaveResource(resourceFinal, 1);
         }
     }
 
