@@ -217,11 +217,25 @@ namespace UnityEngine
         // How far the state has played: 1 a second.
         public float NormalizedTime => Time.time - _stateStart;
 
+        // The behaviours of the controller's states, told when a state is left and another entered.
+        internal readonly List<StateMachineBehaviour> Behaviours = new List<StateMachineBehaviour>();
+
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
+            bool changes = CurrentState != null && CurrentState != stateName;
+            if (changes)
+            {
+                Behaviours.ForEach(b => b.OnStateExit(this, default, 0));
+            }
             CurrentState = stateName;
             _stateStart = Time.time - normalizedTime;
+            if (changes)
+            {
+                Behaviours.ForEach(b => b.OnStateEnter(this, default, 0));
+            }
         }
+
+        public T GetBehaviour<T>() where T : StateMachineBehaviour => Behaviours.OfType<T>().FirstOrDefault();
 
         public void ForceStateNormalizedTime(float normalizedTime) => _stateStart = Time.time - normalizedTime;
 
