@@ -25,20 +25,26 @@ public static partial class Scenes
         return button;
     }
 
+    // A bonus button that applies its bonus, then cools down.
+    private static BonusButton TimedBonusButton(Transform bonuses, string name, Bonus bonus, float cooldown)
+    {
+        Button button = BonusButton(bonuses, name);
+        var bonusButton = button.gameObject.AddComponent<BonusButton>();
+        button.onClick.AddListener(bonusButton.Activate);
+        Host.SetField(bonusButton, "_bonus", bonus);
+        Host.SetField(bonusButton, "_cooldown", cooldown);
+        Host.SetField(bonusButton, "_button", button);
+        Host.SetField(bonusButton, "_barImage", Ui("Cooldown", button.transform).AddComponent<Image>());
+        return Host.SetField(bonusButton, "_activateSound", Levels.Sound("BonusActivated"));
+    }
+
     // Adrenaline takes time off the clock; ObjectProduce makes the producers work twice as fast for a while.
     private static BonusButton BuildBonuses(Transform hud)
     {
         GameObject bonuses = Ui("Bonuses", hud);
-        Button adrenaline = BonusButton(bonuses.transform, "Adrenaline");
-        var bonus = adrenaline.gameObject.AddComponent<BonusButton>();
-        adrenaline.onClick.AddListener(bonus.Activate);
         var time = Levels.Asset<LevelTimeBonus>("Adrenaline");
         Host.SetField(time, "_time", 15f);
-        Host.SetField(bonus, "_bonus", time);
-        Host.SetField(bonus, "_cooldown", 20f);
-        Host.SetField(bonus, "_button", adrenaline);
-        Host.SetField(bonus, "_barImage", Ui("Cooldown", adrenaline.transform).AddComponent<Image>());
-        Host.SetField(bonus, "_activateSound", Levels.Sound("BonusActivated"));
+        BonusButton bonus = TimedBonusButton(bonuses.transform, "Adrenaline", time, 20f);
 
         Button produce = BonusButton(bonuses.transform, "ObjectProduce");
         var momentary = produce.gameObject.AddComponent<BonusButtonMomentary>();

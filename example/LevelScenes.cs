@@ -109,6 +109,7 @@ public static partial class Scenes
         BuildOrdersHud(canvas.transform, hud.transform, prefabs, BuildBonuses(hud.transform));
         BuildTutorial(canvas.transform);
         BuildLevelExtras(scene, canvas.transform, hud.transform, prefabs);
+        BuildEpics(scene, hud.transform, prefabs);
         canvas.AddComponent<Screenshoter>();
     }
 

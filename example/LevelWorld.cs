@@ -53,6 +53,9 @@ public static partial class Scenes
     }
 
     // The work place of an object: a waypoint under it on the graph, and what the workers bring back from each state.
+    // A place of the row under the base, whose work place is on the lower path.
+    public static Vector2 Row(float x) => new Vector2(x, -4f);
+
     private static WorkComponent Work(LevelObject levelObject, params (string state, ResourceValue[] resources)[] results)
     {
         var waypoint = new GameObject("Waypoint").AddComponent<NavGraphPoint>();
@@ -71,8 +74,10 @@ public static partial class Scenes
     private static void BuildWorld(GameObject prefabs)
     {
         var graph = new GameObject("NavGraph").AddComponent<NavGraph>();
-        Host.SetField(graph, "_nodes", new[] { Base, Base + Vector2.right * 3f, Farm + Vector2.down, Statue + Vector2.down, Tree + Vector2.down, Chest + Vector2.down, Fountain + Vector2.down, Rubble + Vector2.down });
-        var edges = new[] { (0, 1), (1, 2), (1, 3), (0, 4), (4, 5), (0, 6), (6, 7) }.Select(e => new NavGraphEdge(e.Item1, e.Item2)).ToList();
+        // The lower path (under the base, to the bat cave) and the ways to Anubis and to the explorer are walked in levels 3 and 4.
+        Host.SetField(graph, "_nodes", new[] { Base, Base + Vector2.right * 3f, Farm + Vector2.down, Statue + Vector2.down, Tree + Vector2.down, Chest + Vector2.down, Fountain + Vector2.down, Rubble + Vector2.down,
+            Row(0f) + Vector2.down, Row(-3f) + Vector2.down, Row(-6f) + Vector2.down, Row(3f) + Vector2.down, Row(6f) + Vector2.down, Anubis + Vector2.down, Explorer + Vector2.down, BatCave });
+        var edges = new[] { (0, 1), (1, 2), (1, 3), (0, 4), (4, 5), (0, 6), (6, 7), (0, 8), (8, 9), (9, 10), (8, 11), (11, 12), (3, 13), (7, 14), (12, 15) }.Select(e => new NavGraphEdge(e.Item1, e.Item2)).ToList();
         Host.SetField(graph, "_edges", edges);
         var settings = ScriptableObject.CreateInstance<NavGraphSettings>();
         Host.SetField(settings, "_possibleDirections", Enumerable.Repeat(45f, 8).ToArray());
@@ -85,7 +90,7 @@ public static partial class Scenes
         basePoint.gameObject.AddComponent<CircleGizmo>();
         foreach (string name in new[] { "Worker1", "Worker2 Antigone" })
         {
-            LevelObject worker = LevelObject(name, Base, State("AtBase"), State("Run"), State("Work"), State("RunToBase"));
+            LevelObject worker = LevelObject(name, Base, State("AtBase"), State("Run"), State("Work"), State("RunToBase"), State("Caught"), State("Canceled"));
             worker.GetComponent<BoxCollider2D>().isTrigger = true;
             Host.SetField(worker.gameObject.AddComponent<WorkerComponent>(), "_workerResource", Levels.Asset<WorkerResource>("WorkerResource"));
             worker.GetComponent<NavGraphAgent>().Speed = 3f;
@@ -101,7 +106,7 @@ public static partial class Scenes
         Task repairFarm = Levels.Task("RepairFarm", 3f, "Growing", Levels.Value("Wood", 5f), Levels.Value("WorkerResource", 1f));
         Task harvest = Levels.Task("Harvest", 2f, "Harvested", Levels.Value("WorkerResource", 1f));
         Task fertilize = Levels.Task("Fertilize", 1f, "Growing", Levels.Value("WorkerResource", 1f));
-        LevelObject farm = LevelObject("Farm", Farm, State("Ruined", repairFarm), State("Growing", fertilize), State("Harvested", fertilize), State("Ripe", harvest));
+        LevelObject farm = LevelObject("Farm", Farm, State("Ruined", repairFarm), State("Growing", fertilize), State("Harvested", fertilize), State("Ripe", harvest), State("StopWorking"), State("Destroyed", repairFarm));
         Work(farm, ("Harvested", new[] { Levels.Value("Food", 5f) }));
         Host.SetField(farm, "_tagCollection", new Belmera.Utils.Tags.TagCollection("TutorialLevel2TomatoesFarm"));
         var producer = farm.gameObject.AddComponent<ObjectProducerComponent>();

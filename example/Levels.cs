@@ -34,6 +34,7 @@ public static class Levels
             if (asset is Resource)
             {
                 Host.SetField(asset, "_sprite", new[] { Scenes.Blank(name) });
+                Host.SetField(asset, "_persistent", name.StartsWith("HOB"));
             }
             _assets[name] = asset;
         }
@@ -62,7 +63,12 @@ public static class Levels
             Host.SetField(config, "_threeStarsTime", 60f);
             Host.SetField(config, "_twoStarsTime", 120f);
             Host.SetField(config, "_oneStarTime", 180f);
-            Host.SetField(config, "_onLevelResources", new List<ResourceValue> { Value("Food", 0f), Value("Wood", 5f), Value("WorkerResource", 2f) });
+            var resources = new List<ResourceValue> { Value("Food", 0f), Value("Wood", 5f), Value("WorkerResource", 2f) };
+            if (scene == "Level 3")
+            {
+                resources.AddRange(new[] { Value("AnubisHealth", 3f), Value("WorkerHelicopter", 1f) });
+            }
+            Host.SetField(config, "_onLevelResources", resources);
             Host.SetField(config, "_winConditions", new List<LevelGoal> { Goal(scene + " Goal", "goal_food", Trigger<ResourceValueTrigger>("Food10", t =>
             {
                 Host.SetField(t, "_resource", Asset<Resource>("Food"));

@@ -67,6 +67,18 @@ public abstract class GameTest : IDisposable
 
     protected static T Find<T>(string root, string name) => Find(root, name).GetComponent<T>();
 
+    // The state of a level object, and the count of a resource in the level.
+    protected static string State(string levelObject) => GameObject.Find(levelObject).GetComponent<Belmera.Game.LevelObject.LevelObject>().CurrentStateName;
+
+    // The player clicks a level object and waits until it is in that state.
+    protected static void Order(Vector2 levelObject, string name, string state)
+    {
+        Host.ClickWorld(levelObject);
+        Assert.True(Host.TickUntil(() => State(name) == state));
+    }
+
+    protected static float Count(string resource) => Belmera.Game.Level.Level.Instance.GetResourceCount(Levels.Asset<Belmera.Game.Resources.Resource>(resource));
+
     protected static void Click(string root, string name)
     {
         Host.Click(Find(root, name));

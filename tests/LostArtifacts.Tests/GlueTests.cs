@@ -8,10 +8,6 @@ using GameLevel = Belmera.Game.Level.Level;
 
 public class GlueTests : GameTest
 {
-    private static string State(string levelObject) => GameObject.Find(levelObject).GetComponent<LevelObject>().CurrentStateName;
-
-    private static float Count(string resource) => GameLevel.Instance.GetResourceCount(Levels.Asset<Resource>(resource));
-
     private static void PlayLevel()
     {
         LevelTests.PlayLevel("Level 1", p => p.SavePersistentResourceCount("tutorial", 0));

@@ -10,14 +10,6 @@ using GameLevel = Belmera.Game.Level.Level;
 
 public class LevelExtraTests : GameTest
 {
-    private static string State(string levelObject) => GameObject.Find(levelObject).GetComponent<LevelObject>().CurrentStateName;
-
-    private static void Order(Vector2 levelObject, string name, string state)
-    {
-        Host.ClickWorld(levelObject);
-        Assert.True(Host.TickUntil(() => State(name) == state));
-    }
-
     private static bool TutorialShown => Find("Tutorial", "Window").activeSelf;
 
     [Fact]

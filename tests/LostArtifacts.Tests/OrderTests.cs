@@ -11,22 +11,11 @@ using GameLevel = Belmera.Game.Level.Level;
 
 public class OrderTests : GameTest
 {
-    private static string State(string levelObject) => GameObject.Find(levelObject).GetComponent<LevelObject>().CurrentStateName;
-
-    private static float Count(string resource) => GameLevel.Instance.GetResourceCount(Levels.Asset<Resource>(resource));
-
     private static string Counter(string resource) => Find<TextMeshProUGUI>("Hud", resource + "Count").text;
 
     private static int Shown(string drawer, string prefab)
     {
         return GameObject.Find(drawer).GetComponentsInChildren<Transform>().Count(t => t.name == prefab + "(Clone)");
-    }
-
-    // The player clicks a level object and waits until it is in that state.
-    private static void Order(Vector2 levelObject, string name, string state)
-    {
-        Host.ClickWorld(levelObject);
-        Assert.True(Host.TickUntil(() => State(name) == state));
     }
 
     [Fact]

@@ -27,7 +27,7 @@ namespace Belmera.Game.LevelObject
     }
 
     /// <summary>
-    /// A level object left a state (StateFinished), entered one (StateChanged), had a task done on it (TaskFinished) or was clicked.
+    /// A level object entered a state (StateChanged), had a task done on it (TaskFinished) or was clicked.
     /// </summary>
     public class LevelObjectEvent : BaseEvent<LevelObjectEventType, LevelObject>
     {
@@ -81,7 +81,6 @@ namespace Belmera.Game.LevelObject
 
         public void SetState(string stateName)
         {
-            SceneSingleton<EventManager>.Instance.DispatchEvent(new LevelObjectEvent(LevelObjectEventType.StateFinished, this));
             _currentStateName = stateName;
             PlayState();
             SceneSingleton<EventManager>.Instance.DispatchEvent(new LevelObjectEvent(LevelObjectEventType.StateChanged, this));

@@ -14,6 +14,10 @@ namespace Belmera.Utils.Tags
         [SerializeField]
         private List<string> _tags = new List<string>();
 
+        public TagCollection()
+        {
+        }
+
         public TagCollection(params string[] tags)
         {
             _tags.AddRange(tags);

@@ -74,17 +74,17 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
             {
                 return;
             }
-            if (levelObjectEvent.EventSubtype == LevelObjectEventType.StateFinished && _producerState == ObjectProducerEventType.ResourceProduced
-                && LevelObject.CurrentStateName == _producedState)
+            if (levelObjectEvent.EventSubtype != LevelObjectEventType.StateChanged)
+            {
+                return;
+            }
+            if (_producerState == ObjectProducerEventType.ResourceProduced && LevelObject.CurrentStateName != _producedState)
             {
                 _producerState = ObjectProducerEventType.ObjectInit;
                 ProductionPickHandler?.Invoke(this);
                 Dispatch(ObjectProducerEventType.ResourceMadeUnavailable);
             }
-            else if (levelObjectEvent.EventSubtype == LevelObjectEventType.StateChanged)
-            {
-                CheckState();
-            }
+            CheckState();
         }
 
         private void CheckState()
