@@ -6,7 +6,6 @@ using System.Linq;
 using Belmera.Game.Bonuses;
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Producer.ObjectProducer;
-using Belmera.Game.LevelObject.Components.Producer.ResourceValueProducer;
 using Belmera.Game.LevelObject.Components.Worker;
 using Belmera.Game.NavGraph;
 using Belmera.Game.Resources;
@@ -22,28 +21,12 @@ public static partial class Scenes
     public static readonly Vector2 Explorer = new Vector2(-4.5f, 2f);
     public static readonly Vector2 BatCave = new Vector2(9f, -5f);
 
-    private static LevelObject[] Workers => new[] { "Worker1", "Worker2 Antigone" }.Select(w => GameObject.Find(w).GetComponent<LevelObject>()).ToArray();
-
-    private static GameObject Zone(string name, Vector2 position, Vector2 size, string tag = "Untagged")
-    {
-        var zone = new GameObject(name).AddComponent<BoxCollider2D>();
-        zone.isTrigger = true;
-        zone.size = size;
-        zone.tag = tag;
-        zone.transform.position = position;
-        return zone.gameObject;
-    }
+    private static LevelObject[] Workers => WorkerNames.Select(w => GameObject.Find(w).GetComponent<LevelObject>()).ToArray();
 
     // What an enemy sees: a unit that runs into the zone puts the enemy in that state.
     private static void Sight(LevelObject enemy, Vector2 position, string state)
     {
         With<Door>(Zone(enemy.name + "Sight", position, new Vector2(0.2f, 1f)), ("unityEvent", Event(() => enemy.SetState(state))));
-    }
-
-    private static void Delays(LevelObject levelObject, params (string from, float delay, string to)[] delays)
-    {
-        Host.SetField(levelObject.gameObject.AddComponent<DelayComponentPro>(), "stateDelays", Structs(typeof(DelayComponentPro), "stateDelays",
-            delays.Select(d => new object[] { "State1", d.from, "Delay", d.delay, "State2", d.to }).ToArray()));
     }
 
     private static GameObject Child(Component parent, string name, bool active = true, params System.Type[] components)
@@ -138,7 +121,7 @@ public static partial class Scenes
 
         BuildAnubis(prefabs, hud);
         BuildRaiders(farm, prefabs);
-        BuildPests(idol, prefabs);
+        BuildPests(idol, farm);
     }
 
     // Anubis breaks the statue when a unit comes at him or passes his head, loses health to strikes, drops his shield at
@@ -149,14 +132,10 @@ public static partial class Scenes
         LevelObject anubis = LevelObject("Anubis", Anubis, State("Idle", strike), State("HandAttack"), State("HeadAttack"), State("Hurt"), State("Prepare"));
         Work(anubis);
         Delays(anubis, ("HandAttack", 1f, "Idle"), ("HeadAttack", 1f, "Idle"), ("Hurt", 0.5f, "Idle"));
-        var hurt = new StateResourceValues();
-        Host.SetField(hurt, "_stateName", "Hurt");
-        Host.SetField(hurt, "_resourceValues", new List<ResourceValue> { Levels.Value("AnubisHealth", -1f) });
-        With<ResourceValueProducerComponent>(anubis.gameObject, ("_states", new List<StateResourceValues> { hurt }));
+        Produces(anubis, "Hurt", Levels.Value("AnubisHealth", -1f));
         With<AnubisHandAttack>(Zone("AnubisHand", new Vector2(4.5f, 1f), new Vector2(0.2f, 1f)), ("anubis", anubis.gameObject));
         With<AnubisHeadAttack>(Zone("AnubisHead", new Vector2(3.5f, 0f), new Vector2(0.2f, 0.2f)), ("anubis", anubis.gameObject));
-        With<StateSwitcher>(anubis.gameObject, ("targetObject", GameObject.Find("Statue").GetComponent<LevelObject>()),
-            ("pairsStates", Structs(typeof(StateSwitcher), "pairsStates", new object[] { "State1", "HandAttack", "State2", "Broken" }, new object[] { "State1", "HeadAttack", "State2", "Broken" })));
+        Switch(anubis, GameObject.Find("Statue").GetComponent<LevelObject>(), ("HandAttack", "Broken"), ("HeadAttack", "Broken"));
 
         var jackals = new[] { 1f, -0.5f }.Select((y, i) => LevelObject("Jackal" + (i + 1), new Vector2(8.5f, y), State("Idle"), State("Prepare"))).ToList();
         LevelObject storm = LevelObject("DesertStorm", new Vector2(0f, 7f), State("Calm"), State("Storm"));
@@ -220,7 +199,7 @@ public static partial class Scenes
 
     // The mouse wakes when the cheese is pressed and eats it from the pallet; the bat that haunts the idol when the farm
     // ripens is turned back by the net, or caught when it is set.
-    private static void BuildPests(LevelObject idol, GameObject prefabs)
+    private static void BuildPests(LevelObject idol, LevelObject farm)
     {
         LevelObject mouse = LevelObject("Mouse", new Vector2(-0.5f, -6.5f), State("Ready"), State("Eating"), State("Idle"), State("RunToNextPoint"), State("RunFinished"));
         mouse.tag = "Mouse";
@@ -233,8 +212,8 @@ public static partial class Scenes
         Host.SetField(Work(cheese, ("Taken", new[] { Levels.Value("Food", 3f) })), "_waypoints", new List<NavGraphPoint> { pallet });
         With<ObjectProducerComponent>(press.gameObject, ("_produceStates", new List<string> { "Pressing" }), ("_producedState", "Pressed"), ("_produceTime", 3f), ("_outPosition", pallet));
         press.gameObject.AddComponent<PalletController>();
-        With<StateSwitcher>(press.gameObject, ("targetObject", cheese), ("pairsStates", Structs(typeof(StateSwitcher), "pairsStates", new object[] { "State1", "Pressed", "State2", "Ready" })));
-        With<StateSwitcher>(press.gameObject, ("targetObject", mouse), ("pairsStates", Structs(typeof(StateSwitcher), "pairsStates", new object[] { "State1", "Pressing", "State2", "Idle" })));
+        Switch(press, cheese, ("Pressed", "Ready"));
+        Switch(press, mouse, ("Pressing", "Idle"));
         With<Mouse>(mouse.gameObject, ("idleTime", 3f), ("slowingFactor", 3f), ("waypoint", pallet), ("slowableItemResource", Levels.Asset<Resource>("MouseTrap")));
         Delays(mouse, ("Eating", 1f, "Idle"), ("RunToNextPoint", 1f, "RunFinished"));
 
@@ -247,7 +226,7 @@ public static partial class Scenes
         bat.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
         With<WorkerComponent>(bat.gameObject, ("_workerResource", Levels.Asset<WorkerResource>("WorkerBat")), ("_baseTag", "BatCave"));
         bat.GetComponent<NavGraphAgent>().Speed = 1.5f;
-        With<AssignTask>(GameObject.Find("Farm"), ("targetState", "Ripe"), ("task", Levels.Task("HauntIdol", 1f, "Cursed", Levels.Value("WorkerBat", 1f))), ("taskInitiator", idol));
+        With<AssignTask>(farm.gameObject, ("targetState", "Ripe"), ("task", Levels.Task("HauntIdol", 1f, "Cursed", Levels.Value("WorkerBat", 1f))), ("taskInitiator", idol));
         LevelObject net = LevelObject("Net", new Vector2(7.5f, -4.6f), State("Off"), State("On"), State("Final"));
         net.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 1.5f);
         net.gameObject.AddComponent<CancelTask>();
@@ -371,10 +350,7 @@ public static partial class Scenes
         Work(box);
         LevelObject coin = LevelObject("Coin", Vector2.zero, State("Hidden"), State("Lying"));
         coin.transform.SetParent(prefabs.transform);
-        var lying = new StateResourceValues();
-        Host.SetField(lying, "_stateName", "Lying");
-        Host.SetField(lying, "_resourceValues", new List<ResourceValue> { Levels.Value("Charm", 1f) });
-        With<ResourceValueProducerComponent>(coin.gameObject, ("_states", new List<StateResourceValues> { lying }));
+        Produces(coin, "Lying", Levels.Value("Charm", 1f));
         var coinPoint = Child(box, "CoinPoint").transform;
         coinPoint.localPosition = Vector2.down * 2.5f;
         With<MoneyBox>(box.gameObject, ("spawnablePrefabs", new List<SpawnablePrefab> { new SpawnablePrefab { Prefab = coin.gameObject, SpawnPoint = coinPoint, State = "Lying" } }),

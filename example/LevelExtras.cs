@@ -49,8 +49,7 @@ public static partial class Scenes
         Button produce = BonusButton(bonuses.transform, "ObjectProduce");
         var momentary = produce.gameObject.AddComponent<BonusButtonMomentary>();
         produce.onClick.AddListener(momentary.Activate);
-        var faster = Levels.Asset<ResourceValueProducerSpeedBonus>("ProduceFaster");
-        Host.SetField(faster, "_duration", 10f);
+        var faster = Bonus<ResourceValueProducerSpeedBonus>("ProduceFaster", 10f);
         var produceBonus = Levels.Asset<MomentaryBonus>("ProduceBonus");
         Host.SetField(produceBonus, "_bonuses", new List<Bonus> { faster });
         Host.SetField(momentary, "bonus", produceBonus);

@@ -52,7 +52,8 @@ public static partial class Scenes
 
         LevelObject gate = LevelObject("Gate", Gate, State("Closed"), State("Open"), State("Closing"));
         var setter = gate.gameObject.AddComponent<LevelObjectPublicSetter>();
-        Host.SetField(gate.gameObject.AddComponent<DelayComponent>(), "stateDelays", Structs(typeof(DelayComponent), "stateDelays", new object[] { "State", "Open", "Delay", 2f }, new object[] { "State", "Closing", "Delay", 1f }, new object[] { "State", "Closed", "Delay", 0f }));
+        Host.SetField(gate.gameObject.AddComponent<DelayComponent>(), "stateDelays", Structs(typeof(DelayComponent), "stateDelays",
+            new (string, object)[] { ("State", "Open"), ("Delay", 2f) }, new (string, object)[] { ("State", "Closing"), ("Delay", 1f) }, new (string, object)[] { ("State", "Closed"), ("Delay", 0f) }));
         var door = new GameObject("Door", typeof(BoxCollider2D)).AddComponent<Door>();
         door.transform.position = new Vector2(1.5f, -2f);
 
@@ -64,14 +65,14 @@ public static partial class Scenes
         water.transform.SetParent(fountain.transform, false);
         water.SetActive(false);
         spray.transform.SetParent(fountain.transform, false);
-        Host.SetField(fountain.gameObject.AddComponent<DelayComponentPro>(), "stateDelays", Structs(typeof(DelayComponentPro), "stateDelays", new object[] { "State1", "Flowing", "Delay", 3f, "State2", "Dry" }));
+        Delays(fountain, ("Flowing", 3f, "Dry"));
         With<ActionOnState>(fountain.gameObject, ("targetState", "Dry"), ("delay", 0.5f), ("_event", Event(() => water.SetActive(false))));
         With<ActionOnState>(fountain.gameObject, ("targetState", "Flowing"), ("delay", 0f), ("_event", Event(() => water.SetActive(true))));
         With<ParticlesComponent>(fountain.gameObject, ("playStatePairs", new List<StateActionPair> { (StateActionPair)Pair("Flowing", Event(spray.Play)) }), ("stopStatePairs", new List<StateActionPair> { (StateActionPair)Pair("Dry", Event(spray.Stop)) }));
         With<AssignTask>(fountain.gameObject, ("targetState", "Dry"), ("task", refill), ("taskInitiator", fountain));
         With<WorkTrigger>(fountain.gameObject, ("resource", Levels.Asset<Resource>("Water")));
         With<ScalableObject>(fountain.gameObject, ("targetState", "Flowing"), ("targetScale", Vector3.one * 1.2f));
-        With<StateSwitcher>(fountain.gameObject, ("targetObject", gate), ("pairsStates", Structs(typeof(StateSwitcher), "pairsStates", new object[] { "State1", "Dry", "State2", "Open" })));
+        Switch(fountain, gate, ("Dry", "Open"));
 
         With<ScriptableLevelObject>(fountain.gameObject, ("state1", "Flowing"), ("resource", Levels.Asset<Resource>("Water")));
         AnimationByCurve roll = BuildDecor(prefabs, water, camera);
@@ -111,11 +112,7 @@ public static partial class Scenes
         var roll = With<AnimationByCurve>(ball, ("curve", AnimationCurve.Linear(0f, 0f, 1f, 1f)), ("animator", ball.GetComponent<Animator>()), ("parentAnimator", ball.GetComponent<Animator>()));
         foreach (var (zone, tag, x) in new[] { ("HideZone", "Hide", 4.3f), ("ShowZone", "Show", 5.3f) })
         {
-            var box = new GameObject(zone).AddComponent<BoxCollider2D>();
-            box.tag = tag;
-            box.isTrigger = true;
-            box.size = new Vector2(0.2f, 1f);
-            box.transform.position = new Vector2(x, -2f);
+            Zone(zone, new Vector2(x, -2f), new Vector2(0.2f, 1f), tag);
         }
         var rope = new GameObject("Rope").AddComponent<LineRenderer>();
         var posts = Enumerable.Range(1, 2).Select(i => new GameObject("Post" + i).transform).ToArray();
@@ -135,21 +132,55 @@ public static partial class Scenes
         return roll;
     }
 
-    // A list of one of the scripts' private [Serializable] structs (state delays, state pairs), as the scene file holds it.
-    private static object Structs(System.Type owner, string field, params object[][] entries)
+    // The type of a script's private serialized field.
+    private static System.Type FieldType(System.Type owner, string field) => owner.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType;
+
+    // A value of one of the scripts' [Serializable] types, with its fields as the scene file holds them.
+    private static object Struct(System.Type type, params (string name, object value)[] values)
     {
-        var list = (System.Collections.IList)System.Activator.CreateInstance(owner.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType);
-        System.Type item = list.GetType().GetGenericArguments()[0];
-        foreach (object[] entry in entries)
+        object value = System.Activator.CreateInstance(type);
+        foreach (var (name, v) in values)
         {
-            object value = System.Activator.CreateInstance(item);
-            for (int i = 0; i < entry.Length; i += 2)
-            {
-                item.GetField((string)entry[i]).SetValue(value, entry[i + 1]);
-            }
-            list.Add(value);
+            type.GetField(name).SetValue(value, v);
+        }
+        return value;
+    }
+
+    // A list of one of the scripts' private [Serializable] structs (state delays, state pairs), as the scene file holds it.
+    private static object Structs(System.Type owner, string field, params (string name, object value)[][] entries)
+    {
+        var list = (System.Collections.IList)System.Activator.CreateInstance(FieldType(owner, field));
+        System.Type item = list.GetType().GetGenericArguments()[0];
+        foreach (var entry in entries)
+        {
+            list.Add(Struct(item, entry));
         }
         return list;
+    }
+
+    // A DelayComponentPro: the object stays that long in the first state of each, then goes to the second.
+    private static void Delays(LevelObject levelObject, params (string from, float delay, string to)[] delays)
+    {
+        Host.SetField(levelObject.gameObject.AddComponent<DelayComponentPro>(), "stateDelays", Structs(typeof(DelayComponentPro), "stateDelays",
+            delays.Select(d => new (string, object)[] { ("State1", d.from), ("Delay", d.delay), ("State2", d.to) }).ToArray()));
+    }
+
+    // A StateSwitcher: when the object enters the first state of a pair, the target goes to the second.
+    private static void Switch(LevelObject levelObject, LevelObject target, params (string from, string to)[] pairs)
+    {
+        With<StateSwitcher>(levelObject.gameObject, ("targetObject", target), ("pairsStates", Structs(typeof(StateSwitcher), "pairsStates",
+            pairs.Select(p => new (string, object)[] { ("State1", p.from), ("State2", p.to) }).ToArray())));
+    }
+
+    // A trigger zone of the world, of a tag when one is given.
+    private static GameObject Zone(string name, Vector2 position, Vector2 size, string tag = "Untagged")
+    {
+        var zone = new GameObject(name).AddComponent<BoxCollider2D>();
+        zone.isTrigger = true;
+        zone.size = size;
+        zone.tag = tag;
+        zone.transform.position = position;
+        return zone.gameObject;
     }
 
     // A worker drawn as a 3D model: the model, its tool shown while it works, rendered by a camera of the RenderScene.

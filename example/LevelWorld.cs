@@ -34,6 +34,8 @@ public static partial class Scenes
     public static readonly Vector2 Tree = new Vector2(-3f, -1f);
     public static readonly Vector2 Chest = new Vector2(-6f, -1f);
 
+    private static readonly string[] WorkerNames = { "Worker1", "Worker2 Antigone" };
+
     public static State State(string name, params Task[] tasks)
     {
         var state = new State();
@@ -88,7 +90,7 @@ public static partial class Scenes
         basePoint.transform.position = Base;
         basePoint.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
         basePoint.gameObject.AddComponent<CircleGizmo>();
-        foreach (string name in new[] { "Worker1", "Worker2 Antigone" })
+        foreach (string name in WorkerNames)
         {
             LevelObject worker = LevelObject(name, Base, State("AtBase"), State("Run"), State("Work"), State("RunToBase"), State("Caught"), State("Canceled"));
             worker.GetComponent<BoxCollider2D>().isTrigger = true;
@@ -168,13 +170,19 @@ public static partial class Scenes
         Host.SetField(tooltipState, "_stateName", "Opened");
         Host.SetField(tooltipState, "_tooltipText", "tooltip_chest_opened");
         Host.SetField(chest.gameObject.AddComponent<TooltipComponent>(), "_states", new List<TooltipState> { tooltipState });
-        var chestResources = new StateResourceValues();
-        Host.SetField(chestResources, "_stateName", "Opened");
-        Host.SetField(chestResources, "_resourceValues", new List<ResourceValue> { Levels.Value("Wood", 10f) });
-        Host.SetField(chest.gameObject.AddComponent<ResourceValueProducerComponent>(), "_states", new List<StateResourceValues> { chestResources });
+        Produces(chest, "Opened", Levels.Value("Wood", 10f));
         var quest = chest.gameObject.AddComponent<QuestObjectComponent>();
         Host.SetField(quest, "hideInStates", new List<string> { "Opened" });
         Host.SetField(quest, "offset", Vector3.up);
+    }
+
+    // A ResourceValueProducerComponent: the level gets these resources each time the object enters the state.
+    private static void Produces(LevelObject levelObject, string state, params ResourceValue[] resources)
+    {
+        var values = new StateResourceValues();
+        Host.SetField(values, "_stateName", state);
+        Host.SetField(values, "_resourceValues", resources.ToList());
+        With<ResourceValueProducerComponent>(levelObject.gameObject, ("_states", new List<StateResourceValues> { values }));
     }
 
     private static GameObject IconPrefab(GameObject prefabs, string name)

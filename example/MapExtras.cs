@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Belmera.Game.Resources;
 using Main;
 using UnityEngine;
@@ -15,17 +14,6 @@ public static partial class Scenes
     public static readonly string[] Soundtracks = { "Lost Artifacts - Main Theme.wav", "Lost Artifacts - Forest.wav" };
 
     public static readonly string[] Artifacts = { "HOBAmulet", "HOBBag" };
-
-    // A private [Serializable] struct of a script, made with its fields as the scene file holds them.
-    private static object Struct(Type owner, string field, params (string name, object value)[] values)
-    {
-        object value = Activator.CreateInstance(owner.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType);
-        foreach (var (name, v) in values)
-        {
-            value.GetType().GetField(name).SetValue(value, v);
-        }
-        return value;
-    }
 
     // The scene's wiring of a pointer event to a method, as an EventTrigger holds it.
     private static void OnPointer(GameObject target, EventTriggerType type, Action action)
@@ -65,8 +53,8 @@ public static partial class Scenes
             int track = i;
             Button("Save" + (i + 1), content, "save", () => tracks.SaveTrack(track));
         }
-        Host.SetField(tracks, "_playsSpriteState", Struct(typeof(Soundtracks), "_playsSpriteState", ("NormalSprite", Blank("Play"))));
-        Host.SetField(tracks, "_pauseSpriteState", Struct(typeof(Soundtracks), "_pauseSpriteState", ("NormalSprite", Blank("Pause"))));
+        Host.SetField(tracks, "_playsSpriteState", Struct(FieldType(typeof(Soundtracks), "_playsSpriteState"), ("NormalSprite", Blank("Play"))));
+        Host.SetField(tracks, "_pauseSpriteState", Struct(FieldType(typeof(Soundtracks), "_pauseSpriteState"), ("NormalSprite", Blank("Pause"))));
         Button("Close", content, "ok", tracks.Close);
         SoundtrackConfirmation trackConfirmation = null;
         trackConfirmation = Confirmation<SoundtrackConfirmation>(canvas, "SoundtrackConfirmation", tracks, "_soundtracks", "saved_to", () => trackConfirmation.Ok());
