@@ -1,5 +1,6 @@
 // The host's part for what a level holds beside the orders: bonus buttons, the sandglass, hidden objects and their popups,
-// the gem popup, the quest counters with their reward popup, and the first level's tutorial steps.
+// the gem popup, the quest counters with their reward popup, and the first level's tutorial steps. The hidden object of
+// Level 41 is the key of Bonus Level 2.
 using System.Collections.Generic;
 using System.Linq;
 using Belmera.Game.Bonuses;
@@ -81,7 +82,7 @@ public static partial class Scenes
         {
             var hob = new GameObject("HiddenObject", typeof(SpriteRenderer), typeof(BoxCollider2D)).AddComponent<MetaObject>();
             hob.transform.position = HiddenObject;
-            Host.SetField(hob, "hobResource", Levels.Asset<Resource>(hobs[(int.Parse(scene.Split(' ')[1]) - 1) % 2]));
+            Host.SetField(hob, "hobResource", Levels.Asset<Resource>(scene == "Level 41" ? "BonusKey" : hobs[(int.Parse(scene.Split(' ')[1]) - 1) % 2]));
             Host.SetField(hob, "sound", Levels.Sound("HiddenObjectFound"));
         }
         GameObject popup = Ui("HiddenObjectWindow", canvas);

@@ -14,7 +14,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    public static readonly string[] LevelScenes = { "Level 1", "Level 2", "Level 3", "Level 4", "Bonus Level 1", "Level 41", "Level 42", "Bonus Level 2" };
+    public static readonly string[] LevelScenes = { "Level 1", "Level 2", "Level 3", "Level 4", "Level 10", "Level 40", "Bonus Level 1", "Level 41", "Level 42", "Bonus Level 2" };
 
     private static void RegisterLevels()
     {
@@ -147,7 +147,7 @@ public static partial class Scenes
         Host.SetField(levelTimer, "_timeIsUpSound", Levels.Sound("TimeIsUp"));
         Host.SetField(levelTimer, "_starOffSound", Levels.Sound("StarOff"));
         Host.SetField(levelTimer, "_levelTimeBonus", Levels.Asset<LevelTimeBonus>("TutorialTime"));
-        Host.SetField(Label("Time", hud).gameObject.AddComponent<LevelTimeView>(), "timeType", LevelTimeView.TimeType.Current);
+        Host.SetField(Label("ThreeStarsTime", hud).gameObject.AddComponent<LevelTimeView>(), "timeType", LevelTimeView.TimeType.ThreeStar);
     }
 
     // The end of a level: the achievement counter and windows, the win screen and its fireworks.

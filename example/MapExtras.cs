@@ -152,7 +152,7 @@ public static partial class Scenes
         Host.SetField(opener, "mapObjects", mapObjects);
         Host.SetField(opener, "puzzleObjects", new List<GameObject> { puzzle });
         Host.SetField(opener, "puzzleCanvas", puzzleCanvas);
-        Button("ClosePuzzle", puzzleCanvas.transform, "ok", opener.ClosePuzzle);
+        Button("ClosePuzzle", puzzleCanvas.transform, "ok", opener.ClosePuzzle).onClick.AddListener(canvas.GetComponent<ProfileSaver>().SaveProfile);
         Button("Puzzle", extras, "puzzle", () => opener.OpenPuzzle(0));
     }
 
@@ -238,7 +238,8 @@ public static partial class Scenes
         Resource stars = Levels.Asset<Resource>("Stars");
         Host.SetField(stars, "_persistent", true);
         Host.SetField(upgrades, "moneyResource", stars);
-        Button("UpgradeQuick", panel.transform, "upgrade", () => upgrades.Upgrade(quick));
+        var saver = canvas.GetComponent<ProfileSaver>();
+        Button("UpgradeQuick", panel.transform, "upgrade", () => { upgrades.Upgrade(quick); saver.SaveProfile(); });
         Host.SetField(Label("StarsCount", panel.transform).gameObject.AddComponent<PersistentResourceIndicator>(), "_resource", stars);
         Host.SetField(Label("QuickLevel", panel.transform).gameObject.AddComponent<PersistentResourceIndicator>(), "_resource", quick);
         Resource charm = Levels.Asset<Resource>("Charm");
@@ -246,6 +247,7 @@ public static partial class Scenes
         Button convert = Button("Convert", panel.transform, "convert", () => { });
         var converter = convert.gameObject.AddComponent<ConvertResource>();
         convert.onClick.AddListener(converter.Convert);
+        convert.onClick.AddListener(saver.SaveProfile);
         Host.SetField(converter, "resourceA", stars);
         Host.SetField(converter, "resourceB", charm);
         Host.SetField(converter, "factor", 2);

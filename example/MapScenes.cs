@@ -15,7 +15,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    public static readonly string[] MapLevels = { "Level 1", "Level 2", "Level 3", "Level 4", "Bonus Level 1" };
+    public static readonly string[] MapLevels = { "Level 1", "Level 2", "Level 3", "Level 4", "Level 10", "Level 40", "Bonus Level 1" };
 
     public static Sprite Blank(string name) => Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
 
@@ -73,7 +73,7 @@ public static partial class Scenes
         {
             Toggle toggle = Toggle(scene, list.content, group, walkthrough.ShowSelectedLevel);
             var level = Host.SetField(toggle.gameObject.AddComponent<WalkthroughLevel>(), "_levelConfig", Levels.Config(scene));
-            return Host.SetField(level, "_activateAfterLevel", i == 0 ? "" : i == 4 ? "Level 2" : MapLevels[i - 1]);
+            return Host.SetField(level, "_activateAfterLevel", i == 0 ? "" : scene.StartsWith("Bonus") ? "Level 2" : MapLevels[i - 1]);
         }).ToArray());
         Button("Close", content, "ok", inLevel ? (Action)walkthrough.CloseInGame : walkthrough.Close);
         return walkthrough;
@@ -94,9 +94,9 @@ public static partial class Scenes
         ((RectTransform)image.transform).sizeDelta = new Vector2(3840f, 1080f);
         scroll.content = (RectTransform)image.transform;
         var buttons = new List<LevelButton>();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 6; i++)
         {
-            buttons.Add(LevelButton(MapLevels[i], i == 0 ? MapLevels[0] : MapLevels[i - 1], image.transform, -1200f + 500f * i));
+            buttons.Add(LevelButton(MapLevels[i], i == 0 ? MapLevels[0] : MapLevels[i - 1], image.transform, -1200f + 400f * i));
         }
         buttons[0].gameObject.AddComponent<CollectorObject>();
         LevelButton bonus = LevelButton("Bonus Level 1", "Level 2", image.transform, 1200f);
@@ -135,7 +135,8 @@ public static partial class Scenes
         Button bonusLevels = Button("BonusLevels", canvas.transform, "bonus_levels", () => focus.FocusOn((RectTransform)bonus.transform));
         Host.SetField(bonusLevels.gameObject.AddComponent<StarsCheck>(), "_starsToActivate", 6);
         bonusLevels.gameObject.AddComponent<BonusMapButton>();
-        Button toMenu = Button("MainMenu", canvas.transform, "main_menu", () => { });
+        var saver = canvas.AddComponent<ProfileSaver>();
+        Button toMenu = Button("MainMenu", canvas.transform, "main_menu", saver.SaveProfile);
         Host.SetField(toMenu.gameObject.AddComponent<SceneSwitchingButton>(), "_sceneName", "Main");
         var hover = toMenu.gameObject.AddComponent<HoverEffect>();
         Host.SetField(hover, "UIGlowNormal", Ui("GlowNormal", toMenu.transform));
@@ -253,6 +254,7 @@ public static partial class Scenes
         Host.SetField(comic, "_comicsFrames", frames);
         Host.SetField(comic, "_showAfterLevel", "Level 40");
         Host.SetField(comic, "_comicsPrefab", prefab);
+        With<ActionOnEnable>(prefab, ("_event", Event(comics.PlaySound)), ("delay", 0f));
         Host.SetField(comic, "_sound", Levels.Sound("ComicCE"));
         Host.SetField(comics, "_comicses", new[] { comic });
         Button("Next", content, "next", comics.NextStep);

@@ -103,6 +103,9 @@ public class ExtrasTests : GameTest
         MapTests.Complete(ActiveProfile, "Level 4", 3);
         Click("PuzzleCanvas", "ClosePuzzle");
         Click("MapCanvas", "MainMenu");
+        Click("Main", "Quit");
+        Scenes.Setup(Path.Combine(Root, "data"), true);
+        StartToMainMenu();
         Click("Main", "Play");
         Assert.True(Host.TickUntil(() => ActiveScene == "Map"));
         Click("ExtrasButtons", "Puzzle");

@@ -29,6 +29,19 @@ public class LevelTests : GameTest
         Click("StartButton", "ClickToStart");
     }
 
+    // The player repairs the farm and harvests it twice: the level's goal is met.
+    internal static void WinByOrders()
+    {
+        Order(Scenes.Farm, "Farm", "Growing");
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(Host.TickUntil(() => State("Farm") == "Ripe"));
+            Order(Scenes.Farm, "Farm", "Harvested");
+        }
+        Assert.True(Host.TickUntil(() => GameLevel.Instance.Complete));
+        Host.Tick(30);
+    }
+
     internal static void Collect(string resource, float count) => GameLevel.Instance.ModifyResourceCount(Levels.Asset<Resource>(resource), count);
 
     [Fact]

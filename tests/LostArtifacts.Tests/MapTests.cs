@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Belmera.Common.Audio;
 using Main;
 using Profile;
 using TMPro;
@@ -130,17 +131,32 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void TheComicOfTheLastLevelShowsWhenTheMapHasLoadedAndIsRemembered()
+    public void WinningLevel40OpensTheCollectorsMapWhoseComicShowsWithItsSoundAndIsRemembered()
     {
-        PlayToMap(p =>
+        LevelTests.PlayLevel("Level 40", p =>
         {
-            Complete(p, "Level 40", 3);
-            p.SavePersistentResourceCount("MapTutorial2", 10);
+            foreach (string level in Scenes.MapLevels.Take(5))
+            {
+                Complete(p, level, 1);
+            }
+            p.SavePersistentResourceCount("MapTutorial1", 10);
         });
+        LevelTests.StartLevel();
+        LevelTests.WinByOrders();
+        Assert.Contains("Hero", Host.VisibleTexts());
+        Click("AchievementWindow", "Ok");
+        Click("WinMenu", "Continue");
+        Assert.True(Host.TickUntil(() => ActiveScene == "Map"));
+        Host.Tick(30);
+        Assert.True(Find("MapCanvas", "MapTutorial2").activeSelf);
+        Click("MapTutorial2", "Ok");
+        Assert.Equal(10f, ActiveProfile.GetPersistentResourceCount("MapTutorial2"));
         Click("MapCanvas", "MapCE");
         Assert.True(Host.TickUntil(() => ActiveScene == "MapCE" && !Preloader.Instance.gameObject.activeSelf));
         Host.Tick();
         Assert.True(Shown("Comics"));
+        Host.Tick();
+        Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "ComicCE");
         Assert.False(GameObject.Find("MapCanvas"));
         Assert.Equal("The last page leads beyond the mountains.", Text("Comics", "Caption"));
         Assert.True(GameObject.Find("Step1") && !GameObject.Find("Step2"));
