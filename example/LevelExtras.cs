@@ -1,6 +1,6 @@
 // The host's part for what a level holds beside the orders: bonus buttons, the sandglass, hidden objects and their popups,
-// the gem popup, the quest counters with their reward popup, and the first level's tutorial steps. The hidden object of
-// Level 41 is the key of Bonus Level 2.
+// the gem popup, the quest counters with their reward popup, the levels' tutorial steps and what they point at. The hidden
+// object of Level 41 is the key of Bonus Level 2.
 using System.Collections.Generic;
 using System.Linq;
 using Belmera.Game.Bonuses;
@@ -39,7 +39,7 @@ public static partial class Scenes
         return Host.SetField(bonusButton, "_activateSound", Levels.Sound("BonusActivated"));
     }
 
-    // Adrenaline takes time off the clock; ObjectProduce makes the producers work twice as fast for a while.
+    // Adrenaline takes time off the clock; ObjectProduce and WorkSpeed make the producers work twice as fast for a while.
     private static BonusButton BuildBonuses(Transform hud)
     {
         GameObject bonuses = Ui("Bonuses", hud);
@@ -59,6 +59,7 @@ public static partial class Scenes
         Host.SetField(momentary, "barImage", Ui("Cooldown", produce.transform).AddComponent<Image>());
         Host.SetField(momentary, "activateSound", Levels.Sound("BonusActivated"));
         Host.SetField(momentary, "readySound", Levels.Sound("BonusReady"));
+        TimedBonusButton(bonuses.transform, "WorkSpeed", Bonus<ResourceValueProducerSpeedBonus>("WorkSpeed", 10f), 30f);
         Ui("BonusArrow", bonuses.transform, false).AddComponent<BonusArrow>();
         return bonus;
     }
@@ -154,18 +155,47 @@ public static partial class Scenes
         return quest;
     }
 
-    // The first level's tutorial: the farm's repair when the farm can be repaired; then the fallen tree, until the player
-    // clicks it; then the chest, until the player closes the step.
+    // The levels' tutorials. The first level's: the farm's repair when the farm can be repaired; then the fallen tree, until
+    // the player clicks it; then the chest, until the player closes the step. The others: a step each time the game tells that
+    // a tagged object's task can be done or has been ordered, or that a bonus tutorial points at its bonus or a bonus is used.
+    // A step told as its own object's work ends has no arrow: the end of a task on an object hides the arrows over it.
     public static List<Level.Tutorial.Tutorial> Tutorials(string scene)
     {
-        if (scene != "Level 1")
+        switch (scene)
         {
-            return new List<Level.Tutorial.Tutorial>();
+            case "Level 1":
+                var farm = Step(scene, 1, Levels.Asset<TutorialRestoreTomatoesFarmAvailableTrigger>("FarmAvailable"), "TutorialLevel2TomatoesFarm", Levels.Asset<Task>("RepairFarm"));
+                var tree = Step(scene, 2, AfterStep(0), "TutorialLevel5Tentacles");
+                Host.SetField(tree, "_closeTrigger", Levels.Asset<TutorialKillTentacleAssignTrigger>("TreeAssigned"));
+                return new List<Level.Tutorial.Tutorial> { farm, tree, Step(scene, 3, AfterStep(1), null) };
+            case "Level 2":
+                return Steps(scene, On<TutorialKillTentacleAvailableTrigger>("TutorialLevel5Tentacles"), On<TutorialRemoveSpearTrapAvailableTrigger>("TutorialLevel1SpearTrap"),
+                    On<TutorialIncreaseProducerSpeedAssignTrigger>());
+            case "Level 3":
+                return Steps(scene, On<TutorialKillBeastAvailableTrigger>("TutorialLevel8Beast"), On<TutorialKillBeastAssignTrigger>(), On<TutorialBuildDruidHutAvailableTrigger>("TutorialLevel5DruidHut"));
+            case "Level 4":
+                return Steps(scene, On<TutorialPushLeverAvailableTrigger>("TutorialLevel6Lever"), On<TutorialPushButton1AvailableTrigger>("TutorialLevel4Button1"),
+                    On<TutorialPushButton2AvailableTrigger>("TutorialLevel4Button2"));
+            case "Level 10":
+                return Steps(scene, On<TutorialBuildHunterHouseAvailableTrigger>("TutorialLevel8HunterBase"), On<TutorialArrowPositionChangedTrigger>(), On<TutorialBonusActivatedTrigger>(),
+                    On<TutorialBuildHouseInThicket2AvailableTrigger>(), On<TutorialBuildHouseInThicket2AssignTrigger>());
+            case "Level 40":
+                return Steps(scene, On<TutorialBuildAltarSpiritsAvailableTrigger>("TutorialLevel15AltarSpirits"), On<TutorialArrowPositionChangedTrigger>(), On<TutorialBonusActivatedTrigger>(),
+                    On<TutorialRestoreAncientAsh2AvailableTrigger>(), On<TutorialRestoreAncientAsh2AssignTrigger>());
+            case "Level 41":
+                return Steps(scene, On<TutorialRemoveDiamondBlockAvailableTrigger>("TutorialLevel24DiamondBlock"));
+            case "Level 42":
+                return Steps(scene, On<TutorialRepairPortalAvailableTrigger>("TutorialLevel24Portal"));
         }
-        var farm = Step(1, Levels.Asset<TutorialRestoreTomatoesFarmAvailableTrigger>("FarmAvailable"), "TutorialLevel2TomatoesFarm", Levels.Asset<Task>("RepairFarm"));
-        var tree = Step(2, AfterStep(0), "TutorialLevel5Tentacles");
-        Host.SetField(tree, "_closeTrigger", Levels.Asset<TutorialKillTentacleAssignTrigger>("TreeAssigned"));
-        return new List<Level.Tutorial.Tutorial> { farm, tree, Step(3, AfterStep(1), null) };
+        return new List<Level.Tutorial.Tutorial>();
+    }
+
+    // A step's trigger, and the tag of the objects its arrows point at (none: the step has its close button).
+    private static (Belmera.Common.Triggers.BaseTrigger trigger, string tag) On<T>(string tag = null) where T : Belmera.Common.Triggers.BaseTrigger => (Levels.Asset<T>(typeof(T).Name), tag);
+
+    private static List<Level.Tutorial.Tutorial> Steps(string scene, params (Belmera.Common.Triggers.BaseTrigger trigger, string tag)[] steps)
+    {
+        return steps.Select((step, i) => Step(scene, i + 1, step.trigger, step.tag)).ToList();
     }
 
     private static TutorialTrigger AfterStep(int index)
@@ -177,14 +207,79 @@ public static partial class Scenes
         });
     }
 
-    private static Level.Tutorial.Tutorial Step(int number, Belmera.Common.Triggers.BaseTrigger trigger, string tag, params Task[] restrictedTasks)
+    private static Level.Tutorial.Tutorial Step(string scene, int number, Belmera.Common.Triggers.BaseTrigger trigger, string tag, params Task[] restrictedTasks)
     {
-        var step = Levels.Asset<Level.Tutorial.Tutorial>("Level 1 Tutorial " + number);
+        var step = Levels.Asset<Level.Tutorial.Tutorial>(scene + " Tutorial " + number);
         Host.SetField(step, "_trigger", trigger);
-        Host.SetField(step, "_text", "tutorial_" + number);
+        Host.SetField(step, "_text", $"tutorial_{scene.Split(' ')[1]}_{number}");
         Host.SetField(step, "_speakerText", "speaker_antigone");
         Host.SetField(step, "_position", number % 2 == 1 ? Position.Left : Position.Right);
         Host.SetField(step, "_tagCollection", tag == null ? new TagCollection() : new TagCollection(tag));
         return Host.SetField(step, "_restrictedTasks", restrictedTasks);
+    }
+
+    // What the tutorials point at: the tags and available-marks of the objects that raise their steps, a torch of the
+    // fourth level for each of its cycle levers, lit when a lever of the maze goes down; the bonus tutorials of levels 2,
+    // 10 and 40 with their arrows, and the house in the thicket and the ancient ash that levels 10 and 40 restore in two orders.
+    private static void BuildTutorialObjects(string scene)
+    {
+        switch (scene)
+        {
+            case "Level 2":
+                AvailableMark(Tagged("FallenTree"));
+                AvailableMark(Tagged("Chest", "TutorialLevel1SpearTrap"));
+                Tagged("Farm", "TutorialLevel15Sawmill");
+                BonusTutorial<Level5Bonus>();
+                break;
+            case "Level 3":
+                AvailableMark(Tagged("Anubis", "TutorialLevel8Beast"));
+                AvailableMark(Tagged("Cheese", "TutorialLevel5DruidHut"));
+                break;
+            case "Level 4":
+                AvailableMark(Tagged("Lever0", "TutorialLevel6Lever"));
+                for (int torch = 1; torch <= 2; torch++)
+                {
+                    With<Torch>(GameObject.Find("Lever" + (torch - 1)), ("enabledStates", new List<string> { "Down" }), ("ID", torch));
+                    AvailableMark(Tagged("CycleLever" + (char)('A' + torch - 1), "TutorialLevel4Button" + torch), torch);
+                }
+                break;
+            case "Level 10":
+                BonusTutorial<Level10Bonus>(("task", TwoOrders("HouseInThicket", new[] { "Idle", "Idle 2", "Built" }, new[] { "ClearThicket", "BuildHouse" }, "TutorialLevel8HunterBase", "TutorialLevel3HouseInThicket")));
+                break;
+            case "Level 40":
+                BonusTutorial<Level7Bonus>(("tasks", new[] { TwoOrders("AncientAsh", new[] { "State1", "State2", "State3" }, new[] { "RestoreAsh", "RestoreAsh2" }, "TutorialLevel15AltarSpirits", "TutorialLevel3AncientAsh") }));
+                break;
+            case "Level 41":
+                AvailableMark(Tagged("Rubble", "TutorialLevel24DiamondBlock"));
+                break;
+            case "Level 42":
+                AvailableMark(Tagged("Fountain", "TutorialLevel24Portal"));
+                break;
+        }
+    }
+
+    // The level object of that name, with these tags added to its own.
+    private static LevelObject Tagged(string name, params string[] tags)
+    {
+        var levelObject = GameObject.Find(name).GetComponent<LevelObject>();
+        return Host.SetField(levelObject, "_tagCollection", new TagCollection(levelObject.TagCollection.Tags.Concat(tags).ToArray()));
+    }
+
+    // An object the player restores in two orders, from its first state through the second to the last; the first order.
+    private static Task TwoOrders(string name, string[] states, string[] tasks, params string[] tags)
+    {
+        Task first = Levels.Task(tasks[0], 2f, states[1], Levels.Value("WorkerResource", 1f));
+        LevelObject levelObject = LevelObject(name, Row(3f), State(states[0], first), State(states[1], Levels.Task(tasks[1], 3f, states[2], Levels.Value("WorkerResource", 1f))), State(states[2]));
+        Work(levelObject);
+        Host.SetField(levelObject, "_tagCollection", new TagCollection(tags));
+        AvailableMark(levelObject);
+        return first;
+    }
+
+    // A bonus tutorial with its arrow, which it puts over its bonus button.
+    private static void BonusTutorial<T>(params (string field, object value)[] fields) where T : Component
+    {
+        var tutorial = new GameObject(typeof(T).Name);
+        With<T>(tutorial, fields.Append(("arrow", Child(tutorial.transform, "Arrow", true, typeof(SpriteRenderer)).transform)).ToArray());
     }
 }

@@ -110,6 +110,7 @@ public static partial class Scenes
         BuildTutorial(canvas.transform);
         BuildLevelExtras(scene, canvas.transform, hud.transform, prefabs);
         BuildEpics(scene, hud.transform, prefabs);
+        BuildTutorialObjects(scene);
         canvas.AddComponent<Screenshoter>();
     }
 

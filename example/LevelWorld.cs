@@ -121,15 +121,7 @@ public static partial class Scenes
         Host.SetField(speedUp, "increaseProducerSpeedTask", fertilize);
         Host.SetField(speedUp, "speedModifier", 2f);
         Host.SetField(farm.gameObject.AddComponent<Highlight>(), "_highlightMaterial", new Material(null) { name = "Highlight" });
-        var available = new GameObject("TaskAvailable").AddComponent<SpriteRenderer>();
-        available.transform.SetParent(farm.transform, false);
-        var check = farm.gameObject.AddComponent<CheckTaskAvailable>();
-        Host.SetField(check, "spriteRenderer", available);
-        Host.SetField(check, "spriteAvailable", Blank("TaskAvailable"));
-        Host.SetField(check, "spriteNoResources", Blank("TaskNoResources"));
-        Host.SetField(check, "finalStateName", "Final");
-        Host.SetField(check, "specialWorkerResourceNeeded", true);
-        Host.SetField(check, "workerResource", Levels.Asset<WorkerResource>("WorkerResource"));
+        Host.SetField(AvailableMark(farm), "finalStateName", "Final");
         var positions = farm.gameObject.AddComponent<UIElementsPositionsComponent>();
         var barPosition = new UIElementPosition();
         Host.SetField(barPosition, "_prefab", prefabs.transform.Find("WorkProgress").gameObject);
@@ -174,6 +166,15 @@ public static partial class Scenes
         var quest = chest.gameObject.AddComponent<QuestObjectComponent>();
         Host.SetField(quest, "hideInStates", new List<string> { "Opened" });
         Host.SetField(quest, "offset", Vector3.up);
+    }
+
+    // The mark over an object whose task a worker can do now; in the dark until the torch of that id is lit, when one is given.
+    private static CheckTaskAvailable AvailableMark(LevelObject levelObject, int torch = 0)
+    {
+        var available = new GameObject("TaskAvailable").AddComponent<SpriteRenderer>();
+        available.transform.SetParent(levelObject.transform, false);
+        return With<CheckTaskAvailable>(levelObject.gameObject, ("spriteRenderer", available), ("spriteAvailable", Blank("TaskAvailable")), ("spriteNoResources", Blank("TaskNoResources")),
+            ("specialWorkerResourceNeeded", true), ("workerResource", Levels.Asset<WorkerResource>("WorkerResource")), ("isLighted", torch == 0), ("torchID", torch));
     }
 
     // A ResourceValueProducerComponent: the level gets these resources each time the object enters the state.

@@ -144,6 +144,45 @@ public class LevelExtraTests : GameTest
     }
 
     [Fact]
+    public void ALevelsTutorialShowsAStepWhenAnObjectsTaskCanBeDoneAndAnotherWhenItIsOrdered()
+    {
+        LevelTests.PlayLevel("Level 3", p => MapTests.Complete(p, "Level 2", 1));
+        LevelTests.StartLevel();
+        Host.Tick(30);
+        Assert.Contains("Anubis guards the statue. Strike him while his shield is up!", Host.VisibleTexts());
+        Assert.Equal(Camera.main.WorldToScreenPoint(Scenes.Anubis + Vector2.up / 2), Find("Tutorial", "Arrow1").transform.position);
+        Host.ClickWorld(Scenes.Anubis);
+        Host.Tick();
+        Assert.Contains("Well struck! Mind his hands and his head: they break the statue.", Host.VisibleTexts());
+        Assert.False(Find("Tutorial", "Arrow1").activeSelf);
+        Click("Tutorial", "Close");
+        Assert.False(TutorialShown);
+    }
+
+    [Fact]
+    public void ABonusTutorialLocksTheOtherBonusesAndPointsAtItsOwnUntilItIsUsed()
+    {
+        LevelTests.PlayLevel("Level 10", p => MapTests.Complete(p, "Level 4", 1));
+        LevelTests.StartLevel();
+        Host.Tick(30);
+        GameObject workSpeed = Find("Bonuses", "WorkSpeed");
+        Assert.False(workSpeed.activeSelf);
+        Host.ClickWorld(Scenes.Row(3f));
+        Host.Tick(30);
+        Assert.True(workSpeed.activeSelf && workSpeed.GetComponent<Button>().interactable);
+        Assert.True(Find("Adrenaline", "Lock").activeSelf && Find("ObjectProduce", "Lock").activeSelf);
+        Vector3 button = Camera.main.ScreenToWorldPoint(workSpeed.transform.position);
+        Assert.Equal(new Vector3(button.x, button.y) + 0.8f * Vector3.up, Find("Level10Bonus", "Arrow").transform.position);
+        Assert.Contains("A new bonus is ready: click Work speed to hurry the work.", Host.VisibleTexts());
+
+        Click("Bonuses", "WorkSpeed");
+        Assert.False(Find("Adrenaline", "Lock").activeSelf || Find("ObjectProduce", "Lock").activeSelf);
+        Assert.False(GameObject.Find("Level10Bonus"));
+        Assert.Single(GameLevel.Instance.GetBonuses<ResourceValueProducerSpeedBonus>());
+        Assert.Contains("The bonus is working. Use it again when it is ready.", Host.VisibleTexts());
+    }
+
+    [Fact]
     public void WithTheTutorialOffNoStepShows()
     {
         LevelTests.PlayLevel("Level 1", p => p.SavePersistentResourceCount("tutorial", 0));
