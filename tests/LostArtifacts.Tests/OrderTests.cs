@@ -107,6 +107,10 @@ public class OrderTests : GameTest
         Host.ClickWorld(Scenes.Tree);
         Host.Tick(30);
         Assert.Equal(("Run", "Run"), (State("Worker1"), State("Worker2 Antigone")));
+        Host.ClickWorld(Scenes.Farm);
+        Host.Tick(30);
+        Assert.Equal("The way there is blocked!", Host.VisibleTexts().First());
+        Assert.Equal(2, tasks.Queue.Count);
         Host.ClickWorld(Scenes.Chest);
         Host.Tick(30);
         Assert.Equal("The way there is blocked!", Host.VisibleTexts().First());

@@ -109,7 +109,7 @@ namespace Belmera.Game.LevelObject.Components.Work
 
         /// <summary>
         /// The nearest waypoint that can be reached from a place: only a free one with checkForOccupants, none while the
-        /// work place is busy with checkTarget, and through blocked edges too with ignoreBlocked.
+        /// work place is busy with checkTarget; with ignoreBlocked, the way to any of them, through blocked edges too.
         /// </summary>
         public NearestWaypoint GetNearestFreeWaypointWithDistance(IReadOnlyDictionary<int, float[]> edges, bool ignoreBlocked = false, bool checkForOccupants = true, bool checkTarget = true)
         {
@@ -121,11 +121,11 @@ namespace Belmera.Game.LevelObject.Components.Work
         {
             NavGraphPoint nearest = null;
             distance = float.MaxValue;
-            if (checkTarget && _currentTask != null)
+            if (checkTarget && _currentTask != null && !ignoreBlocked)
             {
                 return null;
             }
-            foreach (NavGraphPoint waypoint in _waypoints.Where(w => !checkForOccupants || !_occupied.Contains(w)))
+            foreach (NavGraphPoint waypoint in _waypoints.Where(w => !checkForOccupants || ignoreBlocked || !_occupied.Contains(w)))
             {
                 float length = SceneSingleton<NavGraph.NavGraph>.Instance.GetPath(edges, waypoint.AffectedEdges, null, ignoreBlocked);
                 if (length < distance)
