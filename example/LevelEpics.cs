@@ -23,10 +23,17 @@ public static partial class Scenes
 
     private static LevelObject[] Workers => WorkerNames.Select(w => GameObject.Find(w).GetComponent<LevelObject>()).ToArray();
 
-    // What an enemy sees: a unit that runs into the zone puts the enemy in that state.
+    // What an enemy sees: a unit that runs into the zone wakes the enemy from the state it rests in to that state.
     private static void Sight(LevelObject enemy, Vector2 position, string state)
     {
-        With<Door>(Zone(enemy.name + "Sight", position, new Vector2(0.2f, 1f)), ("unityEvent", Event(() => enemy.SetState(state))));
+        string rest = enemy.CurrentStateName;
+        With<Door>(Zone(enemy.name + "Sight", position, new Vector2(0.2f, 1f)), ("unityEvent", Event(() =>
+        {
+            if (enemy.CurrentStateName == rest)
+            {
+                enemy.SetState(state);
+            }
+        })));
     }
 
     private static GameObject Child(Component parent, string name, bool active = true, params System.Type[] components)
@@ -234,18 +241,16 @@ public static partial class Scenes
         With<ClickableObject>(net.gameObject, ("clickableState", "Off"), ("targetState", "On"));
     }
 
-    // Level 4: levers to pull in order that raise the lift, a combination lock of three wheels that moves the islands,
-    // gems that let the laser through the dark wall, a pawn to lead over the board, columns that build the bridge to a
-    // new base, the pyramid that opens to the amulet's owner or swallows the units, a money box.
+    // Level 4: levers to pull in order that raise the lift, a combination lock of three wheels that moves the islands
+    // and hides its wheels once solved, gems that let the laser through the dark wall and free a firefly in a bubble,
+    // a pawn to lead over the board, columns that build the bridge to a new base and go with their levers, the pyramid
+    // that opens to the amulet's owner or swallows the units, a money box.
     private static void BuildPuzzles(GameObject prefabs)
     {
         foreach (LevelObject worker in Workers)
         {
             worker.gameObject.AddComponent<SwitchBaseComponent>();
-            var holable = worker.gameObject.AddComponent<HolableUnit>();
-            holable.ID = worker.name == "Worker1" ? 1 : 2;
-            holable.BodySprite = Child(worker, "Body", true, typeof(SpriteRenderer)).transform;
-            holable.ShadowSprite = Child(worker, "ShadowSprite", true, typeof(SpriteRenderer)).transform;
+            Holable(worker, worker.name == "Worker1" ? 1 : 2);
         }
 
         Task pull = Levels.Task("PullLever", 1f, "Down", Levels.Value("WorkerResource", 1f));
@@ -279,6 +284,7 @@ public static partial class Scenes
         Host.SetField(combinationLock, "resource", Levels.Asset<Resource>("Riddle"));
         Host.SetField(combinationLock, "switchers", wheels);
         Host.SetField(combinationLock, "animator", lockAnimator);
+        With<DisableByResourceEvent>(lockAnimator.gameObject, ("targetResourceValue", Levels.Value("Riddle", 1f)), ("targetObjects", wheels.Select(w => w.gameObject).ToList()));
         var islandsAnimator = new GameObject("Islands", typeof(Animator)).GetComponent<Animator>();
         islandsAnimator.Play("Idle");
         Host.AddStateMachineBehaviour(islandsAnimator, ScriptableObject.CreateInstance<AnimStateLogger>());
@@ -307,6 +313,13 @@ public static partial class Scenes
         }
         LevelObject darkWall = LevelObject("DarkWall", new Vector2(8f, 5f), State("Initial"), State("Final"));
         darkWall.gameObject.AddComponent<DarkBlocker>();
+        var firefly = new GameObject("Firefly", typeof(Belmera.Game.Sorting.SimpleYSorter));
+        firefly.transform.position = new Vector2(9f, 5f);
+        Holable(firefly.transform, 3);
+        var bubble = With<Bubble>(new GameObject("Bubble"), ("useOnlyTargerID", true), ("targetID", 3), ("childrensLayerName", "Epic"));
+        Host.SetField(bubble, "myTransform", bubble.transform);
+        With<ActionOnState>(darkWall.gameObject, ("targetState", "Final"), ("delay", 0f), ("_event", Event(bubble.Fall)));
+        With<ActionOnState>(darkWall.gameObject, ("targetState", "Final"), ("delay", 2f), ("_event", Event(bubble.Drop)));
 
         LevelObject raft = LevelObject("Raft", new Vector2(-6f, 7f), State("Sunk"), State("Afloat"));
         var deck = Child(raft, "Deck", true, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
@@ -360,6 +373,15 @@ public static partial class Scenes
         With<WRSwap>(GameObject.Find("Farm"), ("targetResource", Levels.Asset<WorkerResource>("WorkerHero")), ("task", Levels.Asset<Task>("RepairFarm")));
     }
 
+    // A unit whose body and shadow an epic object can hold.
+    private static void Holable(Component unit, int id)
+    {
+        var holable = unit.gameObject.AddComponent<HolableUnit>();
+        holable.ID = id;
+        holable.BodySprite = Child(unit, "Body", true, typeof(SpriteRenderer)).transform;
+        holable.ShadowSprite = Child(unit, "ShadowSprite", true, typeof(SpriteRenderer)).transform;
+    }
+
     // The bridge built moves the base down to the lower path: the units run there, faster for a while, under a fade.
     private static void BuildBaseSwitch(GameObject prefabs)
     {
@@ -369,7 +391,7 @@ public static partial class Scenes
         newBase.gameObject.SetActive(false);
         var fade = new GameObject("Fade", typeof(Animator)).GetComponent<Animator>();
         With<LevelSwitcher>(new GameObject("LevelSwitcher"), ("speedBonus", Bonus<Bonus>("RunToNewBase", 0f)), ("bases1", new List<GameObject> { GameObject.Find("MainBase") }),
-            ("bases2", new List<GameObject> { newBase.gameObject }), ("objects1", new List<GameObject>()), ("objects2", new List<GameObject>()), ("objects3", new List<GameObject>()),
+            ("bases2", new List<GameObject> { newBase.gameObject }), ("objects1", new List<GameObject> { GameObject.Find("CycleLeverA"), GameObject.Find("CycleLeverB") }), ("objects2", new List<GameObject>()), ("objects3", new List<GameObject>()),
             ("objects4", new List<GameObject>()), ("pauseBeforeTransition1", 0.5f), ("pauseAfterSwitchingBase", 0.5f), ("runToNewBaseTime", 2f),
             ("resourceValue1", Levels.Value("Bridge", 1f)), ("resourceValue2", Levels.Value("Return", 1f)), ("animator", fade),
             ("trigger", Levels.Trigger<ResourceValueTrigger>("Return1", t => Host.SetField(t, "_resource", Levels.Asset<Resource>("Return")))), ("resourceFinal", Levels.Asset<Resource>("Ankh")));

@@ -157,7 +157,8 @@ public static partial class Scenes
 
     // The levels' tutorials. The first level's: the farm's repair when the farm can be repaired; then the fallen tree, until
     // the player clicks it; then the chest, until the player closes the step. The others: a step each time the game tells that
-    // a tagged object's task can be done or has been ordered, or that a bonus tutorial points at its bonus or a bonus is used.
+    // a tagged object's task can be done or has been ordered, that a bonus tutorial points at its bonus or a bonus is used, or
+    // that the druid casts or the mouse eats the cheese.
     // A step told as its own object's work ends has no arrow: the end of a task on an object hides the arrows over it.
     public static List<Level.Tutorial.Tutorial> Tutorials(string scene)
     {
@@ -172,7 +173,8 @@ public static partial class Scenes
                 return Steps(scene, On<TutorialKillTentacleAvailableTrigger>("TutorialLevel5Tentacles"), On<TutorialRemoveSpearTrapAvailableTrigger>("TutorialLevel1SpearTrap"),
                     On<TutorialIncreaseProducerSpeedAssignTrigger>());
             case "Level 3":
-                return Steps(scene, On<TutorialKillBeastAvailableTrigger>("TutorialLevel8Beast"), On<TutorialKillBeastAssignTrigger>(), On<TutorialBuildDruidHutAvailableTrigger>("TutorialLevel5DruidHut"));
+                return Steps(scene, On<TutorialKillBeastAvailableTrigger>("TutorialLevel8Beast"), On<TutorialKillBeastAssignTrigger>(), On<TutorialBuildDruidHutAvailableTrigger>("TutorialLevel5DruidHut"),
+                    On<Level.DruidTrigger>(), On<Level.MouseTrigger>());
             case "Level 4":
                 return Steps(scene, On<TutorialPushLeverAvailableTrigger>("TutorialLevel6Lever"), On<TutorialPushButton1AvailableTrigger>("TutorialLevel4Button1"),
                     On<TutorialPushButton2AvailableTrigger>("TutorialLevel4Button2"));

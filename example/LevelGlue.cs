@@ -1,5 +1,6 @@
 // The host's part for the small components a level's objects carry: a fountain whose states enable, hide and delay
-// things, a task sent by itself and one that counts its start, a door on the path and the gate it opens, signs that go
+// things, a task sent by itself and one that counts its start, a door on the path and the gate it opens (its lamp lit
+// once it has opened), signs that go
 // with the first food, and the units drawn as 3D models by the cameras of the "RenderScene" that the level loads.
 using System.Collections.Generic;
 using System.Linq;
@@ -52,6 +53,7 @@ public static partial class Scenes
 
         LevelObject gate = LevelObject("Gate", Gate, State("Closed"), State("Open"), State("Closing"));
         var setter = gate.gameObject.AddComponent<LevelObjectPublicSetter>();
+        With<EnableByObjectState>(gate.gameObject, ("targetState", "Open"), ("targetObject", gate), ("objects", new List<GameObject> { Child(gate, "GateLamp", false) }));
         Host.SetField(gate.gameObject.AddComponent<DelayComponent>(), "stateDelays", Structs(typeof(DelayComponent), "stateDelays",
             new (string, object)[] { ("State", "Open"), ("Delay", 2f) }, new (string, object)[] { ("State", "Closing"), ("Delay", 1f) }, new (string, object)[] { ("State", "Closed"), ("Delay", 0f) }));
         var door = new GameObject("Door", typeof(BoxCollider2D)).AddComponent<Door>();

@@ -85,6 +85,20 @@ public class EpicTests : GameTest
     }
 
     [Fact]
+    public void TheDruidCastingAtAUnitAndTheMouseEatingTheCheeseAreToldByTheTutorial()
+    {
+        PlayLevel(3);
+        Host.ClickWorld(Scenes.Row(3f));
+        Assert.True(Host.TickUntil(() => GameObject.Find("Goat").transform.position.x > 0f && State("Worker1") == "AtBase"));
+        Host.ClickWorld(Scenes.Row(-6f));
+        Assert.True(Host.TickUntil(() => State("Druid") == "Processing"));
+        Assert.Contains("The druid has seen a worker and casts a spell: keep out of his sight!", Host.VisibleTexts());
+        Host.ClickWorld(Scenes.Row(-1.5f));
+        Assert.True(Host.TickUntil(() => State("Mouse") == "Eating"));
+        Assert.Contains("The mouse has eaten the cheese! Take it sooner next time.", Host.VisibleTexts());
+    }
+
+    [Fact]
     public void PortalsHurryTheUnitsOnUnseen()
     {
         PlayLevel(3);
@@ -116,9 +130,11 @@ public class EpicTests : GameTest
         Assert.Equal(0f, Count("Riddle"));
         Assert.True(GameObject.Find("IslandA").GetComponent<Collider2D>().enabled);
         Assert.False(GameObject.Find("IslandB").GetComponent<Collider2D>().enabled);
-        Turn(1);
+        Host.ClickWorld(new Vector2(-6f, 5f));
+        Host.Tick(30);
         Assert.Equal(1f, Count("Riddle"));
         Assert.Equal("riddle done", combinationLock.CurrentState);
+        Assert.False(GameObject.Find("Wheel1") || GameObject.Find("Wheel2") || GameObject.Find("Wheel3"));
         Assert.False(GameObject.Find("IslandA").GetComponent<Collider2D>().enabled);
         Assert.True(GameObject.Find("IslandB").GetComponent<Collider2D>().enabled);
     }
@@ -128,7 +144,10 @@ public class EpicTests : GameTest
     {
         PlayLevel(4);
         Order(Scenes.Row(-4.5f), "Lever1", "Down");
+        SpriteRenderer lit = Find<SpriteRenderer>("CycleLeverA", "TaskAvailable");
+        Assert.False(lit.enabled);
         Order(Scenes.Row(-6f), "Lever0", "Down");
+        Assert.True(lit.enabled);
         Assert.Equal("Up", State("Lever1"));
         Order(Scenes.Row(-4.5f), "Lever1", "Down");
         Assert.Equal("Down", State("Lever0"));
@@ -157,6 +176,7 @@ public class EpicTests : GameTest
         Assert.Equal(1f, Count("Bridge"));
         Assert.True(Host.TickUntil(() => GameObject.Find("Fade").GetComponent<Animator>().CurrentState == "UnFadeScreen"));
         Assert.Equal("MainBase2", GameObject.FindGameObjectWithTag("Main Base").name);
+        Assert.False(GameObject.Find("CycleLeverA") || GameObject.Find("CycleLeverB"));
         Assert.True(Host.TickUntil(() => Object.FindObjectsOfType<Belmera.Game.LevelObject.Components.Worker.WorkerComponent>().All(w => w.IsFree)));
         Assert.All(Object.FindObjectsOfType<Belmera.Game.LevelObject.Components.Worker.WorkerComponent>(), w => Assert.Equal(new Vector3(0f, -5f), w.transform.position));
     }
@@ -182,5 +202,9 @@ public class EpicTests : GameTest
         }
         Assert.True(Host.TickUntil(() => State("DarkWall") == "Final"));
         Assert.True(Find("Lasers", "ray6").activeSelf);
+        Host.Tick();
+        Assert.Equal(2, GameObject.Find("Bubble").transform.childCount);
+        Assert.True(Host.TickUntil(() => GameObject.Find("Bubble").transform.childCount == 0));
+        Assert.Equal(0, GameObject.Find("Firefly").transform.childCount);
     }
 }

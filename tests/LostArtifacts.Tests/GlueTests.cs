@@ -31,6 +31,7 @@ public class GlueTests : GameTest
         Assert.Equal("Dry", State("Fountain"));
         Assert.False(Find<ParticleSystem>("Fountain", "Spray").isPlaying);
         Assert.Equal("Open", State("Gate"));
+        Assert.True(Find("Gate", "GateLamp").activeSelf);
         Host.Tick(36);
         Assert.False(Find("Fountain", "FountainWater").activeSelf);
         Host.Tick(36);

@@ -5,9 +5,9 @@ using UnityEngine;
 namespace Level
 {
     [CreateAssetMenuAttribute(menuName = "LostArtifacts/Triggers/MouseTrigger")]
-    public class MouseTrigger : Trigger<DruidEvent, DruidEventType, LevelObject>
+    public class MouseTrigger : Trigger<MouseEvent, MouseEventType, LevelObject>
     {
-        public override bool EventFitsConditions(DruidEvent triggerEvent, TriggerHandler<DruidEvent, DruidEventType, LevelObject> triggerHandler)
+        public override bool EventFitsConditions(MouseEvent triggerEvent, TriggerHandler<MouseEvent, MouseEventType, LevelObject> triggerHandler)
         {
             return true;
         }
