@@ -94,7 +94,7 @@ public static partial class Scenes
         ((RectTransform)image.transform).sizeDelta = new Vector2(3840f, 1080f);
         scroll.content = (RectTransform)image.transform;
         var buttons = new List<LevelButton>();
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < MapLevels.Length - 1; i++)
         {
             buttons.Add(LevelButton(MapLevels[i], i == 0 ? MapLevels[0] : MapLevels[i - 1], image.transform, -1200f + 400f * i));
         }
