@@ -320,10 +320,20 @@ namespace UnityEngine
         }
     }
 
-    // Immediate-mode GUI: nothing is drawn and no button is ever pressed.
+    // Immediate-mode GUI: nothing is drawn; a button whose text the host pressed (Host.ClickGui) is pressed once, in the next OnGUI.
     public static class GUI
     {
-        public static bool Button(Rect position, string text) => false;
+        internal static string Pressed;
+
+        public static bool Button(Rect position, string text)
+        {
+            if (text != Pressed)
+            {
+                return false;
+            }
+            Pressed = null;
+            return true;
+        }
     }
 }
 

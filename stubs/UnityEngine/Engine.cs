@@ -279,13 +279,13 @@ namespace UnityEngine
             return Objects.SelectMany(go => go._components.OfType<MonoBehaviour>()).ToList();
         }
 
-        internal static void Send(string message)
+        internal static void Send(string message, params object[] args)
         {
             foreach (MonoBehaviour b in Scripts())
             {
                 if (b.isActiveAndEnabled && b._started)
                 {
-                    Call(b, message);
+                    Call(b, message, args);
                 }
             }
         }
@@ -321,6 +321,8 @@ namespace UnityEngine
             Send("Update");
             RunCoroutines();
             Send("LateUpdate");
+            Send("OnGUI");
+            GUI.Pressed = null;
             EndOfFrame = true;
             RunCoroutines();
             EndOfFrame = false;

@@ -51,6 +51,16 @@ public abstract class GameTest : IDisposable
         return rect;
     }
 
+    protected static void CopyFolder(string from, string to)
+    {
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+    }
+
     protected static void StartToMainMenu() => Assert.True(Scenes.StartToMainMenu());
 
     // The object of that name in the tree of the active object named first, shown or not.

@@ -152,6 +152,25 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void InABuiltPlayerLosingTheFocusPausesTheLevelUntilResume()
+    {
+        Scenes.Setup(Path.Combine(Root, "data"), false);
+        PlayLevel();
+        StartLevel();
+        Host.Focus(false);
+        Host.Tick(30);
+        Assert.True(Shown("LevelMenu"));
+        Assert.True(GameLevel.Instance.Paused);
+        Assert.Equal(0f, AudioListener.volume);
+        Host.Focus(true);
+        Host.Tick(30);
+        Assert.True(GameLevel.Instance.Paused);
+        Assert.Equal(1f, AudioListener.volume);
+        Click("LevelMenu", "Resume");
+        Assert.False(GameLevel.Instance.Paused);
+    }
+
+    [Fact]
     public void TheLevelMenuPausesRestartsSkipsAndLeavesTheLevel()
     {
         PlayLevel();

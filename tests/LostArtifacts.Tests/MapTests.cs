@@ -41,6 +41,8 @@ public class MapTests : GameTest
     public void LevelButtonsFollowTheProfileAndPlayLoadsTheChosenLevel()
     {
         PlayToMap(p => Complete(p, "Level 1", 2));
+        Host.ClickGui("Unlock next level");
+        Host.Tick();
 
         Assert.True(LevelButton("Level 1").interactable);
         Assert.Equal("Stars2", LevelButton("Level 1").GetComponent<Image>().sprite.name);
@@ -225,5 +227,42 @@ public class MapTests : GameTest
 
         Click("MapCanvas", "WalkthroughButton");
         Assert.True(Find<Toggle>("Walkthrough", "Level 2").isOn);
+    }
+}
+
+// With cheats on (the file the splash looks for in the StreamingAssets), the cheat buttons of the map are pressed.
+public class CheatTests : GameTest
+{
+    protected override string Game
+    {
+        get
+        {
+            string game = Path.Combine(Root, "game");
+            CopyFolder(Path.Combine(AppContext.BaseDirectory, "game"), game);
+            File.WriteAllText(Path.Combine(game, "LostArtifacts_Data", "StreamingAssets", "LostArtifactsWantsToCheat"), "");
+            return game;
+        }
+    }
+
+    [Fact]
+    public void UnlockNextLevelCompletesTheNextLevelAndOpensTheOneAfter()
+    {
+        MapTests.PlayToMap(p => MapTests.Complete(p, "Level 1", 2));
+        Assert.False(Find<Button>("MapCanvas", "Level 3").interactable);
+        Host.ClickGui("Unlock next level");
+        Host.Tick();
+        Assert.True(ActiveProfile.GetLevelResult("Level 2").Complete);
+        Assert.Equal(3, ActiveProfile.GetLevelResult("Level 2").StarsCount);
+        Assert.True(Find<Button>("MapCanvas", "Level 3").interactable);
+    }
+
+    [Fact]
+    public void AddCharmAddsThirtyCharmToTheProfile()
+    {
+        MapTests.PlayToMap();
+        Host.ClickGui("Add charm");
+        Host.Tick();
+        Assert.Equal(30, ActiveProfile.GetPersistentResourceCount("Charm"));
+        Assert.Equal("30", Find<TMPro.TextMeshProUGUI>("Upgrades", "CharmCount").text);
     }
 }

@@ -94,16 +94,6 @@ public class SplashConfigTests : GameTest
         }
     }
 
-    private static void CopyFolder(string from, string to)
-    {
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(to, Path.GetRelativePath(from, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-    }
-
     [Fact]
     public void BlankAndCommentLinesOfTheLogoConfigAreSkipped()
     {
