@@ -33,9 +33,9 @@ public class MapTests : GameTest
         profile.GetLevelResult(level).StarsCount = stars;
     }
 
-    private static Button LevelButton(string level) => Find<Button>("MapCanvas", level);
+    internal static Button LevelButton(string level) => Find<Button>("MapCanvas", level);
 
-    private static string Text(string root, string name) => Find<TextMeshProUGUI>(root, name).text;
+    internal static string Text(string root, string name) => Find<TextMeshProUGUI>(root, name).text;
 
     [Fact]
     public void LevelButtonsFollowTheProfileAndPlayLoadsTheChosenLevel()
@@ -248,12 +248,12 @@ public class CheatTests : GameTest
     public void UnlockNextLevelCompletesTheNextLevelAndOpensTheOneAfter()
     {
         MapTests.PlayToMap(p => MapTests.Complete(p, "Level 1", 2));
-        Assert.False(Find<Button>("MapCanvas", "Level 3").interactable);
+        Assert.False(MapTests.LevelButton("Level 3").interactable);
         Host.ClickGui("Unlock next level");
         Host.Tick();
         Assert.True(ActiveProfile.GetLevelResult("Level 2").Complete);
         Assert.Equal(3, ActiveProfile.GetLevelResult("Level 2").StarsCount);
-        Assert.True(Find<Button>("MapCanvas", "Level 3").interactable);
+        Assert.True(MapTests.LevelButton("Level 3").interactable);
     }
 
     [Fact]
@@ -263,6 +263,6 @@ public class CheatTests : GameTest
         Host.ClickGui("Add charm");
         Host.Tick();
         Assert.Equal(30, ActiveProfile.GetPersistentResourceCount("Charm"));
-        Assert.Equal("30", Find<TMPro.TextMeshProUGUI>("Upgrades", "CharmCount").text);
+        Assert.Equal("30", MapTests.Text("Upgrades", "CharmCount"));
     }
 }
