@@ -171,7 +171,7 @@ public static partial class Scenes
                 return new List<Level.Tutorial.Tutorial> { farm, tree, Step(scene, 3, AfterStep(1), null) };
             case "Level 2":
                 return Steps(scene, On<TutorialKillTentacleAvailableTrigger>("TutorialLevel5Tentacles"), On<TutorialRemoveSpearTrapAvailableTrigger>("TutorialLevel1SpearTrap"),
-                    On<TutorialIncreaseProducerSpeedAssignTrigger>());
+                    On<TutorialIncreaseProducerSpeedAssignTrigger>(), On<TutorialUpgradeSawmillAvailableTrigger>("TutorialLevel15Sawmill"));
             case "Level 3":
                 return Steps(scene, On<TutorialKillBeastAvailableTrigger>("TutorialLevel8Beast"), On<TutorialKillBeastAssignTrigger>(), On<TutorialBuildDruidHutAvailableTrigger>("TutorialLevel5DruidHut"),
                     On<Level.DruidTrigger>(), On<Level.MouseTrigger>());

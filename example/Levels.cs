@@ -49,7 +49,7 @@ public static class Levels
     }
 
     // The config of "Level n" or "Bonus Level n": its goal (10 food), two dialogs after the briefing, the click to start
-    // after the last one, and the win when the goals are met.
+    // after the last one, and the win when the goals are met. Level 2 starts without wood: the fallen tree's wood pays the farm's repair.
     public static LostArtifactsLevelConfig Config(string scene)
     {
         if (!_configs.TryGetValue(scene, out LostArtifactsLevelConfig config))
@@ -63,7 +63,7 @@ public static class Levels
             Host.SetField(config, "_threeStarsTime", 60f);
             Host.SetField(config, "_twoStarsTime", 120f);
             Host.SetField(config, "_oneStarTime", 180f);
-            var resources = new List<ResourceValue> { Value("Food", 0f), Value("Wood", 5f), Value("WorkerResource", 2f) };
+            var resources = new List<ResourceValue> { Value("Food", 0f), Value("Wood", scene == "Level 2" ? 0f : 5f), Value("WorkerResource", 2f) };
             if (scene == "Level 3")
             {
                 resources.AddRange(new[] { Value("AnubisHealth", 3f), Value("WorkerHelicopter", 1f) });

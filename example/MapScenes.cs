@@ -124,6 +124,11 @@ public static partial class Scenes
         var focus = scroll.gameObject.AddComponent<MapFocus>();
         Host.SetField(focus, "selector", (RectTransform)selector.transform);
         Host.SetField(focus, "mapImage", (RectTransform)image.transform);
+        scroll.scrollSensitivity = 10f;
+        foreach ((string name, float direction) in new[] { ("ScrollLeft", -1f), ("ScrollRight", 1f) })
+        {
+            Host.SetField(Host.SetField(Ui(name, canvas.transform).AddComponent<Map.MapScrollerButton>(), "_mapScrollRect", scroll), "_scrollDirection", new Vector2(direction, 0f));
+        }
         Button("Play", canvas.transform, "play", map.PlayLevel);
         Tooltip(canvas.transform);
 

@@ -158,7 +158,9 @@ public static partial class Scenes
         play.gameObject.AddComponent<CursorButton>();
         var credits = Window<Window>("CreditsWindow", canvas.transform);
         var scroll = Content(credits).gameObject.AddComponent<ScrollRect>();
-        Host.SetField(Content(credits).gameObject.AddComponent<CustomScrollRect>(), "_scrollRect", scroll);
+        var creditsScroll = Host.SetField(Content(credits).gameObject.AddComponent<CustomScrollRect>(), "_scrollRect", scroll);
+        Button("Up", Content(credits), null, creditsScroll.ScrollUp);
+        Button("Down", Content(credits), null, creditsScroll.ScrollDown);
         Button("Credits", canvas.transform, "credits", credits.Show).tag = "About";
         Label("Copyright", canvas.transform).tag = "Copyright";
         GameObject easyBadge = Label("EasyMode", canvas.transform, "easy").gameObject;

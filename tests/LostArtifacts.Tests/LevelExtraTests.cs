@@ -160,6 +160,21 @@ public class LevelExtraTests : GameTest
     }
 
     [Fact]
+    public void Level2sFarmStepShowsWhenTheTreesWoodMakesItsRepairPossibleAndHidesWhenItIsOrdered()
+    {
+        LevelTests.PlayLevel("Level 2", p => MapTests.Complete(p, "Level 1", 1));
+        LevelTests.StartLevel();
+        Host.Tick(30);
+        Host.ClickWorld(Scenes.Tree);
+        Assert.True(Host.TickUntil(() => Host.VisibleTexts().Contains("The tree gave us wood: now the farm can be repaired. Click it.")));
+        Assert.Equal(Camera.main.WorldToScreenPoint(Scenes.Farm + Vector2.up / 2), Find("Tutorial", "Arrow1").transform.position);
+        Host.ClickWorld(Scenes.Farm);
+        Host.Tick();
+        Assert.Contains("A producer works faster when it is fertilized: keep the farm growing.", Host.VisibleTexts());
+        Assert.False(Find("Tutorial", "Arrow1").activeSelf);
+    }
+
+    [Fact]
     public void ABonusTutorialLocksTheOtherBonusesAndPointsAtItsOwnUntilItIsUsed()
     {
         LevelTests.PlayLevel("Level 10", p => MapTests.Complete(p, "Level 4", 1));

@@ -50,6 +50,13 @@ public class MapTests : GameTest
         Assert.False(LevelButton("Level 3").interactable);
         Assert.Equal("LevelLocked", LevelButton("Level 2").GetComponent<Image>().sprite.name);
         Assert.Equal(LevelButton("Level 2").transform.position, Find("MapCanvas", "SelectedLevel").transform.parent.position);
+        var map = Find<ScrollRect>("MapCanvas", "MapScroll");
+        float focused = map.normalizedPosition.x;
+        Host.PointerDown(Find("MapCanvas", "ScrollLeft"));
+        Host.Tick(5);
+        Host.PointerUp(Find("MapCanvas", "ScrollLeft"));
+        Host.Tick(5);
+        Assert.Equal(focused - 0.05f, map.normalizedPosition.x, 3);
 
         Host.PointerEnter(LevelButton("Level 3").gameObject);
         Assert.Contains("Level 3", Host.VisibleTexts());

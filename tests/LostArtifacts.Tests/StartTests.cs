@@ -59,6 +59,10 @@ public class StartTests : GameTest
         GameObject credits = GameObject.Find("CreditsWindow").transform.GetChild(0).gameObject;
         Assert.True(credits.activeSelf);
         Assert.Equal(Vector3.one, credits.transform.GetChild(0).localScale);
+        Host.Click(Find("CreditsWindow", "Up"));
+        Assert.Equal(0.1f, credits.GetComponentInChildren<ScrollRect>().verticalNormalizedPosition, 3);
+        Host.Click(Find("CreditsWindow", "Down"));
+        Assert.Equal(0f, credits.GetComponentInChildren<ScrollRect>().verticalNormalizedPosition, 3);
         Assert.False(Shown("NewPlayer"));
         credits.transform.parent.GetComponent<Window>().Close();
         Host.Tick(30);
