@@ -83,7 +83,7 @@ public static partial class Scenes
             worker.gameObject.AddComponent<PortalableUnit>();
         }
         With<Portal>(Zone("PortalIn", new Vector2(-1.2f, -2f), new Vector2(0.2f, 1f)), ("particle", Child(prefabs.transform, "PortalFlash", true, typeof(ParticleSystem)).GetComponent<ParticleSystem>()));
-        Zone("PortalOut", new Vector2(-2.2f, -2f), new Vector2(0.2f, 1f)).AddComponent<Portal>();
+        Zone("PortalOut", new Vector2(-2f, -2f), new Vector2(0.2f, 1f)).AddComponent<Portal>();
         Zone("PortalFog", new Vector2(-4.8f, -5f), new Vector2(0.4f, 1f)).AddComponent<PortalFilled>();
 
         Task pray = Levels.Task("PrayIdol", 1f, "Blessed", Levels.Value("WorkerResource", 1f));

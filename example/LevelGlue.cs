@@ -112,7 +112,7 @@ public static partial class Scenes
         var ball = new GameObject("Ball", typeof(Animator));
         ball.transform.SetParent(decor.transform, false);
         var roll = With<AnimationByCurve>(ball, ("curve", AnimationCurve.Linear(0f, 0f, 1f, 1f)), ("animator", ball.GetComponent<Animator>()), ("parentAnimator", ball.GetComponent<Animator>()));
-        foreach (var (zone, tag, x) in new[] { ("HideZone", "Hide", 4.3f), ("ShowZone", "Show", 5.3f) })
+        foreach (var (zone, tag, x) in new[] { ("ShowZone", "Show", 3.3f), ("HideZone", "Hide", 4.3f), ("ShowZone", "Show", 5.3f) })
         {
             Zone(zone, new Vector2(x, -2f), new Vector2(0.2f, 1f), tag);
         }

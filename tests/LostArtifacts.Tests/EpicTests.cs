@@ -109,6 +109,9 @@ public class EpicTests : GameTest
         Assert.True(Host.TickUntil(() => sprite.enabled));
         Assert.Equal(3f, Worker1.GetComponent<NavGraphAgent>().Speed);
         Assert.InRange(Worker1.transform.position.x, -1.7f, -1.4f);
+        Assert.True(Host.TickUntil(() => State("Worker1") == "AtBase"));
+        Assert.True(sprite.enabled);
+        Assert.Equal(3f, Worker1.GetComponent<NavGraphAgent>().Speed);
     }
 
     private static void Turn(int wheel)

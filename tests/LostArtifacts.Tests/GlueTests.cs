@@ -76,6 +76,8 @@ public class GlueTests : GameTest
         Assert.InRange(GameObject.Find("Worker1").transform.position.x, 3.4f, 3.6f);
         Assert.True(Host.TickUntil(() => worker.enabled));
         Assert.True(Host.TickUntil(() => State("Gate") == "Closed"));
+        Assert.True(Host.TickUntil(() => State("Worker1") == "AtBase"));
+        Assert.True(worker.enabled);
     }
 
     [Fact]
