@@ -32,6 +32,9 @@ public class EpicTests : GameTest
         PlayLevel(3);
         Assert.True(Host.TickUntil(() => Find<Button>("Bonuses", "AntigoneShield").interactable));
         Click("Bonuses", "AntigoneShield");
+        Assert.True(Host.TickUntil(() => Find<Button>("Bonuses", "AntigoneShield").interactable));
+        Click("Bonuses", "AntigoneShield");
+        Host.Tick(120);
         Host.ClickWorld(Scenes.Row(6f));
         Assert.True(Host.TickUntil(() => State("Beholder") == "Fire"));
         Assert.True(Host.TickUntil(() => State("Idol") == "Blessed" || State("Worker1") == "Caught"));
@@ -94,7 +97,15 @@ public class EpicTests : GameTest
         Assert.True(Host.TickUntil(() => State("Druid") == "Processing"));
         Assert.Contains("The druid has seen a worker and casts a spell: keep out of his sight!", Host.VisibleTexts());
         Host.ClickWorld(Scenes.Row(-1.5f));
+        Assert.True(Host.TickUntil(() => State("Cheese") == "Ready"));
+        foreach (Vector2 order in new[] { Scenes.Farm, Scenes.Anubis, Scenes.Row(-1.5f) + Vector2.down })
+        {
+            Host.ClickWorld(order);
+            Host.Tick();
+        }
+        Assert.Contains(TaskManager.Instance.Queue, t => t.Task.name == "TakeCheese" && t.Workers.Count == 0);
         Assert.True(Host.TickUntil(() => State("Mouse") == "Eating"));
+        Assert.DoesNotContain(TaskManager.Instance.Queue, t => t.Task.name == "TakeCheese");
         Assert.Contains("The mouse has eaten the cheese! Take it sooner next time.", Host.VisibleTexts());
     }
 
@@ -192,6 +203,15 @@ public class EpicTests : GameTest
         Assert.True(GameObject.Find("Emerald(Clone)"));
         Assert.True(Host.TickUntil(() => Worker1.GetComponent<HolableUnit>().BodySprite.parent == GameObject.Find("Pyramid").transform));
         Assert.Equal(1f, Count("PyramidTrapped"));
+    }
+
+    [Fact]
+    public void TheMoneyBoxsCoinIsKeptInTheProfile()
+    {
+        PlayLevel(4);
+        Order(Scenes.Row(4.5f), "MoneyBox", "Final");
+        Assert.True(Host.TickUntil(() => Count("Charm") == 1f));
+        Assert.Equal(1f, ActiveProfile.GetPersistentResourceCount("Charm"));
     }
 
     [Fact]

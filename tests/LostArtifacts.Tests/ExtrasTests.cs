@@ -30,6 +30,10 @@ public class ExtrasTests : GameTest
         Host.Tick(180);
         Assert.Equal("MapTheme", Music().clip.name);
         Assert.Equal("Play", Find<Image>("Soundtracks", "Track2").sprite.name);
+        Click("Soundtracks", "Track2");
+        Click("Soundtracks", "Track2");
+        Host.Tick(180);
+        Assert.Equal("MapTheme", Music().clip.name);
 
         Click("Soundtracks", "Save2");
         Assert.Equal("The file will be saved to " + SavedTo, Find<TextMeshProUGUI>("SoundtrackConfirmation", "Text").text);

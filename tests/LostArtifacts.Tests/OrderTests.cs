@@ -43,6 +43,8 @@ public class OrderTests : GameTest
         WorkProgress bar = GameObject.Find("ProgressDrawer").GetComponentInChildren<WorkProgress>();
         Assert.InRange(bar.GetComponentsInChildren<Image>().First(i => i.name == "Fill").fillAmount, 0.3f, 0.4f);
         Assert.True(Host.TickUntil(() => State("Farm") == "Growing"));
+        Host.Tick(30);
+        Assert.NotNull(GameObject.Find("ProgressDrawer").GetComponentInChildren<WorkProgress>());
         Assert.True(Host.TickUntil(() => State("Worker1") == "AtBase"));
         Assert.True(Find("Hud", "Worker2").activeSelf);
 

@@ -61,12 +61,13 @@ namespace Belmera.Common.Audio
 
         public void PlayMusic(AudioClip clip, MusicSwitchType switchType, float volume = 1f)
         {
+            StopAllCoroutines();
             if (clip != null && clip == _music.clip)
             {
+                _music.volume = _musicClipVolume * _musicVolume;
                 _music.UnPause();
                 return;
             }
-            StopAllCoroutines();
             if (switchType == MusicSwitchType.Immediate || !_music.isPlaying)
             {
                 StartMusic(clip, volume, 1f);

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Belmera.Common.Events;
+using Belmera.Common.Profiles;
 using Belmera.Game.Bonuses;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;
@@ -21,6 +22,7 @@ namespace Belmera.Game.Level
 
         private readonly Dictionary<Resource, float> _resources = new Dictionary<Resource, float>();
         private readonly List<Bonus> _bonuses = new List<Bonus>();
+        private readonly Dictionary<Bonus, Coroutine> _bonusTimers = new Dictionary<Bonus, Coroutine>();
         private float _levelTime;
         private bool _started;
 
@@ -104,6 +106,11 @@ namespace Belmera.Game.Level
         {
             float count = GetResourceCount(resource) + value;
             _resources[resource] = count;
+            if (resource.Persistent)
+            {
+                PlayerProfile profile = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<PlayerProfile>();
+                profile.SavePersistentResourceCount(resource.name, profile.GetPersistentResourceCount(resource.name) + value);
+            }
             SceneSingleton<EventManager>.Instance.DispatchEvent(new ResourceValueEvent(ResourceValueEventType.ModifyResource, new ResourceValue { Resource = resource, Count = count }));
         }
 
@@ -112,14 +119,21 @@ namespace Belmera.Game.Level
             ModifyResourceCount(resourceValue.Resource, resourceValue.Count);
         }
 
-        // A bonus with a duration stays among the level's bonuses for that time; one without is applied once.
+        // A bonus with a duration stays among the level's bonuses for that time from its last use; one without is applied once.
         public void AddBonus(Bonus bonus)
         {
             bonus.Apply(this);
             if (bonus.Duration > 0f)
             {
-                _bonuses.Add(bonus);
-                StartCoroutine(RemoveBonusLater(bonus));
+                if (_bonusTimers.TryGetValue(bonus, out Coroutine timer))
+                {
+                    StopCoroutine(timer);
+                }
+                else
+                {
+                    _bonuses.Add(bonus);
+                }
+                _bonusTimers[bonus] = StartCoroutine(RemoveBonusLater(bonus));
             }
             SceneSingleton<EventManager>.Instance.DispatchEvent(new BonusEvent(BonusEventType.Applied, bonus));
         }
@@ -132,6 +146,10 @@ namespace Belmera.Game.Level
 
         public void RemoveBonus(Bonus bonus)
         {
+            if (_bonusTimers.Remove(bonus, out Coroutine timer))
+            {
+                StopCoroutine(timer);
+            }
             if (_bonuses.Remove(bonus))
             {
                 SceneSingleton<EventManager>.Instance.DispatchEvent(new BonusEvent(BonusEventType.Removed, bonus));

@@ -105,7 +105,7 @@ namespace Belmera.Game.TaskManagement
         private void TryStart(TaskInQueue taskInQueue)
         {
             var work = taskInQueue.Initiator.GetComponent<WorkComponent>();
-            if (work == null || work.CurrentTask != null)
+            if (work == null || work.Active)
             {
                 return;
             }

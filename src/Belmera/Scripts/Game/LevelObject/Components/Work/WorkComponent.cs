@@ -16,9 +16,9 @@ namespace Belmera.Game.LevelObject.Components.Work
         ComponentStarting,
         WorkProgressChanged,
         TaskComplete,
+        WorkComponentFinished,
         WorkStarted = ComponentStarting,
         PROGRESS_CHANGED = WorkProgressChanged,
-        WorkComponentFinished = TaskComplete,
         WorkStateEnded = TaskComplete
     }
 
@@ -92,7 +92,8 @@ namespace Belmera.Game.LevelObject.Components.Work
 
         public LevelObject LevelObject => GetComponent<LevelObject>();
 
-        public TaskInQueue CurrentTask => _currentTask;
+        // The task at work here, or else the first order queued on the object.
+        public TaskInQueue CurrentTask => _currentTask ?? SceneSingleton<TaskManager>.Instance.Queue.FirstOrDefault(t => t.Initiator == LevelObject);
 
         public bool Active => _currentTask != null;
 
@@ -208,6 +209,8 @@ namespace Belmera.Game.LevelObject.Components.Work
         {
             TaskInQueue task = _currentTask;
             Release(task);
+            // The work's end is told before the new state starts what follows it, such as a producer's own progress bar.
+            Dispatch(WorkComponentEventType.WorkComponentFinished);
             if (!string.IsNullOrEmpty(task.Task.TargetState))
             {
                 LevelObject.SetState(task.Task.TargetState);
