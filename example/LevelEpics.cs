@@ -128,7 +128,7 @@ public static partial class Scenes
 
         BuildAnubis(prefabs, hud);
         BuildRaiders(farm, prefabs);
-        BuildPests(idol, farm);
+        BuildPests(idol, farm, prefabs);
     }
 
     // Anubis breaks the statue when a unit comes at him or passes his head, loses health to strikes, drops his shield at
@@ -204,9 +204,9 @@ public static partial class Scenes
         With<BushWorker>(bush.gameObject, ("numInQueue", 2), ("particlesPrefab", Child(prefabs.transform, "Leaves")), ("antigoneBonus", Levels.Asset<Bonus>("AntigoneShield")));
     }
 
-    // The mouse wakes when the cheese is pressed and eats it from the pallet; the bat that haunts the idol when the farm
-    // ripens is turned back by the net, or caught when it is set.
-    private static void BuildPests(LevelObject idol, LevelObject farm)
+    // The mouse wakes when the cheese is pressed and eats it from the pallet, unless a worker has taken it; the bat that
+    // haunts the idol when the farm ripens is turned back by the net, and the cave sends another, or caught when it is set.
+    private static void BuildPests(LevelObject idol, LevelObject farm, GameObject prefabs)
     {
         LevelObject mouse = LevelObject("Mouse", new Vector2(-0.5f, -6.5f), State("Ready"), State("Eating"), State("Idle"), State("RunToNextPoint"), State("RunFinished"));
         mouse.tag = "Mouse";
@@ -214,6 +214,7 @@ public static partial class Scenes
         LevelObject cheese = LevelObject("Cheese", Row(-1.5f) + Vector2.down, State("Unripe"), State("Ready", take), State("Taken"));
         cheese.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
         cheese.gameObject.AddComponent<MouseTarget>();
+        With<UpgradableComponent>(cheese.gameObject, ("_upgradeState", "Taken"), ("_upgradedPrefab", Child(prefabs.transform, "EmptyPallet")));
         LevelObject press = LevelObject("CheesePress", Row(-1.5f), State("Idle", Levels.Task("PressCheese", 1f, "Pressing", Levels.Value("WorkerResource", 1f))), State("Pressing"), State("Pressed"));
         NavGraphPoint pallet = Work(press).GetComponentInChildren<NavGraphPoint>();
         Host.SetField(Work(cheese, ("Taken", new[] { Levels.Value("Food", 3f) })), "_waypoints", new List<NavGraphPoint> { pallet });
@@ -221,18 +222,16 @@ public static partial class Scenes
         press.gameObject.AddComponent<PalletController>();
         Switch(press, cheese, ("Pressed", "Ready"));
         Switch(press, mouse, ("Pressing", "Idle"));
-        With<Mouse>(mouse.gameObject, ("idleTime", 3f), ("slowingFactor", 3f), ("waypoint", pallet), ("slowableItemResource", Levels.Asset<Resource>("MouseTrap")));
+        With<Mouse>(mouse.gameObject, ("idleTime", 6f), ("slowingFactor", 3f), ("waypoint", pallet), ("slowableItemResource", Levels.Asset<Resource>("MouseTrap")));
         Delays(mouse, ("Eating", 1f, "Idle"), ("RunToNextPoint", 1f, "RunFinished"));
 
-        var cave = new GameObject("BatCave").AddComponent<NavGraphPoint>();
-        cave.tag = "BatCave";
-        cave.transform.position = BatCave;
         LevelObject bat = LevelObject("Bat", BatCave, State("AtBase"), State("Run"), State("Work"), State("RunToBase"), State("Canceled"));
         bat.tag = "Smth";
         bat.GetComponent<BoxCollider2D>().isTrigger = true;
         bat.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
         With<WorkerComponent>(bat.gameObject, ("_workerResource", Levels.Asset<WorkerResource>("WorkerBat")), ("_baseTag", "BatCave"));
         bat.GetComponent<NavGraphAgent>().Speed = 1.5f;
+        With<Spawner>(GameObject.FindGameObjectWithTag("BatCave"), ("prefab", Object.Instantiate(bat.gameObject, prefabs.transform)));
         With<AssignTask>(farm.gameObject, ("targetState", "Ripe"), ("task", Levels.Task("HauntIdol", 1f, "Cursed", Levels.Value("WorkerBat", 1f))), ("taskInitiator", idol));
         LevelObject net = LevelObject("Net", new Vector2(7.5f, -4.6f), State("Off"), State("On"), State("Final"));
         net.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 1.5f);
@@ -241,7 +240,7 @@ public static partial class Scenes
         With<ClickableObject>(net.gameObject, ("clickableState", "Off"), ("targetState", "On"));
     }
 
-    // Level 4: levers to pull in order that raise the lift, a combination lock of three wheels that moves the islands
+    // Level 4: levers to pull in order that raise the lift and its passenger, a combination lock of three wheels that moves the islands
     // and hides its wheels once solved, gems that let the laser through the dark wall and free a firefly in a bubble,
     // a pawn to lead over the board, columns that build the bridge to a new base and go with their levers, the pyramid
     // that opens to the amulet's owner or swallows the units, a money box.
@@ -264,7 +263,8 @@ public static partial class Scenes
         LevelObject elevator = LevelObject("Elevator", new Vector2(-4.5f, -7f), State("Down"), State("Up"));
         With<EpicLift>(new GameObject("EpicLift"), ("targets", levers), ("targetCount", 3), ("resourceForTrigger", Levels.Asset<Resource>("Lift")),
             ("epicLevelObject", new EpicLift.ObjectState { TargetObject = elevator, TargetState = "Up" }));
-        var ride = With<Epic50>(elevator.gameObject, ("myTransform", elevator.transform), ("useOnlyTargerID", true), ("targetID", 1), ("childrensLayerName", "Epic"));
+        var ride = With<Epic50>(elevator.gameObject, ("myTransform", elevator.transform), ("useOnlyTargerID", true), ("targetID", 4), ("childrensLayerName", "Epic"));
+        Holable(Child(elevator, "Passenger", true, typeof(Belmera.Game.Sorting.SimpleYSorter)).transform, 4);
         Delays(elevator, ("Up", 3f, "Down"));
         With<ActionOnState>(elevator.gameObject, ("targetState", "Up"), ("delay", 0f), ("_event", Event(ride.Fall)));
         With<ActionOnState>(elevator.gameObject, ("targetState", "Down"), ("delay", 0f), ("_event", Event(ride.Release)));
@@ -370,7 +370,7 @@ public static partial class Scenes
             ("particles", Child(prefabs.transform, "Coins")));
 
         new GameObject("Fort", typeof(Animator)).AddComponent<FortEpic>().transform.position = new Vector2(0f, 7f);
-        With<WRSwap>(GameObject.Find("Farm"), ("targetResource", Levels.Asset<WorkerResource>("WorkerHero")), ("task", Levels.Asset<Task>("RepairFarm")));
+        With<WRSwap>(GameObject.Find("Farm"), ("targetResource", Levels.Asset<WorkerResource>("WorkerResource")), ("task", Levels.Asset<Task>("RepairFarm")));
     }
 
     // A unit whose body and shadow an epic object can hold.

@@ -90,6 +90,9 @@ public static partial class Scenes
         basePoint.transform.position = Base;
         basePoint.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
         basePoint.gameObject.AddComponent<CircleGizmo>();
+        var cave = new GameObject("BatCave").AddComponent<NavGraphPoint>();
+        cave.tag = "BatCave";
+        cave.transform.position = BatCave;
         foreach (string name in WorkerNames)
         {
             LevelObject worker = LevelObject(name, Base, State("AtBase"), State("Run"), State("Work"), State("RunToBase"), State("Caught"), State("Canceled"));

@@ -1,6 +1,7 @@
 using System.Linq;
 using Belmera.Game.Bonuses;
 using Belmera.Game.LevelObject;
+using Belmera.Game.LevelObject.Components.Worker;
 using Belmera.Game.NavGraph;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
@@ -125,6 +126,34 @@ public class EpicTests : GameTest
         Assert.Equal(3f, Worker1.GetComponent<NavGraphAgent>().Speed);
     }
 
+    [Fact]
+    public void ACheeseOrderedAtOnceIsTakenBeforeTheMouseComes()
+    {
+        PlayLevel(3);
+        Host.ClickWorld(Scenes.Row(-1.5f));
+        Assert.True(Host.TickUntil(() => State("Cheese") == "Ready"));
+        Host.ClickWorld(Scenes.Row(-1.5f) + Vector2.down);
+        Assert.True(Host.TickUntil(() => Count("Food") == 3f));
+        Assert.True(Host.TickUntil(() => State("Mouse") == "Ready"));
+        Host.Tick(60);
+        Assert.DoesNotContain("The mouse has eaten the cheese! Take it sooner next time.", Host.VisibleTexts());
+    }
+
+    [Fact]
+    public void TheNetTurnsTheBatBackAndTheCaveSendsAnother()
+    {
+        PlayLevel(3);
+        WorkerComponent Bat() => Object.FindObjectsOfType<WorkerComponent>().SingleOrDefault(w => w.WorkerResource.name == "WorkerBat");
+        WorkerComponent first = Bat();
+        Order(Scenes.Farm, "Farm", "Growing");
+        Assert.True(Host.TickUntil(() => TaskManager.Instance.Queue.Any(t => t.Task.name == "HauntIdol" && t.Workers.Contains(first))));
+        Assert.True(Host.TickUntil(() => first == null && Bat() != null));
+        WorkerComponent next = Bat();
+        Assert.Equal((Vector3)Scenes.BatCave, next.transform.position);
+        Host.ClickWorld(Scenes.Farm);
+        Assert.True(Host.TickUntil(() => TaskManager.Instance.Queue.Any(t => t.Task.name == "HauntIdol" && t.Workers.Contains(next))));
+    }
+
     private static void Turn(int wheel)
     {
         Host.ClickWorld(new Vector2(-8f + 2f * wheel, 5f));
@@ -166,16 +195,16 @@ public class EpicTests : GameTest
         Order(Scenes.Row(-4.5f), "Lever1", "Down");
         Assert.Equal("Down", State("Lever0"));
         Vector3 boulder = GameObject.Find("Boulder").transform.position;
-        Transform body = Worker1.GetComponent<HolableUnit>().BodySprite;
+        Transform body = GameObject.Find("Passenger").GetComponent<HolableUnit>().BodySprite;
         Assert.Equal("Down", State("Elevator"));
         Order(Scenes.Row(-3f), "Lever2", "Down");
         Assert.Equal("Up", State("Elevator"));
         Assert.Equal(1f, Count("Lift"));
         Assert.Equal(boulder + Vector3.right * 100f, GameObject.Find("Boulder").transform.position);
         Assert.Same(GameObject.Find("Elevator").transform, body.parent);
-        Assert.Same(GameObject.Find("Worker2 Antigone").transform, Find("Worker2 Antigone", "Body").transform.parent);
+        Assert.Same(Worker1.transform, Find("Worker1", "Body").transform.parent);
         Assert.True(Host.TickUntil(() => State("Elevator") == "Down"));
-        Assert.Same(Worker1.transform, body.parent);
+        Assert.Same(GameObject.Find("Passenger").transform, body.parent);
     }
 
     [Fact]
@@ -212,6 +241,10 @@ public class EpicTests : GameTest
         Order(Scenes.Row(4.5f), "MoneyBox", "Final");
         Assert.True(Host.TickUntil(() => Count("Charm") == 1f));
         Assert.Equal(1f, ActiveProfile.GetPersistentResourceCount("Charm"));
+        Order(Scenes.Farm, "Farm", "Growing");
+        Assert.True(Host.TickUntil(() => State("Farm") == "Ripe"));
+        Host.Tick();
+        Assert.Equal("TaskAvailable", Find<SpriteRenderer>("Farm", "TaskAvailable").sprite.name);
     }
 
     [Fact]
