@@ -90,6 +90,7 @@ public static partial class Scenes
         basePoint.transform.position = Base;
         basePoint.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
         basePoint.gameObject.AddComponent<CircleGizmo>();
+        // The bat cave comes before the decor, so that its spawner (level 3) is the one the net finds.
         var cave = new GameObject("BatCave").AddComponent<NavGraphPoint>();
         cave.tag = "BatCave";
         cave.transform.position = BatCave;
