@@ -86,8 +86,7 @@ public static partial class Scenes
         Host.SetField(camera.gameObject.AddComponent<MapCameraSetCorrectSize>(), "affectedObjects", new[] { world.transform });
         GameObject prefabs = Ui("Prefabs", null, false);
         GameObject canvas = Ui("MapCanvas");
-        Host.SetField(canvas.AddComponent<CustomSceneMusic>(), "_musicClip", Clip("MapTheme"));
-        Host.SetField(canvas.GetComponent<CustomSceneMusic>(), "_musicVolume", 1f);
+        MapMusic(camera);
 
         var scroll = Ui("MapScroll", canvas.transform).AddComponent<ScrollRect>();
         GameObject image = Ui("MapImage", scroll.transform);
@@ -209,9 +208,18 @@ public static partial class Scenes
         icon.AddComponent<ComicsButton>();
     }
 
+    // The map's theme, on the camera, which a comic doesn't hide.
+    private static void MapMusic(Camera camera)
+    {
+        Host.SetField(camera.gameObject.AddComponent<CustomSceneMusic>(), "_musicClip", Clip("MapTheme"));
+        Host.SetField(camera.GetComponent<CustomSceneMusic>(), "_musicVolume", 1f);
+    }
+
     private static void BuildMapCE()
     {
-        MainCamera().gameObject.AddComponent<MapCameraSetCorrectSizeCE>();
+        Camera camera = MainCamera();
+        camera.gameObject.AddComponent<MapCameraSetCorrectSizeCE>();
+        MapMusic(camera);
         GameObject prefabs = Ui("Prefabs", null, false);
         GameObject canvas = Ui("MapCanvas");
         GameObject image = Ui("MapImage", canvas.transform);

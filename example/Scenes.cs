@@ -161,6 +161,7 @@ public static partial class Scenes
         var creditsScroll = Host.SetField(Content(credits).gameObject.AddComponent<CustomScrollRect>(), "_scrollRect", scroll);
         Button("Up", Content(credits), null, creditsScroll.ScrollUp);
         Button("Down", Content(credits), null, creditsScroll.ScrollDown);
+        Button("Close", Content(credits), "ok", credits.Close);
         Button("Credits", canvas.transform, "credits", credits.Show).tag = "About";
         Label("Copyright", canvas.transform).tag = "Copyright";
         GameObject easyBadge = Label("EasyMode", canvas.transform, "easy").gameObject;
@@ -214,8 +215,11 @@ public static partial class Scenes
 
         Options options = OptionsWindow(canvas.transform);
         content = Content(options);
-        Host.SetField(Button("Difficulty", content, "difficulty", () => { }).gameObject.AddComponent<OpenWindowChangeDifficult>(), "windowChangeDifficult", difficulty.transform.GetChild(0).gameObject);
-        Button("Reset", content, "reset_progress", options.ResetProfileProgress);
+        // Activated by the button, the opener shows the difficulty window and goes out again, ready for the next time.
+        GameObject opener = Ui("Opener", difficulty.transform, false);
+        With<ActionOnEnable>(opener, ("_event", Event(() => { opener.SetActive(false); difficulty.Show(); })), ("delay", 0f));
+        Host.SetField(Button("Difficulty", content, "difficulty", () => { }).gameObject.AddComponent<OpenWindowChangeDifficult>(), "windowChangeDifficult", opener);
+        Button("Reset", content, "reset_progress", () => { options.ResetProfileProgress(); saver.SaveProfile(); });
         Button("Options", canvas.transform, "options", options.Show);
         Button("Quit", canvas.transform, "quit", menu.Quit);
     }

@@ -182,6 +182,15 @@ public class MapTests : GameTest
         Assert.True(Host.TickUntil(() => ActiveScene == "MapCE" && !Preloader.Instance.gameObject.activeSelf));
         Host.Tick(30);
         Assert.False(Shown("Comics"));
+        Click("MapCanvas", "Level 41");
+        Click("MapCanvas", "Play");
+        Assert.True(Host.TickUntil(() => ActiveScene == "Level 41" && Shown("Briefing")));
+        LevelTests.StartLevel();
+        LevelTests.WinByOrders();
+        Click("WinMenu", "ToMap");
+        Assert.True(Host.TickUntil(() => ActiveScene == "MapCE"));
+        Host.Tick(60);
+        Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.loop && s.isPlaying && s.clip.name == "MapTheme");
     }
 
     [Fact]
@@ -206,6 +215,8 @@ public class MapTests : GameTest
         Assert.Equal("2/2", Text("Comics", "Counter"));
         Click("Comics", "Close");
         Assert.True(GameObject.Find("MapCanvas"));
+        Host.Tick(60);
+        Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.loop && s.isPlaying && s.clip.name == "MapTheme");
         Assert.Equal(1f, ActiveProfile.GetPersistentResourceCount("Comic 1"));
 
         Click("MapCanvas", "MainMenu");

@@ -40,8 +40,15 @@ public class DifficultyTests : GameTest
         Click("OptionsWindow", "Difficulty");
         Assert.False(Shown("Difficulty"));
         ActiveProfile.GameMode = GameMode.NORMAL;
-        Click("OptionsWindow", "Difficulty");
-        Assert.True(Shown("Difficulty"));
+        for (int i = 0; i < 2; i++)
+        {
+            Click("OptionsWindow", "Difficulty");
+            Host.Tick(30);
+            Assert.True(Shown("Difficulty") && Find<Toggle>("Difficulty", "Normal").isOn);
+            Assert.Equal(Vector3.one, GameObject.Find("Difficulty").transform.GetChild(0).GetChild(0).localScale);
+            Click("Difficulty", "Apply");
+            Host.Tick(30);
+        }
     }
 }
 
@@ -111,6 +118,10 @@ public class OptionsTests : GameTest
         Assert.True(ActiveProfile.Fullscreen && Screen.fullScreen);
         Click("Main", "Options");
         Click("OptionsWindow", "Reset");
+        Assert.Empty(ActiveProfile.GetLevelResults());
+        Click("OptionsWindow", "Ok");
+        Scenes.Setup(Path.Combine(Root, "data"), true);
+        StartToMainMenu();
         Assert.Empty(ActiveProfile.GetLevelResults());
     }
 }

@@ -64,7 +64,7 @@ public class StartTests : GameTest
         Host.Click(Find("CreditsWindow", "Down"));
         Assert.Equal(0f, credits.GetComponentInChildren<ScrollRect>().verticalNormalizedPosition, 3);
         Assert.False(Shown("NewPlayer"));
-        credits.transform.parent.GetComponent<Window>().Close();
+        Host.Click(Find("CreditsWindow", "Close"));
         Host.Tick(30);
         Assert.True(Shown("NewPlayer"));
         Assert.False(credits.activeSelf);
