@@ -240,10 +240,10 @@ public static partial class Scenes
         With<ClickableObject>(net.gameObject, ("clickableState", "Off"), ("targetState", "On"));
     }
 
-    // Level 4: levers to pull in order that raise the lift and its passenger, a combination lock of three wheels that moves the islands
-    // and hides its wheels once solved, gems that let the laser through the dark wall and free a firefly in a bubble,
-    // a pawn to lead over the board, columns that build the bridge to a new base and go with their levers, the pyramid
-    // that opens to the amulet's owner or swallows the units, a money box.
+    // Level 4: levers to pull in order that raise the lift and its passenger, a combination lock of three wheels that
+    // moves the islands and hides its wheels once solved, gems that let the laser through the dark wall and free a firefly
+    // in a bubble, a pawn to lead over the board, columns that build the bridge to a new base and go with their levers,
+    // the pyramid that opens to the amulet's owner or swallows the units, a money box.
     private static void BuildPuzzles(GameObject prefabs)
     {
         foreach (LevelObject worker in Workers)
