@@ -21,8 +21,8 @@ namespace Belmera.Game.Level
         private LevelConfig _levelConfig;
 
         private readonly Dictionary<Resource, float> _resources = new Dictionary<Resource, float>();
-        private readonly List<Bonus> _bonuses = new List<Bonus>();
-        private readonly Dictionary<Bonus, Coroutine> _bonusTimers = new Dictionary<Bonus, Coroutine>();
+        // The level's bonuses with a duration, each with the timer that removes it.
+        private readonly Dictionary<Bonus, Coroutine> _bonuses = new Dictionary<Bonus, Coroutine>();
         private float _levelTime;
         private bool _started;
 
@@ -125,15 +125,11 @@ namespace Belmera.Game.Level
             bonus.Apply(this);
             if (bonus.Duration > 0f)
             {
-                if (_bonusTimers.TryGetValue(bonus, out Coroutine timer))
+                if (_bonuses.TryGetValue(bonus, out Coroutine timer))
                 {
                     StopCoroutine(timer);
                 }
-                else
-                {
-                    _bonuses.Add(bonus);
-                }
-                _bonusTimers[bonus] = StartCoroutine(RemoveBonusLater(bonus));
+                _bonuses[bonus] = StartCoroutine(RemoveBonusLater(bonus));
             }
             SceneSingleton<EventManager>.Instance.DispatchEvent(new BonusEvent(BonusEventType.Applied, bonus));
         }
@@ -146,19 +142,16 @@ namespace Belmera.Game.Level
 
         public void RemoveBonus(Bonus bonus)
         {
-            if (_bonusTimers.Remove(bonus, out Coroutine timer))
+            if (_bonuses.Remove(bonus, out Coroutine timer))
             {
                 StopCoroutine(timer);
-            }
-            if (_bonuses.Remove(bonus))
-            {
                 SceneSingleton<EventManager>.Instance.DispatchEvent(new BonusEvent(BonusEventType.Removed, bonus));
             }
         }
 
         public IEnumerable<T> GetBonuses<T>() where T : Bonus
         {
-            return _bonuses.OfType<T>().ToList();
+            return _bonuses.Keys.OfType<T>().ToList();
         }
 
         // The level objects that carry all the tags; none for no tags.
