@@ -69,6 +69,12 @@ public class EpicTests : GameTest
         Assert.True(Host.TickUntil(() => !GameLevel.Instance.GetBonuses<Bonus>().Any()));
         Assert.False(Find("Worker1", particle).activeSelf);
         Assert.False(Worker1.GetComponent<Animator>().GetBool("Slow"));
+
+        Order(Scenes.Farm, "Farm", "Growing");
+        Levels.Asset<Bonus>("Drought").Activate();
+        Assert.True(Find("Farm", "Drought").activeSelf);
+        Assert.True(Host.TickUntil(() => !GameLevel.Instance.GetBonuses<Bonus>().Any()));
+        Assert.False(Find("Farm", "Drought").activeSelf);
     }
 
     [Fact]
@@ -92,6 +98,10 @@ public class EpicTests : GameTest
     public void TheDruidCastingAtAUnitAndTheMouseEatingTheCheeseAreToldByTheTutorial()
     {
         PlayLevel(3);
+        var druid = GameObject.Find("Druid").GetComponent<Level.DruidComponent>();
+        druid.enabled = false;
+        druid.enabled = true;
+        new GameObject("Crumb", typeof(MouseTarget)).transform.position = GameObject.Find("Mouse").transform.position;
         Host.ClickWorld(Scenes.Row(3f));
         Assert.True(Host.TickUntil(() => GameObject.Find("Goat").transform.position.x > 0f && State("Worker1") == "AtBase"));
         Host.ClickWorld(Scenes.Row(-6f));
@@ -222,6 +232,9 @@ public class EpicTests : GameTest
         Assert.False(GameObject.Find("CycleLeverA") || GameObject.Find("CycleLeverB"));
         Assert.True(Host.TickUntil(() => Object.FindObjectsOfType<Belmera.Game.LevelObject.Components.Worker.WorkerComponent>().All(w => w.IsFree)));
         Assert.All(Object.FindObjectsOfType<Belmera.Game.LevelObject.Components.Worker.WorkerComponent>(), w => Assert.Equal(new Vector3(0f, -5f), w.transform.position));
+        LevelTests.Collect("Bridge", 1f);
+        Host.Tick(90);
+        Assert.Equal("UnFadeScreen", GameObject.Find("Fade").GetComponent<Animator>().CurrentState);
     }
 
     [Fact]

@@ -17,7 +17,7 @@ public class ScriptableLevelObject : MonoBehaviour
 
     LevelObject levelObject;
 
-    void Start()
+    void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
         SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);

@@ -11,8 +11,8 @@ public class CircleGizmo : MonoBehaviour
         if (!collider)
         {
             collider = GetComponent<CircleCollider2D>();
-            radius = collider.radius * base.transform.localScale.x;
         }
+        radius = collider.radius * base.transform.localScale.x;
         Gizmos.DrawWireSphere(base.transform.position, radius);
     }
 }

@@ -35,7 +35,7 @@ public class DelayComponent : MonoBehaviour
 
     private LevelObject levelObject;
 
-    private void Start()
+    private void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
         SceneSingleton<EventManager>.Instance.AddEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);

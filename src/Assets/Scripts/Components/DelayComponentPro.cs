@@ -38,7 +38,7 @@ public class DelayComponentPro : MonoBehaviour
 
     private LevelObject levelObject;
 
-    private void Awake()
+    private void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
         SceneSingleton<EventManager>.Instance.AddEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);

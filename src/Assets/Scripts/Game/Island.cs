@@ -15,7 +15,7 @@ public class Island : TriggeredLevelObject
     protected override void Start()
     {
         base.Start();
-        if (colliders == null) colliders = GetComponentsInChildren<Collider2D>();
+        if (colliders == null || colliders.Length == 0) colliders = GetComponentsInChildren<Collider2D>();
         foreach (Collider2D c in colliders)
         {
             c.enabled = inverse;
@@ -32,7 +32,7 @@ public class Island : TriggeredLevelObject
 
     private void EnableColliders()
     {
-        if (colliders == null) colliders = GetComponentsInChildren<Collider2D>();
+        if (colliders == null || colliders.Length == 0) colliders = GetComponentsInChildren<Collider2D>();
         foreach (Collider2D c in colliders)
         {
             c.enabled = !inverse;

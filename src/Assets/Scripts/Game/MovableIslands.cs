@@ -76,6 +76,7 @@ public class MovableIslands : MonoBehaviour
 
     private void OnDestroy()
     {
+        AnimStateLogger.StateExitHandler -= OnStateExit;
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelConditionEvent>(OnLevelConditionEvent);
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<ResourceValueEvent>(OnResourceValueEvent);
     }

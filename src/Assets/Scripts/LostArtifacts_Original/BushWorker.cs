@@ -33,7 +33,7 @@ public class BushWorker : MonoBehaviour
             if(obj.Target == antigoneBonus)
             {
                 bonusUsedCount++;
-                if(bonusUsedCount >= numInQueue)
+                if(bonusUsedCount == numInQueue)
                 {
                     Instantiate(particlesPrefab, transform.position, Quaternion.identity);
                     GetComponent<LevelObject>().CurrentStateName = "Finish";

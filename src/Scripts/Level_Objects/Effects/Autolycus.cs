@@ -43,6 +43,10 @@ public class Autolycus : MonoBehaviour
         {
             levelObject.CurrentStateName = "Cast" + state.ToString();
         }
+        else
+        {
+            yield break;
+        }
 
         yield return new WaitForSeconds(startCastTime);
         bonuses[state - 1].Activate();

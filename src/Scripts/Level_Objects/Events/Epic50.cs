@@ -55,10 +55,10 @@ public class Epic50 : MonoBehaviour
         
         foreach (var childrenTransform in childrenTransforms)
         {
-            childrenTransform.parent = holeFallers[0].transform;
+            childrenTransform.parent = holeFallers.Find(u => u.BodySprite == childrenTransform || u.ShadowSprite == childrenTransform).transform;
             childrenTransform.GetComponent<SpriteRenderer>().sortingLayerName = "LevelObjects";
         }
         
-        holeFallers[0].GetComponent<SimpleYSorter>().enabled = true;
+        holeFallers.ForEach(u => u.GetComponent<SimpleYSorter>().enabled = true);
     }
 }

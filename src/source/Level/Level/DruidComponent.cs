@@ -41,7 +41,7 @@ namespace Level
                 return _currentStateTime / _processingTime;
             }
         }
-        void Start()
+        void OnEnable()
         {
             _currentTargetIndex = 0;
             _currentStateTime = 0f;

@@ -40,6 +40,14 @@ public class Stated3DObjectsGroup : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        if (_statedObjects != null)
+        {
+            SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(TriggeredEvent);
+        }
+    }
+
     private void OnDisable()
     {
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(TriggeredEvent);

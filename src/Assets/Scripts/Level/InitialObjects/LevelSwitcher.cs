@@ -45,6 +45,8 @@ public class LevelSwitcher : MonoBehaviour
     [SerializeField] private Resource resourceFinal;
 
     private int state;
+    private bool secondStarted;
+    private bool firstStarted;
 
     private void Start()
     {
@@ -58,14 +60,16 @@ public class LevelSwitcher : MonoBehaviour
     private void OnResourceValueEvent(ResourceValueEvent obj)
     {
         if (obj.Target.Resource == resourceValue1.Resource
-            && obj.Target.Count >= resourceValue1.Count)
+            && obj.Target.Count >= resourceValue1.Count && !secondStarted)
         {
+            secondStarted = true;
             StartCoroutine(EnableSecond());
         }
 
         if (obj.Target.Resource == resourceValue2.Resource
-            && obj.Target.Count >= resourceValue2.Count)
+            && obj.Target.Count >= resourceValue2.Count && !firstStarted)
         {
+            firstStarted = true;
             StartCoroutine(EnableFirst());
         }
     }
@@ -250,7 +254,10 @@ public class LevelSwitcher : MonoBehaviour
 
         foreach (var b in objects3)
         {
-            b.SetActive(false);
+            if (b != null)
+            {
+                b.SetActive(false);
+            }
         }
 
         foreach (var b in objects4)

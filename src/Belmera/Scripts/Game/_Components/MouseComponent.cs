@@ -74,7 +74,7 @@ public class Mouse : MonoBehaviour
             target = targets[0];
             foreach(MouseTarget mouseTarget in targets)
             {
-                float distance = Vector2.Distance(mouseTarget.transform.position, gameObject.transform.position);
+                float distance = Vector2.Distance(mouseTarget.transform.position, waypoint.transform.position);
                 if (distance < minDistance)
                 {
                     target = mouseTarget;

@@ -10,7 +10,7 @@ public class WRSwap : MonoBehaviour
     [SerializeField] private Resource targetResource;
     [SerializeField] private Task task;
     
-    private void Start()
+    private void OnEnable()
     {
         SceneSingleton<EventManager>.Instance.AddEventListener<TaskInQueueEvent>(OnTask);
     }

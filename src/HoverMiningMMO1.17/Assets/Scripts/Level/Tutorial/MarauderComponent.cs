@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Belmera.Game.LevelObject;
 using UnityEngine;
 
@@ -5,7 +6,7 @@ public class MarauderComponent : MonoBehaviour
 {
     string nameTag = "BuildingProduction";   
     string nameState = "StopWorking";     
-    string currState;
+    Dictionary<LevelObject, string> currStates = new Dictionary<LevelObject, string>();
 
     LevelObject tempLevelObject;
 
@@ -14,7 +15,7 @@ public class MarauderComponent : MonoBehaviour
         if (other.CompareTag(nameTag))
         {
             tempLevelObject = other.GetComponent<LevelObject>();
-            currState = tempLevelObject.CurrentStateName;
+            currStates[tempLevelObject] = tempLevelObject.CurrentStateName;
             tempLevelObject.CurrentStateName = nameState;
         }
     }
@@ -22,7 +23,8 @@ public class MarauderComponent : MonoBehaviour
     {
         if (other.CompareTag(nameTag))
         {
-            tempLevelObject.CurrentStateName = currState;
+            tempLevelObject = other.GetComponent<LevelObject>();
+            tempLevelObject.CurrentStateName = currStates[tempLevelObject];
         }
     }
 }

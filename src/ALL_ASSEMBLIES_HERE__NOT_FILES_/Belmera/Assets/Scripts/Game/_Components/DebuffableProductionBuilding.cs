@@ -40,6 +40,7 @@ public class DebuffableProductionBuilding : MonoBehaviour
             objectProducer.Progress = progress;
             yield return null;
         }
+        particles.SetActive(false);
     }
     
     private void OnDestroy()

@@ -22,7 +22,7 @@ public class MoneyBox : MonoBehaviour
     
     private LevelObject levelObject;
 
-    private void Start()
+    private void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
         SceneSingleton<Belmera.Common.Events.EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);

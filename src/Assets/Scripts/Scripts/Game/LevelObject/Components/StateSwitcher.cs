@@ -13,7 +13,7 @@ public class StateSwitcher : MonoBehaviour
     
     private LevelObject levelObject;
 
-    private void Start()
+    private void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
 
