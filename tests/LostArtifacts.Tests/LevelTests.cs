@@ -75,6 +75,21 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void DialogsWaitingTogetherAreShownInTurn()
+    {
+        var third = ScriptableObject.CreateInstance<Level.Dialogs.Dialog>();
+        Host.SetField(third, "_text", "dialog_1");
+        Host.SetField(Levels.Config("Level 1"), "_dialogs", Levels.Config("Level 1").Dialogs.Cast<Level.Dialogs.Dialog>().Append(third).ToList());
+        PlayLevel();
+        Click("Briefing", "Close");
+        Assert.True(Host.TickUntil(() => Find("Dialogs", "Window").activeSelf));
+        Click("Dialogs", "Hide");
+        Assert.Contains("Send the workers, and mind the time!", Host.VisibleTexts());
+        Click("Dialogs", "Hide");
+        Assert.Contains("Our camp is hungry: we need food before the road can be cleared.", Host.VisibleTexts());
+    }
+
+    [Fact]
     public void MeetingTheGoalsWinsTheLevelWithItsStarsAndAchievements()
     {
         PlayLevel("Level 1", p =>

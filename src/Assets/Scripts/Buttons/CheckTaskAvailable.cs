@@ -106,7 +106,7 @@ public class CheckTaskAvailable : MonoBehaviour
 
     private void UpdateState()
     {
-        if (!(levelObject != null) || levelObject.CurrentState == null || !isLighted || levelObject.CurrentState.Tasks.Count <= 0)
+        if (!enabled || !(levelObject != null) || levelObject.CurrentState == null || !isLighted || levelObject.CurrentState.Tasks.Count <= 0)
         {
             spriteRenderer.enabled = false;
             return;

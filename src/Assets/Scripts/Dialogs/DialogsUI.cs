@@ -208,7 +208,9 @@ namespace Level.Dialogs
 
             if (_dialogsQueue.Count > 0)
             {
-                ShowDialog(_dialogsQueue.Dequeue());
+                var queued = _dialogsQueue.ToList();
+                _dialogsQueue.Clear();
+                queued.ForEach(ShowDialog);
             }
             else
             {

@@ -134,7 +134,7 @@ public class AchievementCounter : MonoBehaviour
 		
 		if (collectableResources.Contains(obj.Target.Resource))
 		{
-			if(obj.Target.Count > 100) CompleteAchievement(Achievements.LA_SPECIAL_COLLECT_100_RES.ToString());
+			if(obj.Target.Count >= 100) CompleteAchievement(Achievements.LA_SPECIAL_COLLECT_100_RES.ToString());
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 
@@ -22,8 +23,9 @@ namespace Level
                 levelGoalObject.transform.SetParent(_container, false);
             }
 
-            _oneGoalsImage.SetActive(false);
-            _twoGoalsImage.SetActive(true);
+            int goalsCount = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.WinConditions.Count();
+            _oneGoalsImage.SetActive(goalsCount == 1);
+            _twoGoalsImage.SetActive(goalsCount != 1);
         }
     }
 }

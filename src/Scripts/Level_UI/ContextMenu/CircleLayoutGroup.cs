@@ -35,7 +35,7 @@ public class CircleLayoutGroup : MonoBehaviour
         {
             if (button.gameObject.activeSelf)
             {
-                Vector3 pos = Quaternion.AngleAxis(360 - (counter) *(360/x) + 90, Vector3.forward) *
+                Vector3 pos = Quaternion.AngleAxis(360 - (counter) *(360f/x) + 90, Vector3.forward) *
                     Vector3.right;
                 pos.z = 0;
                 button.localPosition = pos * distanceFromCenter;

@@ -14,8 +14,9 @@ public class AntigonePoint : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.name.Contains("Antigone"))
+        if (enabled && collision.gameObject.name.Contains("Antigone"))
         {
+            enabled = false;
             StartCoroutine(SwitchObject());
         }
     }

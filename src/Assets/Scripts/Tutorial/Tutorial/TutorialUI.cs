@@ -95,6 +95,8 @@ namespace Level.Tutorial
 			IsOn = isOn;
 			if (!isOn )
 				gameObject.SetActive(false);
+			else
+				gameObject.SetActive(true);
 		}
 
 		private void OnTaskManagerEvent(TaskInQueueEvent taskInQueueEvent)
@@ -236,8 +238,13 @@ namespace Level.Tutorial
 
 			if (isActive)
 			{
-				EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, 0));
+				EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, _tutorials.IndexOf(_currentTutorial)));
 				HideContent();
+				if (_triggerHandler != null)
+				{
+					_triggerHandler.Stop();
+					_triggerHandler = null;
+				}
 			}
 			
 			Tooltip.Instance.Hide();

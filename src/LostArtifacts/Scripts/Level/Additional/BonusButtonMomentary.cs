@@ -65,7 +65,7 @@ public class BonusButtonMomentary : MonoBehaviour
             SetStateForCooldown();
             firstFrame = false;
         }
-        currentCooldown += Time.deltaTime * Time.timeScale;
+        currentCooldown += Time.unscaledDeltaTime * Time.timeScale;
         barImage.fillAmount = currentCooldown / cooldown;
 
         if (barImage.fillAmount < 1) return;

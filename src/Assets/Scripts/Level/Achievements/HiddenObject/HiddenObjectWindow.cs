@@ -56,6 +56,7 @@ public class HiddenObjectWindow : MonoBehaviour
         _count.text = $"{value}/{max}";
 
         _image.SetNativeSize();
+        StopAllCoroutines();
         StartCoroutine(Show());
     }
 

@@ -47,6 +47,7 @@ public class GemWindow : MonoBehaviour
             }
         }
 
+        StopAllCoroutines();
         StartCoroutine(Show());
     }
 
