@@ -1,4 +1,5 @@
 // Stand-in for Unity: textures, sprites, file reads through WWW, sound and animation. They hold values; nothing is drawn or played.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -121,8 +122,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WWW : CustomYieldInstruction
+    // A read that is done from the next frame on, as a load is.
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
+        private readonly int _frame = Time.frameCount;
+
         public WWW(string url)
         {
             this.url = url;
@@ -144,13 +148,17 @@ namespace UnityEngine
 
         public string error { get; }
 
-        public bool isDone => true;
+        public bool isDone => Time.frameCount > _frame;
 
-        public override bool keepWaiting => false;
+        public override bool keepWaiting => !isDone;
 
         public void LoadImageIntoTexture(Texture2D texture)
         {
             texture.LoadImage(bytes);
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Belmera.Common.Profiles;
@@ -74,8 +75,11 @@ public class StartTests : GameTest
     public void AClickOnTheSplashSkipsToTheNextOne()
     {
         Image logo = StartToFirstSplash();
+        Host.Tick(60);
         Host.Click(GameObject.Find("Splash"));
         Assert.True(Host.TickUntil(() => logo.sprite.texture.width == 2, 30));
+        Host.Tick(90);
+        Assert.Equal(1f, logo.color.a);
     }
 }
 
@@ -93,7 +97,7 @@ public class SplashConfigTests : GameTest
             string shipped = Path.Combine(System.AppContext.BaseDirectory, "game");
             File.Copy(Path.Combine(shipped, "logo", "developer.png"), Path.Combine(_game, "logo", "developer.png"));
             CopyFolder(Path.Combine(shipped, "LostArtifacts_Data"), Path.Combine(_game, "LostArtifacts_Data"));
-            File.WriteAllLines(Path.Combine(_game, "logo", "config.csv"), new[] { "", "# publisher.png;2;false", "developer.png;1;false", "" });
+            File.WriteAllLines(Path.Combine(_game, "logo", "config.csv"), new[] { "", "# publisher.png;2;false", "developer.png;1.5;false", "" });
             return _game;
         }
     }
@@ -105,5 +109,21 @@ public class SplashConfigTests : GameTest
         Assert.Equal(2, logo.sprite.texture.width);
         Assert.True(Host.TickUntil(() => ActiveScene == "Main"));
         Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void ADecimalDurationIsReadAlikeWhereTheDecimalSeparatorIsAComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StartTests.StartToFirstSplash();
+            Assert.True(Host.TickUntil(() => ActiveScene == "Main", 200));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

@@ -49,6 +49,8 @@ public class Screenshoter : MonoBehaviour
         Tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         Tex.Apply();
         var bytes = Tex.EncodeToPNG();
+        Destroy(Tex);
+        Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
         File.WriteAllBytes(fullPath, bytes);   
         canvas.enabled = true;
     }

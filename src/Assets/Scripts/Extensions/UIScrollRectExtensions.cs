@@ -52,7 +52,7 @@ public static class UIExtensions
         var scrollableDistance = contBounds.size[axis] - viewBounds.size[axis];
 
         // Normalize the target scroll
-        return distance / scrollableDistance;
+        return scrollableDistance == 0f ? 0f : distance / scrollableDistance;
     }
 
     // Scroll so that target element is centered in scroll rect.

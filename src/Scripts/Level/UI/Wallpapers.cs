@@ -34,6 +34,7 @@ namespace Main
                 yield return localFile;
                 Texture2D texture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
                 localFile.LoadImageIntoTexture(texture);
+                localFile.Dispose();
                 Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                 _wallpapers[counter] = sprite;
                 SceneSingleton<EventManager>.Instance

@@ -86,7 +86,7 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         lastMousePosition = mousePosition;
         if (Vector3.Distance(transform.position, place.position) < minDistance)
         {
-            if (transform.rotation.ToEuler().z == 0)
+            if (Mathf.RoundToInt(transform.rotation.eulerAngles.z) % 360 == 0)
             {
                 PlacePiece();
             }

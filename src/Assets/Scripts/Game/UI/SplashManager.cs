@@ -76,7 +76,7 @@ public class SplashManager : MonoBehaviour {
             var splash = new SplashImage();
             string[] tempData = t.Split(new[] {';'});
             splash.ImageName = tempData[0];
-            splash.Duration = float.Parse(tempData[1]);
+            splash.Duration = float.Parse(tempData[1], System.Globalization.CultureInfo.InvariantCulture);
             splash.Stretch = bool.Parse(tempData[2]);
             _splashes.Enqueue(splash);
         }
@@ -91,10 +91,11 @@ public class SplashManager : MonoBehaviour {
             yield return localFile;
             var tempTexture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
             localFile.LoadImageIntoTexture(tempTexture);
+            localFile.Dispose();
             splash.Image = Sprite.Create(tempTexture, new Rect(0, 0, tempTexture.width, tempTexture.height), Vector2.zero);
         }
 
-        StartCoroutine(ShowNextSplash());
+        _splashCoroutine = StartCoroutine(ShowNextSplash());
     }
 
     public void ClickSplash() {

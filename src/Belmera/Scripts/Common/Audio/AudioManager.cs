@@ -64,8 +64,13 @@ namespace Belmera.Common.Audio
             StopAllCoroutines();
             if (clip != null && clip == _music.clip)
             {
+                _musicClipVolume = volume;
                 _music.volume = _musicClipVolume * _musicVolume;
                 _music.UnPause();
+                if (!_music.isPlaying)
+                {
+                    _music.Play();
+                }
                 return;
             }
             if (switchType == MusicSwitchType.Immediate || !_music.isPlaying)

@@ -30,7 +30,7 @@ public class ConvertResource : MonoBehaviour
     void CheckForResourceAvailable()
     {
         var button = GetComponent<Button>();
-        button.interactable = (ResourceMarket.HaveResource(resourceA, factor));
+        button.interactable = (ResourceMarket.HaveResource(resourceA, value*factor));
     }
 
     public void Convert()

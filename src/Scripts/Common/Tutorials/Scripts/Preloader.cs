@@ -43,7 +43,7 @@ public class Preloader : ApplicationSingleton<Preloader>
                     StartCoroutine(FakeAnimation());
                 break;
             case SceneSwitcherEventType.Progress:
-                if (sceneSwitcherEvent.Progress > _progress.fillAmount) 
+                if (sceneSwitcherEvent.Progress*0.5f > _progress.fillAmount) 
                     _progress.fillAmount = sceneSwitcherEvent.Progress*0.5f;
                 break;
             default:
