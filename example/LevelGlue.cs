@@ -40,8 +40,7 @@ public static partial class Scenes
 
     private static object Pair(string state, UnityEvent action)
     {
-        var pair = new StateActionPair { State = state, UnityEvent = action };
-        return pair;
+        return new StateActionPair { State = state, UnityEvent = action };
     }
 
     private static void BuildGlue(GameObject prefabs, Camera camera)

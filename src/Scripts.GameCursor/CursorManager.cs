@@ -1,4 +1,3 @@
-using GameCursor;
 using Profile;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
@@ -36,7 +35,7 @@ namespace GameCursor
 
 		private void OnLevelMouseEvent(LevelMouseEvent levelMouseEvent)
 		{
-			global::Belmera.Game.LevelObject.LevelObject levelObject = levelMouseEvent.Target as global::Belmera.Game.LevelObject.LevelObject;
+			Belmera.Game.LevelObject.LevelObject levelObject = levelMouseEvent.Target as Belmera.Game.LevelObject.LevelObject;
 			if (levelObject == null)
 			{
 				return;
@@ -59,7 +58,7 @@ namespace GameCursor
 		{
 			if (SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().SystemCursor)
 			{
-				UnityEngine.Cursor.SetCursor((Texture2D)null, Vector2.zero, CursorMode.Auto);
+				UnityEngine.Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
 			}
 			else
 			{

@@ -31,8 +31,7 @@ namespace Main
 		{
 			string playerName = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.LostArtifactsPlayerProfile>().PlayerName;
 			_text.text = (string.IsNullOrEmpty(playerName) ? "" : _helloText.Replace("%PLAYER_NAME%", playerName));
-			TextMeshProUGUI text = _text;
-			text.text = text.text + " " + SceneSingleton<LocalizationManager>.Instance.GetString(_changePlayerTextKey);
+			_text.text += " " + SceneSingleton<LocalizationManager>.Instance.GetString(_changePlayerTextKey);
 		}
 	}
 }

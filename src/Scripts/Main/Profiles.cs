@@ -37,29 +37,28 @@ namespace Main
 			_deletePlayer.interactable = profileNames.Count > 1;
 			for (int i = 0; i < _playerStrings.Length; i++)
 			{
-				GameObject gameObject = _playerStrings[i];
+				GameObject playerString = _playerStrings[i];
 				if (i < profileNames.Count)
 				{
-					gameObject.SetActive(value: true);
-					gameObject.GetComponentInChildren<TextMeshProUGUI>().text = profileNames[i];
-					gameObject.GetComponent<Toggle>().isOn = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().PlayerName == profileNames[i];
+					playerString.SetActive(true);
+					playerString.GetComponentInChildren<TextMeshProUGUI>().text = profileNames[i];
+					playerString.GetComponent<Toggle>().isOn = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().PlayerName == profileNames[i];
 				}
 				else
 				{
-					gameObject.GetComponent<Toggle>().isOn = false;
-					gameObject.SetActive(value: false);
+					playerString.GetComponent<Toggle>().isOn = false;
+					playerString.SetActive(false);
 				}
 			}
 		}
 
 		public void DeleteSelectedPlayer()
 		{
-			GameObject[] playerStrings = _playerStrings;
-			foreach (GameObject gameObject in playerStrings)
+			foreach (GameObject playerString in _playerStrings)
 			{
-				if (gameObject.GetComponent<Toggle>().isOn)
+				if (playerString.GetComponent<Toggle>().isOn)
 				{
-					SceneSingleton<ProfileManager>.Instance.DeleteProfile<LostArtifactsPlayerProfile>(gameObject.GetComponentInChildren<TextMeshProUGUI>().text);
+					SceneSingleton<ProfileManager>.Instance.DeleteProfile<LostArtifactsPlayerProfile>(playerString.GetComponentInChildren<TextMeshProUGUI>().text);
 					break;
 				}
 			}
@@ -70,9 +69,9 @@ namespace Main
 		public void ChangeSelectedPlayer()
 		{
 			bool fullScreen = Screen.fullScreen;
-			foreach (Toggle current in _toggleGroup.ActiveToggles())
+			foreach (Toggle toggle in _toggleGroup.ActiveToggles())
 			{
-				SceneSingleton<ProfileManager>.Instance.SetActiveProfile<LostArtifactsPlayerProfile>(current.GetComponentInChildren<TextMeshProUGUI>().text);
+				SceneSingleton<ProfileManager>.Instance.SetActiveProfile<LostArtifactsPlayerProfile>(toggle.GetComponentInChildren<TextMeshProUGUI>().text);
 				break;
 			}
 			SceneSingleton<AudioManager>.Instance.SetSoundVolume(SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().SoundVolume);
@@ -87,8 +86,8 @@ namespace Main
 			{
 				SceneSingleton<PlayerName>.Instance.UpdatePlayerName();
 			}
-			string name = SceneManager.GetActiveScene().name;
-			if (name == "Map" || name == "MapCE")
+			string sceneName = SceneManager.GetActiveScene().name;
+			if (sceneName == "Map" || sceneName == "MapCE")
 			{
 				if (!SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GetLevelResult("Level 40").Complete)
 				{
@@ -98,7 +97,7 @@ namespace Main
 				else
 				{
 					Window.Reload();
-					SceneManager.LoadScene(name);
+					SceneManager.LoadScene(sceneName);
 				}
 			}
 		}

@@ -65,13 +65,13 @@ namespace Main
 
 		public void SaveTrack(int trackIndex)
 		{
-			string text = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+			string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 			if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 			{
-				text = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Documents");
+				documentsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Documents");
 			}
-			text = Path.Combine(text, Application.productName.Replace(":", ""));
-			_confirmationWindow.Show(text, trackIndex);
+			documentsPath = Path.Combine(documentsPath, Application.productName.Replace(":", ""));
+			_confirmationWindow.Show(documentsPath, trackIndex);
 		}
 
 		public void SaveTrack(int trackIndex, string documentsPath)
@@ -87,9 +87,9 @@ namespace Main
 		{
 			for (int i = 0; i < _playPauseButtons.Length; i++)
 			{
-				Button obj = _playPauseButtons[i];
-				obj.GetComponent<Image>().sprite = ((i == _currentPlaying) ? _pauseSpriteState.NormalSprite : _playsSpriteState.NormalSprite);
-				obj.spriteState = ((i == _currentPlaying) ? _pauseSpriteState.SpriteState : _playsSpriteState.SpriteState);
+				Button button = _playPauseButtons[i];
+				button.GetComponent<Image>().sprite = ((i == _currentPlaying) ? _pauseSpriteState.NormalSprite : _playsSpriteState.NormalSprite);
+				button.spriteState = ((i == _currentPlaying) ? _pauseSpriteState.SpriteState : _playsSpriteState.SpriteState);
 			}
 		}
 	}

@@ -37,9 +37,9 @@ namespace Main
 			base.Show();
 			UpdateToggles();
 			ShowSelectedLevel();
-			if (SceneSingleton<global::Belmera.Game.Level.Level>.Instance != null)
+			if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
 			{
-				SceneSingleton<global::Belmera.Game.Level.Level>.Instance.Paused = true;
+				SceneSingleton<Belmera.Game.Level.Level>.Instance.Paused = true;
 			}
 		}
 
@@ -47,10 +47,10 @@ namespace Main
 		{
 			isShowedFromLevel = true;
 			base.Show();
-			UpdateToggles((LostArtifactsLevelConfig)SceneSingleton<global::Belmera.Game.Level.Level>.Instance.LevelConfig);
+			UpdateToggles((LostArtifactsLevelConfig)SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig);
 			ShowSelectedLevel();
 			SceneSingleton<LevelTimer>.Instance.Mute();
-			SceneSingleton<global::Belmera.Game.Level.Level>.Instance.Paused = true;
+			SceneSingleton<Belmera.Game.Level.Level>.Instance.Paused = true;
 			StartCoroutine(Wait2FramesIGuess());
 		}
 
@@ -63,25 +63,24 @@ namespace Main
 
 		private void UpdateToggles(LostArtifactsLevelConfig levelConfig = null)
 		{
-			WalkthroughLevel walkthroughLevel = null;
-			WalkthroughLevel[] walkthroughLevels = _walkthroughLevels;
-			foreach (WalkthroughLevel walkthroughLevel2 in walkthroughLevels)
+			WalkthroughLevel levelToSelect = null;
+			foreach (WalkthroughLevel walkthroughLevel in _walkthroughLevels)
 			{
-				if (string.IsNullOrEmpty(walkthroughLevel2.ActivateAfterLevel) || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.LostArtifactsPlayerProfile>().GetLevelResult(walkthroughLevel2.ActivateAfterLevel).Complete)
+				if (string.IsNullOrEmpty(walkthroughLevel.ActivateAfterLevel) || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.LostArtifactsPlayerProfile>().GetLevelResult(walkthroughLevel.ActivateAfterLevel).Complete)
 				{
-					walkthroughLevel2.Toggle.interactable = true;
-					if (levelConfig == null || levelConfig == walkthroughLevel2.LevelConfig)
+					walkthroughLevel.Toggle.interactable = true;
+					if (levelConfig == null || levelConfig == walkthroughLevel.LevelConfig)
 					{
-						walkthroughLevel = walkthroughLevel2;
+						levelToSelect = walkthroughLevel;
 					}
 				}
 				else
 				{
-					walkthroughLevel2.Toggle.interactable = false;
+					walkthroughLevel.Toggle.interactable = false;
 				}
-				walkthroughLevel2.Toggle.isOn = false;
+				walkthroughLevel.Toggle.isOn = false;
 			}
-			if (walkthroughLevel != null)
+			if (levelToSelect != null)
 			{
 				if (!isShowedFromLevel)
 				{
@@ -90,8 +89,8 @@ namespace Main
 				}
 				else
 				{
-					walkthroughLevel.Toggle.isOn = true;
-					_target = walkthroughLevel.GetComponent<RectTransform>();
+					levelToSelect.Toggle.isOn = true;
+					_target = levelToSelect.GetComponent<RectTransform>();
 				}
 			}
 		}
@@ -101,8 +100,7 @@ namespace Main
 			_levelImage.sprite = null;
 			_levelImage.color = Color.clear;
 			_levelDescription.text = "";
-			WalkthroughLevel[] walkthroughLevels = _walkthroughLevels;
-			foreach (WalkthroughLevel walkthroughLevel in walkthroughLevels)
+			foreach (WalkthroughLevel walkthroughLevel in _walkthroughLevels)
 			{
 				if (walkthroughLevel.Toggle.isOn)
 				{
@@ -125,7 +123,7 @@ namespace Main
 		public void CloseInGame()
 		{
 			SceneSingleton<LevelTimer>.Instance.UnMute();
-			SceneSingleton<global::Belmera.Game.Level.Level>.Instance.Paused = false;
+			SceneSingleton<Belmera.Game.Level.Level>.Instance.Paused = false;
 			Close();
 		}
 	}

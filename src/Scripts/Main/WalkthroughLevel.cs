@@ -10,14 +10,14 @@ namespace Main
 	public class WalkthroughLevel : MonoBehaviour
 	{
 		[SerializeField]
-		private global::Level.LostArtifactsLevelConfig _levelConfig;
+		private Level.LostArtifactsLevelConfig _levelConfig;
 
 		[SerializeField]
 		private string _activateAfterLevel;
 
 		private Toggle _toggle;
 
-		public global::Level.LostArtifactsLevelConfig LevelConfig => _levelConfig;
+		public Level.LostArtifactsLevelConfig LevelConfig => _levelConfig;
 
 		public Sprite Screenshot => GetSprite();
 
@@ -25,12 +25,12 @@ namespace Main
 		{
 			get
 			{
-				int num = int.Parse(_levelConfig.LevelNum);
+				int levelNum = int.Parse(_levelConfig.LevelNum);
 				if (_levelConfig.IsBonus)
 				{
-					return $"Walkthrough_bonus_{num}";
+					return $"Walkthrough_bonus_{levelNum}";
 				}
-				return $"Walkthrough_{num}";
+				return $"Walkthrough_{levelNum}";
 			}
 		}
 

@@ -13,7 +13,7 @@ public class ButtonClickSound : MonoBehaviour, IPointerClickHandler
     {
         if (_audioData != null)
         {
-            SceneSingleton<AudioManager>.Instance?.PlaySound((AudioComponent)null, _audioData);
+            SceneSingleton<AudioManager>.Instance?.PlaySound(null, _audioData);
         }
         else
         {

@@ -4,6 +4,6 @@ public class CollectorObject : MonoBehaviour
 {
     private void Awake()
     {
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 }

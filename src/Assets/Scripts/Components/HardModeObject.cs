@@ -22,6 +22,6 @@ public class HardModeObject : MonoBehaviour
     private void Start()
     {
         LostArtifactsPlayerProfile activeProfile = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>();
-        base.gameObject.SetActive((activeProfile.GameMode == (int)difficulty) == !isRevert);
+        gameObject.SetActive((activeProfile.GameMode == (int)difficulty) == !isRevert);
     }
 }

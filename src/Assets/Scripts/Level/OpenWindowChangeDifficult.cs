@@ -14,7 +14,7 @@ public class OpenWindowChangeDifficult : MonoBehaviour
 
     void TaskOnClick()
     {
-        if (SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GameMode >= 1)
+        if (SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GameMode >= GameMode.NORMAL)
         {
             windowChangeDifficult.SetActive(true);
         }

@@ -13,6 +13,6 @@ public class WindowsSetTitle
     public static void SetWindowTitle(string title)
     {
         var handle = FindWindow(null, Application.productName);
-        var result = SetWindowTextW(handle, title);
+        SetWindowTextW(handle, title);
     }
 }

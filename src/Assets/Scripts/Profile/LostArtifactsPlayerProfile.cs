@@ -83,17 +83,17 @@ namespace Profile
                 return;
             }
 
-            var gameName = $"Lost Artifacts 6 Magic Book";
+            var gameName = "Lost Artifacts 6 Magic Book";
 
 
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), $"{Path.Combine("solroZo", Path.Combine("TaldaRex", Path.Combine(gameName, postfix)))}");
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Path.Combine("solroZo", Path.Combine("TaldaRex", Path.Combine(gameName, postfix))));
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
                 {
                     folder = $"{Application.persistentDataPath}/saved{"/" + postfix}";
                 }            
             else if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
             {
-                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Library", "Application Support", $"{Path.Combine("solroZo", Path.Combine("TaldaRex", gameName, postfix))}");
+                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Library", "Application Support", Path.Combine("solroZo", Path.Combine("TaldaRex", gameName, postfix)));
             }
 
 
@@ -178,7 +178,7 @@ namespace Profile
 
         public LostArtifactsPlayerProfile()
         {
-            _gameMode = 1;
+            _gameMode = Profile.GameMode.NORMAL;
             _starsConsumed = 0;
             _achievements = new List<string>();
             _peristentResources = new List<PeristentResource>();

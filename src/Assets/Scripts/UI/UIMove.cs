@@ -92,14 +92,14 @@ public class UIMove : MonoBehaviour
 		dir = Direction.Forward;
         time = 0f;
         distance = Vector2.Distance(rect.anchoredPosition, endPos);
-        Vector2 startPos = this.rect.anchoredPosition;
+        Vector2 fromPos = this.rect.anchoredPosition;
 		normalizedTime = 0f;
         while (rect.anchoredPosition.x < endPos.x && normalizedTime < 1f)
 		{
 			time += Time.deltaTime * speed;
 			normalizedTime = time / (distance / speed);
 			yield return null;
-			rect.anchoredPosition = Vector2.Lerp(startPos, endPos, normalizedTime);
+			rect.anchoredPosition = Vector2.Lerp(fromPos, endPos, normalizedTime);
 		}
         dir = Direction.Open;
     }
@@ -108,15 +108,15 @@ public class UIMove : MonoBehaviour
 	{
 		this.dir = Direction.Revers;
         time = 0f;
-        distance = Vector2.Distance(rect.anchoredPosition, this.startPos);
-        Vector2 startPos = this.rect.anchoredPosition;
+        distance = Vector2.Distance(rect.anchoredPosition, startPos);
+        Vector2 fromPos = this.rect.anchoredPosition;
         normalizedTime = 0;
-		while (rect.anchoredPosition.x > this.startPos.x && normalizedTime < 1)
+		while (rect.anchoredPosition.x > startPos.x && normalizedTime < 1)
 		{
 			time += Time.deltaTime * speed;
 			normalizedTime = time / (distance / speed);
 			yield return null;
-			rect.anchoredPosition = Vector2.Lerp(startPos, this.startPos, normalizedTime);
+			rect.anchoredPosition = Vector2.Lerp(fromPos, startPos, normalizedTime);
 		}
         dir = Direction.Close;
     }

@@ -22,8 +22,7 @@ public class BonusLevelButton : MonoBehaviour, IPointerEnterHandler
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        Tooltip t = SceneSingleton<Tooltip>.Instance;
-        t.Show("bonus_level", LevelScene, gameObject);
+        SceneSingleton<Tooltip>.Instance.Show("bonus_level", LevelScene, gameObject);
     }
 
     private void Start ()

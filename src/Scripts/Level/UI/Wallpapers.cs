@@ -29,8 +29,8 @@ namespace Main
         {
             for (int counter = 0; counter < _wallpapersNames.Length; counter++)
             {
-                string name = _wallpapersNames[counter];
-                WWW localFile = new WWW("file://" + name);
+                string fileName = _wallpapersNames[counter];
+                WWW localFile = new WWW("file://" + fileName);
                 yield return localFile;
                 Texture2D texture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
                 localFile.LoadImageIntoTexture(texture);

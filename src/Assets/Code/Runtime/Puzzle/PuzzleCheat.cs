@@ -25,9 +25,9 @@ public class PuzzleCheat : MonoBehaviour
 
             if (Enabled)
             {
-                foreach (var VARIABLE in puzzlePieces)
+                foreach (var puzzlePiece in puzzlePieces)
                 {
-                    VARIABLE.gameObject.SetActive(true);
+                    puzzlePiece.gameObject.SetActive(true);
                 }
             }
         }

@@ -30,7 +30,7 @@ public class PersistentResourceIndicator : MonoBehaviour
         if (_resource != null)
             _text.text = ((int)profile.GetPersistentResourceCount(_resource.name)).ToString();
         else
-           _text.text = ((int)profile.GetPersistentResourcesCount(_resourceName)).ToString();
+           _text.text = profile.GetPersistentResourcesCount(_resourceName).ToString();
     }
     private void OnDestroy()
     {

@@ -51,13 +51,13 @@ public class ResourceMarket : MonoBehaviour
         }
         return resourceCount;
     }
-    public static int GetPersistentResources(string resourceNane)
+    public static int GetPersistentResources(string resourceName)
     {
-        return SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GetPersistentResourcesCount(resourceNane);
+        return SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GetPersistentResourcesCount(resourceName);
     }
-    public static int GetPersistentResource(string resourceNane)
+    public static int GetPersistentResource(string resourceName)
 	{
-        return (int)SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GetPersistentResourceCount(resourceNane);
+        return (int)SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GetPersistentResourceCount(resourceName);
 	}
 
     public static int GetResourceInGame(Resource resource)
