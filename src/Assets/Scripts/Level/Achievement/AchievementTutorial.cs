@@ -41,8 +41,8 @@ public class AchievementTutorial : MonoBehaviour
 			{
 				arrows[step].SetActive(true);
 				dialogWindow.Show(SceneSingleton<LocalizationManager>.Instance.GetString("buildings_t1"));
-				Object.FindObjectOfType<Map.Map>().Lock();
-				Object.FindObjectOfType<MapFocus>().FocusOn(targetForTutorialFocus);
+				FindObjectOfType<Map.Map>().Lock();
+				FindObjectOfType<MapFocus>().FocusOn(targetForTutorialFocus);
 			}
 		}
 		else if (step == 1)
@@ -52,8 +52,8 @@ public class AchievementTutorial : MonoBehaviour
 			{
 				arrows[step].SetActive(true);
 				dialogWindow.Show(SceneSingleton<LocalizationManager>.Instance.GetString("buildings_t2"));
-				Object.FindObjectOfType<Map.Map>().Lock();
-				Object.FindObjectOfType<MapFocus>().FocusOn(targetForTutorialFocus);
+				FindObjectOfType<Map.Map>().Lock();
+				FindObjectOfType<MapFocus>().FocusOn(targetForTutorialFocus);
 			}
 		}
 	}
@@ -65,7 +65,7 @@ public class AchievementTutorial : MonoBehaviour
 	{
 		if(step != id || !isEnable)return;
 		
-		Object.FindObjectOfType<Map.Map>().Unlock();
+		FindObjectOfType<Map.Map>().Unlock();
 		
 		arrows[step].SetActive(false);
 		dialogWindow.Close();
@@ -77,7 +77,7 @@ public class AchievementTutorial : MonoBehaviour
 		{
 			arrows[step].SetActive(true);
 			dialogWindow.Show(SceneSingleton<LocalizationManager>.Instance.GetString("buildings_t3"));
-			Object.FindObjectOfType<Map.Map>().Lock();
+			FindObjectOfType<Map.Map>().Lock();
 		}
 	}
 }
