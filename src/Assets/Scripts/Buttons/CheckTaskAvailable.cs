@@ -56,7 +56,7 @@ public class CheckTaskAvailable : MonoBehaviour
             Init();
             return;
         }
-        SceneSingleton<EventManager>.Instance.AddEventListener(new System.Action<LevelEvent>(OnLevelEvent));
+        SceneSingleton<EventManager>.Instance.AddEventListener<LevelEvent>(OnLevelEvent);
     }
 
     private void OnTaskEvent(TaskInQueueEvent obj)
@@ -68,7 +68,7 @@ public class CheckTaskAvailable : MonoBehaviour
         }
         catch
         {
-            Debug.LogError("Can not start coroutine UpdateSateNextFrame " + base.gameObject.name);
+            Debug.LogError("Can not start coroutine UpdateSateNextFrame " + gameObject.name);
         }
     }
 
@@ -81,7 +81,7 @@ public class CheckTaskAvailable : MonoBehaviour
     private void Init()
     {
         gameMode = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GameMode;
-        if (gameMode == 2)
+        if (gameMode == GameMode.HARD)
         {
             spriteRenderer.enabled = false;
             enabled = false;
@@ -89,10 +89,10 @@ public class CheckTaskAvailable : MonoBehaviour
         }
         UpdateState();
         spriteRenderer.enabled = true;
-        SceneSingleton<EventManager>.Instance.AddEventListener(new System.Action<ResourceValueEvent>(OnResourceValueEvent));
-        SceneSingleton<EventManager>.Instance.AddEventListener(new System.Action<TaskInQueueEvent>(OnTaskEvent));
-        SceneSingleton<EventManager>.Instance.AddEventListener(new System.Action<LevelObjectEvent>(OnLevelObjectEvent));
-        Torch.EnabledHandler += new System.Action<int>(TorchOn);
+        SceneSingleton<EventManager>.Instance.AddEventListener<ResourceValueEvent>(OnResourceValueEvent);
+        SceneSingleton<EventManager>.Instance.AddEventListener<TaskInQueueEvent>(OnTaskEvent);
+        SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
+        Torch.EnabledHandler += TorchOn;
         isInited = true;
     }
 
@@ -106,21 +106,21 @@ public class CheckTaskAvailable : MonoBehaviour
 
     private void UpdateState()
     {
-        if (!enabled || !(levelObject != null) || levelObject.CurrentState == null || !isLighted || levelObject.CurrentState.Tasks.Count <= 0)
+        if (!enabled || levelObject == null || levelObject.CurrentState == null || !isLighted || levelObject.CurrentState.Tasks.Count <= 0)
         {
             spriteRenderer.enabled = false;
             return;
         }
-        GameObject gameObject = GameObject.FindGameObjectWithTag("Main Base");
-        WorkComponent component = levelObject.GetComponent<WorkComponent>();
-        if (gameObject == null)
+        GameObject mainBase = GameObject.FindGameObjectWithTag("Main Base");
+        WorkComponent workComponent = levelObject.GetComponent<WorkComponent>();
+        if (mainBase == null)
         {
             return;
         }
-        NavGraphPoint component2 = gameObject.GetComponent<NavGraphPoint>();
+        NavGraphPoint basePoint = mainBase.GetComponent<NavGraphPoint>();
         try
         {
-            if (component.GetNearestFreeWaypointWithDistance(component2.AffectedEdges, checkForOccupants: false).nearestWaypoint == null)
+            if (workComponent.GetNearestFreeWaypointWithDistance(basePoint.AffectedEdges, checkForOccupants: false).nearestWaypoint == null)
             {
                 spriteRenderer.enabled = false;
                 return;
@@ -133,8 +133,8 @@ public class CheckTaskAvailable : MonoBehaviour
             }
             if (specialWorkerResourceNeeded)
             {
-                NavGraphPoint component3 = GameObject.FindGameObjectWithTag(WorkerBasePointTag(workerResource)).GetComponent<NavGraphPoint>();
-                if (ResourceMarket.GetResource(workerResource) == 0 || component.GetNearestFreeWaypointWithDistance(component3.AffectedEdges, checkForOccupants: false).nearestWaypoint == null)
+                NavGraphPoint workerBasePoint = GameObject.FindGameObjectWithTag(WorkerBasePointTag(workerResource)).GetComponent<NavGraphPoint>();
+                if (ResourceMarket.GetResource(workerResource) == 0 || workComponent.GetNearestFreeWaypointWithDistance(workerBasePoint.AffectedEdges, checkForOccupants: false).nearestWaypoint == null)
                 {
                     spriteRenderer.sprite = spriteNoResources;
                     spriteRenderer.enabled = true;
@@ -217,16 +217,16 @@ public class CheckTaskAvailable : MonoBehaviour
         }
         catch
         {
-            Debug.LogError("Error in CheckTaskAvailable " + base.gameObject.name, base.gameObject);
+            Debug.LogError("Error in CheckTaskAvailable " + gameObject.name, gameObject);
         }
     }
 
     private string WorkerBasePointTag(Resource workerRes)
     {
-        string name = workerRes.name;
-        if (name != null)
+        string resourceName = workerRes.name;
+        if (resourceName != null)
         {
-            switch (name)
+            switch (resourceName)
             {
                 case "DruidResource":
                     return "Druid Base";
@@ -283,10 +283,10 @@ public class CheckTaskAvailable : MonoBehaviour
 
     private void OnDestroy()
     {
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener(new System.Action<ResourceValueEvent>(OnResourceValueEvent));
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener(new System.Action<LevelEvent>(OnLevelEvent));
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener(new System.Action<LevelObjectEvent>(OnLevelObjectEvent));
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener(new System.Action<TaskInQueueEvent>(OnTaskEvent));
-        Torch.EnabledHandler -= new System.Action<int>(TorchOn);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<ResourceValueEvent>(OnResourceValueEvent);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelEvent>(OnLevelEvent);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<TaskInQueueEvent>(OnTaskEvent);
+        Torch.EnabledHandler -= TorchOn;
     }
 }

@@ -12,7 +12,7 @@ public class CircleGizmo : MonoBehaviour
         {
             collider = GetComponent<CircleCollider2D>();
         }
-        radius = collider.radius * base.transform.localScale.x;
-        Gizmos.DrawWireSphere(base.transform.position, radius);
+        radius = collider.radius * transform.localScale.x;
+        Gizmos.DrawWireSphere(transform.position, radius);
     }
 }

@@ -13,7 +13,7 @@ public class LevelObjectView : MonoBehaviour
 
     private void Start()
     {
-        Object.Destroy(base.gameObject);
+        Destroy(gameObject);
     }
 
     private void OnLevelObjectEvent(LevelObjectEvent obj)
@@ -31,6 +31,6 @@ public class LevelObjectView : MonoBehaviour
 
     private void OnDestroy()
     {
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 }

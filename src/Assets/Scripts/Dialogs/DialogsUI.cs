@@ -189,7 +189,7 @@ namespace Level.Dialogs
 
             if (_sound != null)
             {
-                SceneSingleton<AudioManager>.Instance.PlaySound((AudioComponent) null, _sound);
+                SceneSingleton<AudioManager>.Instance.PlaySound(null, _sound);
             }
             else
             {

@@ -73,7 +73,7 @@ public class AchievementCounter : MonoBehaviour
 			
 		SceneSingleton<ProfileManager>.Instance.SetActiveProfile<LostArtifactsPlayerProfile>(SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().PlayerName);
 			
-		Object.FindObjectOfType<AchievementWindowsController>().ShowAchievements(completedAchievements, starsCount);
+		FindObjectOfType<AchievementWindowsController>().ShowAchievements(completedAchievements, starsCount);
 	}
 
 	private void OnObjectFound(string name)

@@ -49,7 +49,7 @@ namespace Level
 
             SceneSingleton<AudioManager>.Instance.PauseMusic();
             _fireworksAudioSource =
-                SceneSingleton<AudioManager>.Instance.PlaySound((AudioComponent)null, _fireworksSound);
+                SceneSingleton<AudioManager>.Instance.PlaySound(null, _fireworksSound);
 
             _firework.gameObject.SetActive(true);
             yield break;

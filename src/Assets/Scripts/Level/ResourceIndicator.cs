@@ -37,7 +37,7 @@ namespace Level
                 _blink.Complete();
                 _blink = null;
                 _text.color = _initialColor;
-                _text.transform.localScale = new Vector3(1, 1, 1);
+                _text.transform.localScale = Vector3.one;
             }
             if (noResourceEvent.EventSubtype != NoResourceEventType.BEGIN_BLINK)
             {
@@ -50,7 +50,7 @@ namespace Level
             }
 
             _text.color = _initialColor;
-            _text.transform.localScale = new Vector3(1, 1, 1);
+            _text.transform.localScale = Vector3.one;
             Sequence sequence = DOTween.Sequence();
             _blink = sequence;
             for (var i = 0; i < 4; i++)

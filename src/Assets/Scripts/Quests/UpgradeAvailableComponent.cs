@@ -62,7 +62,7 @@ public class UpgradeAvailableComponent : MonoBehaviour
 		}
 		catch
 		{
-			Debug.LogError("Can not start coroutine UpdateSateNextFrame " + base.gameObject.name);
+			Debug.LogError("Can not start coroutine UpdateSateNextFrame " + gameObject.name);
 		}
 	}
 
@@ -75,7 +75,7 @@ public class UpgradeAvailableComponent : MonoBehaviour
 	private void Init()
 	{
 		gameMode = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<LostArtifactsPlayerProfile>().GameMode;
-		if (gameMode == 2)
+		if (gameMode == GameMode.HARD)
 		{
 			circleSpriteRenderer.enabled = false;
 			return;
@@ -85,7 +85,7 @@ public class UpgradeAvailableComponent : MonoBehaviour
 		{
 			circleSpriteRenderer.enabled = false;
 			arrowSpriteRenderer.enabled = false;
-			base.enabled = false;
+			enabled = false;
 		}
 		else
 		{
@@ -108,17 +108,17 @@ public class UpgradeAvailableComponent : MonoBehaviour
 	{
 		if (levelObject != null && levelObject.CurrentState != null && levelObject.CurrentState.Tasks.Count > 0)
 		{
-			GameObject gameObject = GameObject.FindGameObjectWithTag("Main Base");
-			Belmera.Game.LevelObject.Components.Work.WorkComponent component = levelObject.GetComponent<Belmera.Game.LevelObject.Components.Work.WorkComponent>();
-			if (gameObject == null)
+			GameObject mainBase = GameObject.FindGameObjectWithTag("Main Base");
+			Belmera.Game.LevelObject.Components.Work.WorkComponent workComponent = levelObject.GetComponent<Belmera.Game.LevelObject.Components.Work.WorkComponent>();
+			if (mainBase == null)
 			{
 				return;
 			}
-			NavGraphPoint component2 = gameObject.GetComponent<NavGraphPoint>();
+			NavGraphPoint basePoint = mainBase.GetComponent<NavGraphPoint>();
 			try
 			{
 				arrowSpriteRenderer.enabled = true;
-				if (component.GetNearestFreeWaypointWithDistance(component2.AffectedEdges, checkTarget: false).Item1 != null)
+				if (workComponent.GetNearestFreeWaypointWithDistance(basePoint.AffectedEdges, checkTarget: false).Item1 != null)
 				{
 					task = levelObject.CurrentState.Tasks[0];
 					if (task.IsTaskAvailable(levelObject))
@@ -140,7 +140,7 @@ public class UpgradeAvailableComponent : MonoBehaviour
 			}
 			catch
 			{
-				Debug.LogError("Error in CheckTaskAvailable " + base.gameObject.name, base.gameObject);
+				Debug.LogError("Error in CheckTaskAvailable " + gameObject.name, gameObject);
 			}
 		}
 		else

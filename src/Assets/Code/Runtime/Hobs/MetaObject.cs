@@ -44,7 +44,7 @@ public class MetaObject : MonoBehaviour
         Instantiate(Resources.Load<GameObject>("HOB_PS"), transform.position, Quaternion.identity);
         try
         {
-            SceneSingleton<AudioManager>.Instance.PlaySound((AudioComponent) null, sound);
+            SceneSingleton<AudioManager>.Instance.PlaySound(null, sound);
         }
         catch
         {

@@ -162,7 +162,7 @@ namespace Level.Tutorial
 		{
 			foreach (var tutorial in this._tutorials)
 			{
-				if ((object) levelConditionEvent.Target == (object) tutorial &&
+				if (levelConditionEvent.Target == tutorial &&
 					!_showedTutorials.Contains((Tutorial)tutorial) && levelConditionEvent.Target.RemainingCount == 0)
 				{
 					ShowTutorial((Tutorial)tutorial);
@@ -189,7 +189,7 @@ namespace Level.Tutorial
 			foreach (var tut in this._tutorials)
 			{
 				index ++;
-				if ((object) tut == (object) tutorial)
+				if (tut == tutorial)
 				{
 					Debug.LogWarning($"Tutorial HIDE indx: {index}");
 
@@ -199,9 +199,9 @@ namespace Level.Tutorial
 	
 			EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, index));
 			
-			if (Belmera.Utils.Singleton.SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
+			if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
 			{
-				Belmera.Utils.Singleton.SceneSingleton<Belmera.Game.Level.Level>.Instance.IgnoreMouse = false;
+				SceneSingleton<Belmera.Game.Level.Level>.Instance.IgnoreMouse = false;
 			}
 		}
 
@@ -424,7 +424,7 @@ namespace Level.Tutorial
 			foreach (var tut in this._tutorials)
 			{
 				index ++;
-				if ((object) tut == (object) tutorial)
+				if (tut == tutorial)
 				{
 					Debug.LogError($"Tutorial show indx: {index}");
 					break;
