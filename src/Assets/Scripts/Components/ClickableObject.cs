@@ -17,7 +17,7 @@ public class ClickableObject : MonoBehaviour
     private void Start()
     {
         _levelObject = GetComponent<LevelObject>();
-        SceneSingleton<EventManager>.Instance.AddEventListener((System.Action<LevelMouseEvent>)OnLevelMouseEventHandler);
+        SceneSingleton<EventManager>.Instance.AddEventListener<LevelMouseEvent>(OnLevelMouseEventHandler);
     }
 
     private void OnLevelMouseEventHandler(LevelMouseEvent levelMouseEvent)

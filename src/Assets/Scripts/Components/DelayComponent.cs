@@ -38,12 +38,12 @@ public class DelayComponent : MonoBehaviour
     private void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
-        SceneSingleton<EventManager>.Instance.AddEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);
+        SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 
     private void OnLevelObjectEvent(LevelObjectEvent obj)
     {
-        if (!(obj.Target != levelObject) && obj.EventSubtype == LevelObjectEventType.STATE_CHANGED)
+        if (obj.Target == levelObject && obj.EventSubtype == LevelObjectEventType.STATE_CHANGED)
         {
             for (int i = 0; i < stateDelays.Count - 1; i++)
             {
@@ -62,12 +62,12 @@ public class DelayComponent : MonoBehaviour
     private IEnumerator WaitSec(float delay)
     {
         yield return new WaitForSeconds(delay);
-        Debug.Log(levelObject.CurrentStateName + " => " + nextState, base.gameObject);
+        Debug.Log(levelObject.CurrentStateName + " => " + nextState, gameObject);
         levelObject.CurrentStateName = nextState;
     }
 
     private void OnDisable()
     {
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 }

@@ -41,12 +41,12 @@ public class DelayComponentPro : MonoBehaviour
     private void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
-        SceneSingleton<EventManager>.Instance.AddEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);
+        SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 
     private void OnLevelObjectEvent(LevelObjectEvent obj)
     {
-        if (!(obj.Target != levelObject) && obj.EventSubtype == LevelObjectEventType.STATE_CHANGED)
+        if (obj.Target == levelObject && obj.EventSubtype == LevelObjectEventType.STATE_CHANGED)
         {
             for (int i = 0; i < stateDelays.Count; i++)
             {
@@ -65,10 +65,10 @@ public class DelayComponentPro : MonoBehaviour
     private IEnumerator WaitSec(float delay)
     {
         yield return new WaitForSeconds(delay);
-        Debug.Log(levelObject.CurrentStateName + " => " + nextState, base.gameObject);
+        Debug.Log(levelObject.CurrentStateName + " => " + nextState, gameObject);
         if (nextState == "Destroy")
         {
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
         else
         {
@@ -78,6 +78,6 @@ public class DelayComponentPro : MonoBehaviour
 
     private void OnDisable()
     {
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener((System.Action<LevelObjectEvent>)OnLevelObjectEvent);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 }

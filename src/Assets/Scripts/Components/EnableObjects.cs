@@ -26,7 +26,7 @@ public class EnableObjects : MonoBehaviour
         yield return new WaitForSeconds(delayBeforeEnable);
         if (objects.Count > 0)
         {
-            objects.Last().SetActive(value: true);
+            objects.Last().SetActive(true);
             objects.Remove(objects.Last());
         }
     }

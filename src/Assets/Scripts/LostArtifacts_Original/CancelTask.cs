@@ -25,7 +25,7 @@ public class CancelTask : MonoBehaviour
         }
         
         levelObject = collision.gameObject.GetComponent<LevelObject>();
-        WorkerComponent component = collision.gameObject.GetComponent<WorkerComponent>();
+        WorkerComponent worker = collision.gameObject.GetComponent<WorkerComponent>();
        
         if (levelObject)
         {
@@ -33,12 +33,12 @@ public class CancelTask : MonoBehaviour
             {
                 return;
             }
-            TaskInQueue taskToCancel = component.CurrentTask;
-            foreach (var item in FindObjectsOfType<WorkComponent>())
+            TaskInQueue taskToCancel = worker.CurrentTask;
+            foreach (var work in FindObjectsOfType<WorkComponent>())
             {
-                if (item.CurrentTask == taskToCancel || (item.CurrentTask != null && item.CurrentTask.Workers.Contains(component)))
+                if (work.CurrentTask == taskToCancel || (work.CurrentTask != null && work.CurrentTask.Workers.Contains(worker)))
                 {
-                    TaskManager.Instance.CancelTask(item.CurrentTask);
+                    TaskManager.Instance.CancelTask(work.CurrentTask);
                 }
             }
             levelObject.CurrentStateName = "Canceled";

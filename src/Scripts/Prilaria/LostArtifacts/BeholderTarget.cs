@@ -80,8 +80,7 @@ public class BeholderTarget : MonoBehaviour
 
 	public bool IsTarget()
 	{
-		var s = levelObject.CurrentStateName;
-		return states.Contains(s) && !isNotTarget;
+		return states.Contains(levelObject.CurrentStateName) && !isNotTarget;
 	}
 
 	public bool IsWorker()

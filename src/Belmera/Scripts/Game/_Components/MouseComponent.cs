@@ -69,7 +69,7 @@ public class Mouse : MonoBehaviour
     {
         if (obj == waypoint)
         {
-            MouseTarget[] targets = Object.FindObjectsOfType<MouseTarget>();
+            MouseTarget[] targets = FindObjectsOfType<MouseTarget>();
             float minDistance = float.MaxValue;
             target = targets[0];
             foreach(MouseTarget mouseTarget in targets)
@@ -132,7 +132,7 @@ public class Mouse : MonoBehaviour
 
         if (target != null && IsMyFood(target))
         {
-            Object.Destroy(target);
+            Destroy(target);
             levelObject.CurrentStateName = "Eating";
         }
     }
@@ -144,7 +144,7 @@ public class Mouse : MonoBehaviour
             TaskInQueue task = target.gameObject.GetComponent<WorkComponent>().CurrentTask;
             SceneSingleton<TaskManager>.Instance.CancelTask(task);
             SceneSingleton<Belmera.Common.Events.EventManager>.Instance.DispatchEvent(new Level.MouseEvent(Level.MouseEventType.Eated, levelObject));
-            Object.Destroy(target.gameObject);
+            Destroy(target.gameObject);
             levelObject.CurrentStateName = "Eating";
         }
     }

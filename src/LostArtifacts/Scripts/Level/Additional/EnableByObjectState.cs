@@ -29,9 +29,9 @@ public class EnableByObjectState : MonoBehaviour
 
     void EnableObjects()
     {
-        foreach (var gameObject1 in objects)
+        foreach (var objectToEnable in objects)
         {
-            gameObject1.SetActive(!inverse);
+            objectToEnable.SetActive(!inverse);
         }
     }
 
