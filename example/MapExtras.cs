@@ -60,7 +60,10 @@ public static partial class Scenes
         trackConfirmation = Confirmation<SoundtrackConfirmation>(canvas, "SoundtrackConfirmation", tracks, "_soundtracks", "saved_to", () => trackConfirmation.Ok());
         Host.SetField(tracks, "_confirmationWindow", trackConfirmation);
 
-        var wallpapers = Window<Wallpapers>("Wallpapers", canvas);
+        // The wallpapers window loads its images from its Awake on, so it sits on a canvas that a comic doesn't hide
+        // (hiding it would stop the loads).
+        Transform windows = Ui("WindowsCanvas").transform;
+        var wallpapers = Window<Wallpapers>("Wallpapers", windows);
         content = Content(wallpapers);
         Host.SetField(wallpapers, "_image", Ui("Wallpaper", content).AddComponent<Image>());
         Button("Previous", content, "back", () => wallpapers.Scroll(-1));
@@ -68,7 +71,7 @@ public static partial class Scenes
         Button("Save", content, "save", wallpapers.SaveWallpaper);
         Button("Close", content, "ok", wallpapers.Close);
         WallpaperConfirmation wallpaperConfirmation = null;
-        wallpaperConfirmation = Confirmation<WallpaperConfirmation>(canvas, "WallpaperConfirmation", wallpapers, "_wallpapers", "saved_to", () => wallpaperConfirmation.Ok());
+        wallpaperConfirmation = Confirmation<WallpaperConfirmation>(windows, "WallpaperConfirmation", wallpapers, "_wallpapers", "saved_to", () => wallpaperConfirmation.Ok());
         Host.SetField(wallpapers, "_confirmationWindow", wallpaperConfirmation);
 
         GameObject extras = Ui("ExtrasButtons", canvas);

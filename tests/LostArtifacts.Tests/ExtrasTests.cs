@@ -45,7 +45,9 @@ public class ExtrasTests : GameTest
     [Fact]
     public void WallpapersAreBrowsedBothWaysAndTheChosenOneIsSaved()
     {
-        MapTests.PlayToMap();
+        MapTests.PlayToMap(comicsSeen: false);
+        Click("Comics", "Next");
+        Click("Comics", "Close");
         Click("ExtrasButtons", "Wallpapers");
         Image image = Find<Image>("Wallpapers", "Wallpaper");
         int first = image.sprite.texture.width;
